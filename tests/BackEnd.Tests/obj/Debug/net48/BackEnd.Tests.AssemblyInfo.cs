@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("BackEnd.Tests")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+ae4ff0ab0a2d0b1e2b274ab87497e23918b2c6f1")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+330e66861a663ed1f28201db85bc65f2412c0ccb")]
 [assembly: System.Reflection.AssemblyProductAttribute("BackEnd.Tests")]
 [assembly: System.Reflection.AssemblyTitleAttribute("BackEnd.Tests")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
