@@ -1,0 +1,83 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Xml;
+using CYVALIX.EnterpriseLibrary.XSLTManager;
+using Xunit;
+
+namespace BackEnd.Tests
+{
+    public class XSLTManagerTests
+    {
+        // Runs the factory inside an application whose base folder and .config file are a temporary folder.
+        public class Application : MarshalByRefObject
+        {
+            public string Transform(string name, string xml)
+            {
+                try
+                {
+                    var output = new StringWriter();
+                    XSLTFactory.GetXSLTManager(name).Transform(XmlReader.Create(new StringReader(xml)), null, output);
+                    return output.ToString();
+                }
+                catch (ConfigurationErrorsException e)
+                {
+                    return "error: " + e.Message;
+                }
+            }
+        }
+
+        const string Config = @"<configuration>
+  <configSections>
+    <section name=""XSLTManagerConfiguration"" type=""CYVALIX.EnterpriseLibrary.XSLTManager.XSLTManagerSettings, CYVALIX.EnterpriseLibrary.XSLTManager"" />
+  </configSections>
+  <XSLTManagerConfiguration defaultXSLTManager=""Text"">
+    <xsltManagers>
+      <add name=""Text"" url=""xslt/text.xslt"" mimeType=""text/plain"" />
+      <add name=""Count"" url=""xslt/count.xslt"" debug=""true"" />
+    </xsltManagers>
+  </XSLTManagerConfiguration>
+</configuration>";
+
+        static AppDomain NewApplication(string folder)
+        {
+            Directory.CreateDirectory(Path.Combine(folder, "xslt"));
+            File.WriteAllText(Path.Combine(folder, "app.config"), Config);
+            File.WriteAllText(Path.Combine(folder, "xslt", "text.xslt"),
+                "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:output method='text'/>" +
+                "<xsl:template match='/'>&lt;<xsl:value-of select='/a/@b'/>&gt;</xsl:template></xsl:stylesheet>");
+            File.WriteAllText(Path.Combine(folder, "xslt", "count.xslt"),
+                "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:output method='text'/>" +
+                "<xsl:template match='/'><xsl:value-of select='count(//*)'/></xsl:template></xsl:stylesheet>");
+            foreach (Type type in new[] { typeof(Application), typeof(XSLTFactory) })
+                File.Copy(type.Assembly.Location, Path.Combine(folder, Path.GetFileName(type.Assembly.Location)));
+
+            var setup = new AppDomainSetup { ApplicationBase = folder, ConfigurationFile = Path.Combine(folder, "app.config") };
+            return AppDomain.CreateDomain(folder, null, setup);
+        }
+
+        [Fact]
+        public void ProfilesOfTheConfigFileTransformWithTheirStyleSheet()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "xslt-" + Guid.NewGuid().ToString("N"));
+            AppDomain domain = NewApplication(folder);
+            try
+            {
+                var application = (Application)domain.CreateInstanceAndUnwrap(typeof(Application).Assembly.FullName, typeof(Application).FullName);
+
+                Assert.Equal("<c>", application.Transform("Text", "<a b='c'/>"));
+                Assert.Equal("3", application.Transform("Count", "<a><b/><b/></a>"));
+                // No name gives the default profile; an unknown name is a configuration error that names it.
+                Assert.Equal("<c>", application.Transform(null, "<a b='c'/>"));
+                Assert.Equal("<c>", application.Transform("", "<a b='c'/>"));
+                Assert.StartsWith("error: ", application.Transform("Missing", "<a/>"));
+                Assert.Contains("Missing", application.Transform("Missing", "<a/>"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
