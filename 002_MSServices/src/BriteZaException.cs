@@ -94,7 +94,7 @@ namespace MS.Services
 
 	public class ParameterException : BriteZaException
 	{
-		public ParameterException(string parameterName, string message, Exception ex)
+		public ParameterException(string parameterName, string message, Exception ex = null)
 			: base(200, Resources.ParameterExceptionStatusText, Resources.ParameterExceptionID, String.Format(Resources.ParameterException, parameterName, message), ex)
 		{ }
 	}

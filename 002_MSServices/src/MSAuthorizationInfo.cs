@@ -73,7 +73,7 @@ namespace MS.Services
 		private void ParseTicket(string ticketText)
 		{
 			string[] fields = ticketText.Split(seperator);
-			if (fields.Length < 4) throw new InvalidTicketException("Auth2");
+			if (fields.Length < 4) throw new InvalidTicketException("Auth2", null);
 			lastAccessed = new DateTime(1969, 5, 14);
 			username = fields[1];
 			password = fields[2];
@@ -106,7 +106,7 @@ namespace MS.Services
 
 		public void Init(Hashtable parameters)
 		{
-			if (parameters == null) throw new AuthorizationInfoParameterException("Can not be null!");
+			if (parameters == null) throw new AuthorizationInfoParameterException("Can not be null!", null);
 			credentialData = null;
 			lastAccessed = new DateTime(1969, 5, 14);
 			authorized = false;

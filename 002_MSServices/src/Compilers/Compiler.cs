@@ -35,7 +35,7 @@ namespace MS.Services.Compilers
                     provider = new JScriptCodeProvider();
                     break;
                 default:
-                    throw new NotSupportedCodeCompilerException(data.Name, data.Language);
+                    throw new NotSupportedCodeCompilerException(data.Name, data.Language, null);
             }
 
             // Built but never passed to the compiler, so the assembly name is left to CodeDOM.
@@ -91,7 +91,7 @@ namespace MS.Services.Compilers
                 foreach( CompilerError error in results.Errors)
                     sb.AppendFormat("\r\nAt ({1},{2}) [{0} {3}]: {4}", error.IsWarning ? "Warning" : "ERROR", error.Line, error.Column, error.ErrorNumber, error.ErrorText );
 
-                throw new CompilerCompileException(data.Name, sb.ToString());
+                throw new CompilerCompileException(data.Name, sb.ToString(), null);
             }
 
             compiledAssembly = results.CompiledAssembly;
@@ -124,7 +124,7 @@ namespace MS.Services.Compilers
                         provider = new JScriptCodeProvider();
                         break;
                     default:
-                        throw new NotSupportedCodeCompilerException(data.Name, data.Language);
+                        throw new NotSupportedCodeCompilerException(data.Name, data.Language, null);
                 }
 
                 // Never used, and counter is never incremented here.

@@ -4,7 +4,6 @@ using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.ObjectBuilder;
 using Microsoft.Practices.ObjectBuilder2;
 using System.Configuration;
 using MS.Services.Validators;
-using MS.Internal.Services;
 
 namespace MS.Services.Configuration {
     // DotNetScriptValidatorData derived from the ValidatorData class

@@ -1,7 +1,6 @@
 using System;
 using MS.Services.Executors;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
-using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.Design;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.ObjectBuilder;
 using System.Configuration;
 using Microsoft.Practices.ObjectBuilder2;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MS.Services.Validators;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
-using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.Design;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.ObjectBuilder;
 using System.Configuration;
 using Microsoft.Practices.ObjectBuilder2;

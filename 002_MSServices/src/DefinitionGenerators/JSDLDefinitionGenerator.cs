@@ -7,7 +7,6 @@ using Microsoft.Practices.ObjectBuilder2;
 using MS.Services.Configuration;
 using MS.Services.Generators.JSONClasses;
 using System.IO;
-using MS.Services.Helper;
 using MS.Services.Properties;
 using System.Configuration;
 
@@ -84,7 +83,7 @@ namespace MS.Services.DefinitionGenerators
                 if (atomData.Name == "Exception") continue;
                 // Only atoms that list the JSON generator are described; all others are left out
                 // of the document.
-                if (atomData.Generators.Contains(ExtensionHelper.Extensions["JSON"]))
+                if (atomData.Generators.Contains(Helper.ExtensionHelper.Extensions["JSON"]))
                 {
                     JSDLMethod(baseURL, atomData, writer, async, sync, rest);
                 }
@@ -112,7 +111,7 @@ namespace MS.Services.DefinitionGenerators
 
             // This cast assumes the atom carries a JSONGeneratorData, which GenerateJSDL checks
             // before it calls this method.
-            JSONGeneratorData jsonData = data.Generators.Get(ExtensionHelper.Extensions["JSON"]) as JSONGeneratorData;
+            JSONGeneratorData jsonData = data.Generators.Get(Helper.ExtensionHelper.Extensions["JSON"]) as JSONGeneratorData;
             string requestMethod = jsonData.RequestMethod.ToString().ToUpper();
 
             // When requestParameters is empty it is replaced with a quoted empty string, so the

@@ -50,7 +50,7 @@ namespace MS.Services.Executors
                     Type type = assembly.GetType("Handler");
                     IScriptExecutor loader = Activator.CreateInstance(type) as IScriptExecutor;
                     if (loader != null) cache.Add(key, loader);
-                    else throw new CompilerCompileException(key, "Executor does not implement 'IScriptExecutor'!");
+                    else throw new CompilerCompileException(key, "Executor does not implement 'IScriptExecutor'!", null);
                 }
 
                 return cache[key] as IScriptExecutor;

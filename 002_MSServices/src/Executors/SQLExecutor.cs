@@ -7,7 +7,6 @@ using MS.Services.Configuration;
 using MS.Services.Configuration.Executors;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using MS.Services.Generators;
-using ParameterDirection = MS.Services.Configuration.ParameterDirection;
 
 namespace MS.Services.Executors
 {
@@ -252,21 +251,21 @@ namespace MS.Services.Executors
         /// </summary>
         /// <param name="direction"></param>
         /// <returns></returns>
-        private System.Data.ParameterDirection GetDirection(MS.Services.Configuration.ParameterDirection direction)
+        private System.Data.ParameterDirection GetDirection(MS.Services.ParameterDirection direction)
         {
             // Unknown directions are treated as Input.
             switch (direction)
             {
-                case MS.Services.Configuration.ParameterDirection.Input:
+                case MS.Services.ParameterDirection.Input:
                     return System.Data.ParameterDirection.Input;
                 
-                case MS.Services.Configuration.ParameterDirection.InputOutput:
+                case MS.Services.ParameterDirection.InputOutput:
                     return System.Data.ParameterDirection.InputOutput;
 
-                case MS.Services.Configuration.ParameterDirection.Output:
+                case MS.Services.ParameterDirection.Output:
                     return System.Data.ParameterDirection.Output;
 
-                case MS.Services.Configuration.ParameterDirection.Return:
+                case MS.Services.ParameterDirection.Return:
                     return System.Data.ParameterDirection.ReturnValue;
                 
                 default:

@@ -150,7 +150,7 @@ namespace MS.Services.Executors
         /// <param name="template">Configured XML name</param>
         /// <param name="resolved">XML name with parameters applied</param>
         /// <returns>true if the file lies inside the folder</returns>
-        private static bool IsWithinTemplateFolder(string template, string resolved)
+        internal static bool IsWithinTemplateFolder(string template, string resolved)
         {
             // Without '{', or with '{' at the very start, there is no fixed folder to enforce and
             // the check passes.

@@ -14,7 +14,6 @@ using System.Data;
 using System.Xml;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using MS.Services.Configuration;
-using MS.Services.Executors.Exceptions;
 
 namespace MS.Services.Generators
 {

@@ -12,7 +12,6 @@ using System.IO;
 using System.Xml;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using MS.Services.Configuration;
-using MS.Services.Executors.Exceptions;
 
 namespace MS.Services.Generators
 {

@@ -1,5 +1,4 @@
 using System;
-using MS.Internal.Services;
 using MS.Services.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 

@@ -69,7 +69,7 @@ namespace MS.Services.Shields
             returnParameter.SqlDbType = SqlDbType.Int;
             returnParameter.Size = 4;
             returnParameter.Precision = (byte)10;
-            returnParameter.Direction = ParameterDirection.ReturnValue;
+            returnParameter.Direction = System.Data.ParameterDirection.ReturnValue;
             command.Parameters.Add(returnParameter);
 
             return command;

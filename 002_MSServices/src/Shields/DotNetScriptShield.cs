@@ -6,7 +6,6 @@ using System.Security;
 using System.CodeDom.Compiler;
 using MS.Services.Properties;
 using System.Collections.Specialized;
-using MS.Internal.Services;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Scripting.Hosting;
 using IronPython.Hosting;

@@ -46,7 +46,7 @@ namespace MS.Services.Validators
 			// Add parameters to command, which
 			// will be passed to the stored procedure
 			command.Parameters.Add(new SqlParameter("@@Parameter1", null));
-			command.Parameters.Add(new SqlParameter("@@RETURN_VALUE", SqlDbType.Int, 4, ParameterDirection.ReturnValue, false, 10, 0, null, DataRowVersion.Default, null));
+			command.Parameters.Add(new SqlParameter("@@RETURN_VALUE", SqlDbType.Int, 4, System.Data.ParameterDirection.ReturnValue, false, 10, 0, null, DataRowVersion.Default, null));
 
 			return command;
 		}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using MS.Services.Shields;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
-using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.Design;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.ObjectBuilder;
 using System.Configuration;
 using Microsoft.Practices.ObjectBuilder2;
