@@ -52,13 +52,21 @@ namespace MS.Services.Generators {
 
 		public override void WriteHeader(bool writeResponseTag) {
 			writer.WriteStartDocument(indentation, intType);
+			// The one value of the response is a struct: WriteDetail adds its member "DataSet",
+			// WriteParameters its member "Parameters".
 			if (writeResponseTag)
+			{
 				writer.WriteStartContent();
+				writer.WriteStartStruct();
+			}
 		}
 
 		public override void WriteFooter(bool writeResponseTag) {
 			if (writeResponseTag)
+			{
+				writer.WriteEndStruct();
 				writer.WriteEndContent();
+			}
 			writer.WriteEndDocument();
 		}
 
@@ -66,7 +74,6 @@ namespace MS.Services.Generators {
 			if (Atom.ReturnDataSet) { // Se escreve {'DataSet':{'Tables':[]}}
 				// Each Start call below is matched by an End call in reverse order; dropping or
 				// reordering one leaves the struct, member, value and array nesting unbalanced.
-				writer.WriteStartStruct();
 				writer.WriteStartMember("DataSet");
 				writer.WriteStartValue();
 				writer.WriteStartStruct();
@@ -81,7 +88,6 @@ namespace MS.Services.Generators {
 				writer.WriteEndStruct();
 				writer.WriteEndValue();
 				writer.WriteEndMember();
-				writer.WriteEndStruct();
 			}
 		}
 
@@ -144,7 +150,7 @@ namespace MS.Services.Generators {
 		/// </summary>
 		public override void WriteTicket(string ticket) {
 			WriteHeader(true);
-			writer.WriteValue(ticket);
+			writer.WriteMember("Ticket", ticket);
 			WriteFooter(true);
 		}
 
