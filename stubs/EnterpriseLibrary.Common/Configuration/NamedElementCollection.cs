@@ -84,7 +84,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Common.Configuration
 	/// <summary>
 	/// Named elements with a "type" attribute. Each element is loaded as the configuration class that
 	/// the named type's <see cref="ConfigurationElementTypeAttribute"/> asks for, or as TCustom when
-	/// the type has none.
+	/// the type has none or cannot be loaded here.
 	/// </summary>
 	public class NameTypeConfigurationElementCollection<T, TCustom> : NamedElementCollection<T>
 		where T : NameTypeConfigurationElement, new()
@@ -98,16 +98,8 @@ namespace Microsoft.Practices.EnterpriseLibrary.Common.Configuration
 			string typeName = reader.GetAttribute("type");
 			if (string.IsNullOrEmpty(typeName))
 				throw new ConfigurationErrorsException("The element has no type attribute.", reader);
-			Type type;
-			try
-			{
-				type = Type.GetType(typeName, true);
-			}
-			catch (Exception e)
-			{
-				throw new ConfigurationErrorsException("The type " + typeName + " cannot be loaded.", e, reader);
-			}
-			ConfigurationElementTypeAttribute attribute = (ConfigurationElementTypeAttribute)
+			Type type = Type.GetType(typeName, false);
+			ConfigurationElementTypeAttribute attribute = type == null ? null : (ConfigurationElementTypeAttribute)
 				Attribute.GetCustomAttribute(type, typeof(ConfigurationElementTypeAttribute));
 			Type configurationType = attribute == null ? typeof(TCustom) : attribute.ConfigurationType;
 			if (!typeof(T).IsAssignableFrom(configurationType))
