@@ -39,31 +39,39 @@ namespace BackEnd.Tests
   </XSLTManagerConfiguration>
 </configuration>";
 
-        static AppDomain NewApplication(string folder)
+        const string StyleSheets = "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:output method='text'/>";
+
+        // An application whose base folder is folder and whose .config file holds config; it has the style sheets xslt/text.xslt
+        // (writes <@b of the root>) and xslt/count.xslt (writes the number of elements).
+        internal static AppDomain NewApplication(string folder, string config)
         {
             Directory.CreateDirectory(Path.Combine(folder, "xslt"));
-            File.WriteAllText(Path.Combine(folder, "app.config"), Config);
+            string file = Path.Combine(folder, "app.config");
+            File.WriteAllText(file, config);
             File.WriteAllText(Path.Combine(folder, "xslt", "text.xslt"),
-                "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:output method='text'/>" +
-                "<xsl:template match='/'>&lt;<xsl:value-of select='/a/@b'/>&gt;</xsl:template></xsl:stylesheet>");
+                StyleSheets + "<xsl:template match='/'>&lt;<xsl:value-of select='/a/@b'/>&gt;</xsl:template></xsl:stylesheet>");
             File.WriteAllText(Path.Combine(folder, "xslt", "count.xslt"),
-                "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:output method='text'/>" +
-                "<xsl:template match='/'><xsl:value-of select='count(//*)'/></xsl:template></xsl:stylesheet>");
+                StyleSheets + "<xsl:template match='/'><xsl:value-of select='count(//*)'/></xsl:template></xsl:stylesheet>");
             foreach (Type type in new[] { typeof(Application), typeof(XSLTFactory) })
                 File.Copy(type.Assembly.Location, Path.Combine(folder, Path.GetFileName(type.Assembly.Location)));
 
-            var setup = new AppDomainSetup { ApplicationBase = folder, ConfigurationFile = Path.Combine(folder, "app.config") };
+            var setup = new AppDomainSetup { ApplicationBase = folder, ConfigurationFile = file };
             return AppDomain.CreateDomain(folder, null, setup);
+        }
+
+        internal static Application Start(AppDomain domain)
+        {
+            return (Application)domain.CreateInstanceAndUnwrap(typeof(Application).Assembly.FullName, typeof(Application).FullName);
         }
 
         [Fact]
         public void ProfilesOfTheConfigFileTransformWithTheirStyleSheet()
         {
             string folder = Path.Combine(Path.GetTempPath(), "xslt-" + Guid.NewGuid().ToString("N"));
-            AppDomain domain = NewApplication(folder);
+            AppDomain domain = NewApplication(folder, Config);
             try
             {
-                var application = (Application)domain.CreateInstanceAndUnwrap(typeof(Application).Assembly.FullName, typeof(Application).FullName);
+                var application = Start(domain);
 
                 Assert.Equal("<c>", application.Transform("Text", "<a b='c'/>"));
                 Assert.Equal("3", application.Transform("Count", "<a><b/><b/></a>"));
