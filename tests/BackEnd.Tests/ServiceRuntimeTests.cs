@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Microsoft.Practices.EnterpriseLibrary.Caching;
+using MS.Services;
+using MS.Services.Configuration;
+using MS.Services.Validators;
+using Xunit;
+
+namespace BackEnd.Tests
+{
+    /// <summary>
+    /// The runtime of 002_MSServices run as a program does it: ExecutionContext over the service
+    /// configuration of the application's .config file.
+    /// </summary>
+    public class ServiceRuntimeTests : IDisposable
+    {
+        // Runs requests inside an application whose .config file is written by the test.
+        public class Application : MarshalByRefObject
+        {
+            public string Run(string atom, string lang)
+            {
+                var state = new ExecutionState
+                {
+                    Service = "Shop", Atom = atom, Extension = ExtensionType.TXT,
+                    ParameterCollection = new List<NameValueType>(),
+                    EnvironmentCollection = new List<NameValueType>(),
+                    PersistentCollection = new List<NameValueType> { new NameValueType { Name = "lang", Value = lang } }
+                };
+                var context = new ExecutionContext(state, null);
+                context.Process();
+                // The text generator writes UTF-8 with a byte order mark.
+                return context.Output.TrimStart('\uFEFF');
+            }
+
+            public bool Cached(string key)
+            {
+                return CacheFactory.GetCacheManager("Cache").Contains(key);
+            }
+        }
+
+        const string Config = @"<configuration>
+  <configSections>
+    <section name=""BriteZaConfiguration"" type=""MS.Services.Configuration.BriteZaSettings, MS.Services"" />
+    <section name=""cachingConfiguration"" type=""Microsoft.Practices.EnterpriseLibrary.Caching.Configuration.CacheManagerSettings, Microsoft.Practices.EnterpriseLibrary.Caching"" />
+  </configSections>
+  <cachingConfiguration>
+    <cacheManagers><add name=""Cache"" /></cacheManagers>
+  </cachingConfiguration>
+  <BriteZaConfiguration name=""Services"" defaultServiceName=""Shop"" enableCompression=""false"" cacheName=""Cache"">
+    <serviceProviders>
+      <add name=""Shop"" computer=""localhost"" port=""80"" description=""Shop"" domain=""localhost"" targetNamespace=""urn:shop"" protocol=""http""
+           userAuthenticationProviderName="""" userRolesProviderName="""" basicAuth=""false"">
+        <atoms>
+          <add name=""Page"" executorName=""Pages"">
+            <executors>
+              <add name=""Pages"" type=""MS.Services.Executors.FileExecutor, MS.Services"" fileName=""FOLDER/{site}/{lang}.txt"" writeRaw=""true"" cacheFile=""false"" />
+            </executors>
+            <generators>
+              <add name=""Text (.txt)"" type=""MS.Services.Generators.TextGenerator, MS.Services"" fieldSeperator="";"" recordSeperator=""|"" tableSeperator=""#"" resultSeperator=""$"" />
+            </generators>
+            <parameters>
+              <add name=""lang"" parameterName=""@lang"" type=""String"" size=""2"" direction=""Input"" mapTo=""Cookie:lang"">
+                <validators>
+                  <add name=""Languages"" type=""MS.Services.Validators.ListValidator, MS.Services"" list=""en, pt"" trimLeadingSpaces=""true"" />
+                </validators>
+              </add>
+              <add name=""site"" parameterName=""@site"" type=""String"" size=""10"" direction=""Input"" mapTo=""StaticValue:main"" />
+            </parameters>
+            <caching name=""Caching"" expiration=""5"" generators=""TXT"" varyByParameters=""lang"" />
+          </add>
+          <add name=""Plain"" executorName=""Pages"">
+            <executors>
+              <add name=""Pages"" type=""MS.Services.Executors.FileExecutor, MS.Services"" fileName=""FOLDER/main/{lang}.txt"" writeRaw=""true"" cacheFile=""false"" />
+            </executors>
+            <generators>
+              <add name=""Text (.txt)"" type=""MS.Services.Generators.TextGenerator, MS.Services"" fieldSeperator="";"" recordSeperator=""|"" tableSeperator=""#"" resultSeperator=""$"" />
+            </generators>
+            <parameters>
+              <add name=""lang"" parameterName=""@lang"" type=""String"" size=""10"" direction=""Input"" mapTo=""Cookie:lang"" />
+            </parameters>
+          </add>
+        </atoms>
+      </add>
+    </serviceProviders>
+  </BriteZaConfiguration>
+</configuration>";
+
+        readonly string folder = Path.Combine(Path.GetTempPath(), "runtime-" + Guid.NewGuid().ToString("N"));
+        readonly AppDomain domain;
+        readonly Application application;
+
+        public ServiceRuntimeTests()
+        {
+            Directory.CreateDirectory(Path.Combine(folder, "main"));
+            File.WriteAllText(Path.Combine(folder, "main", "en.txt"), "hello");
+            File.WriteAllText(Path.Combine(folder, "main", "pt.txt"), "ola");
+            File.WriteAllText(Path.Combine(folder, "x.txt"), "outside");
+            File.WriteAllText(Path.Combine(folder, "app.config"), Config.Replace("FOLDER", folder));
+            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = Path.Combine(folder, "app.config") };
+            domain = AppDomain.CreateDomain(folder, null, setup);
+            application = (Application)domain.CreateInstanceAndUnwrap(typeof(Application).Assembly.FullName, typeof(Application).FullName);
+        }
+
+        public void Dispose()
+        {
+            AppDomain.Unload(domain);
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void AnAtomAnswersWithItsParametersReadFromCookieAndStaticValue()
+        {
+            // lang comes from the cookie, site from the static value "main": FOLDER/main/en.txt.
+            Assert.Equal("hello", application.Run("Page", "en"));
+            Assert.Equal("ola", application.Run("Plain", "pt"));
+        }
+
+        [Fact]
+        public void AnswersOfACachedAtomAreKeptUnderServiceAtomExtensionAndVaryByValues()
+        {
+            application.Run("Page", "en");
+            application.Run("Plain", "en");
+            Assert.True(application.Cached("AC:Shop.Page.TXT&lang=en"));
+            Assert.False(application.Cached("AC:Shop.Page.TXT&lang=pt"));
+            // An atom without a caching element is not cached.
+            Assert.False(application.Cached("AC:Shop.Plain.TXT&lang=en"));
+        }
+
+        [Fact]
+        public void AValueOutsideTheValidatorsListIsRefusedWithAParameterError()
+        {
+            string output = application.Run("Page", "de");
+            Assert.Contains("Error Id: 01:00:19", output);
+            Assert.Contains("The value 'de' is not in the list.", output);
+            // Longer than the parameter's size: refused before any validator runs.
+            Assert.Contains("longer than 2 characters", application.Run("Page", "eng"));
+            // A file outside the configured folder is refused by the executor.
+            Assert.Contains("outside the configured folder", application.Run("Plain", "../x"));
+        }
+
+        [Fact]
+        public void CachingAppliesToTheListedGeneratorsAndNeedsAnExpiration()
+        {
+            var caching = new AtomCachingData("c") { GeneratorsList = "JSON, xls" };
+            Assert.True(caching.CanCacheGenerator("XLS"));
+            Assert.False(caching.CanCacheGenerator("TXT"));
+            Assert.True(new AtomCachingData("c").CanCacheGenerator("TXT"));
+            Assert.True(caching.IsEmpty());
+            Assert.False(new AtomCachingData("c") { SlidingExpiration = 1 }.IsEmpty());
+        }
+
+        [Fact]
+        public void AValidatorIsMadeByItsNameInTheParameter()
+        {
+            var parameter = new ParameterData("lang");
+            parameter.Validators.Add(new ListValidatorData("Languages") { List = "en,pt" });
+            IValidator validator = ValidatorFactory.CreateValidator(parameter, "Languages");
+            Assert.IsType<ListValidator>(validator);
+            Assert.True(validator.Validate(parameter, "PT", "Shop", "Page", "Cache"));
+            Assert.Throws<ParameterException>(() => validator.Validate(parameter, "de", "Shop", "Page", "Cache"));
+            Assert.Null(ValidatorFactory.CreateValidator(parameter, "Missing"));
+        }
+    }
+}
