@@ -99,22 +99,34 @@ namespace BackEnd.Tests
         public void CassiniServerTypeServesTheInstalledSiteAndItsServices()
         {
             string target = NewTarget();
-            string web = target + "Web" + Path.DirectorySeparatorChar;
-            string site = Bin;
-            while (!File.Exists(Path.Combine(site, "BackEnd.slnx")))
-                site = Path.GetDirectoryName(site.TrimEnd(Path.DirectorySeparatorChar));
-            site = Path.Combine(site, "002_MSServices", "site");
+            string web = target + "Web/";
+            string root = Bin;
+            while (!File.Exists(root + "BackEnd.slnx"))
+                root = Path.GetDirectoryName(root.TrimEnd('/')) + "/";
+            // The site as shipped, and the assemblies of the sample generator's build (the runtime and all it uses).
             Directory.CreateDirectory(web + "App_Data");
-            foreach (string file in new[] { "index.htm", "web.config", "App_Data/Products.xml" })
-                File.Copy(Path.Combine(site, file), web + file);
+            Directory.CreateDirectory(web + "bin");
+            foreach (string file in Directory.GetFiles(root + "002_MSServices/site/App_Data"))
+                File.Copy(file, web + "App_Data/" + Path.GetFileName(file));
+            File.Copy(root + "002_MSServices/site/index.htm", web + "index.htm");
+            File.Copy(root + "002_MSServices/site/web.config", web + "web.config");
+            foreach (string assembly in Directory.GetFiles(root + "sample/bin/" + new DirectoryInfo(Bin).Parent.Name + "/net48", "*.dll"))
+                File.Copy(assembly, web + "bin/" + Path.GetFileName(assembly));
             File.Copy(Bin + "MS_CassiniWebServer.exe", target + "MS_CassiniWebServer.exe");
             try
             {
                 Commit(target, "Cassini");
 
                 string page = File.ReadAllText(web + "index.htm");
-                Assert.Contains("http://localhost:6905/MSServices/", page);
                 Assert.Equal(page, Browsed());
+                MatchCollection links = Regex.Matches(page, "href=\"(http://localhost:6905/MSServices/[^\"]+)\"");
+                Assert.NotEmpty(links);
+                string answers = "";
+                using (var client = new WebClient())
+                    foreach (Match link in links)
+                        answers += client.DownloadString(link.Groups[1].Value);
+                Assert.Contains("Help for: Sample", answers);
+                Assert.Contains("Green tea", answers);
             }
             finally
             {
@@ -125,6 +137,7 @@ namespace BackEnd.Tests
                         && ReadCommandLine(process).Contains(target + "MS_CassiniWebServer.exe"))
                         Process.GetProcessById(id).Kill();
                 }
+                Directory.Delete(target, true);
             }
         }
 
