@@ -83,10 +83,6 @@ namespace MS.Services
 
 	public class AtomNotFoundException : BriteZaException
 	{
-		/// <summary>
-		/// The first argument is formatted into the message as the atom name, but ServiceProvider
-		/// passes the service name first.
-		/// </summary>
 		public AtomNotFoundException(string atomName, string serviceName, Exception ex)
 			: base(200, Resources.AtomNotFoundExceptionStatusText, Resources.AtomNotFoundExceptionID, String.Format(Resources.AtomNotFoundException, atomName, serviceName), ex)
 		{ }

@@ -176,7 +176,7 @@ namespace MS.Services
 				if (spd != null)
 				{
 					if (!spd.Atoms.Contains(value))
-						throw new AtomNotFoundException(spd.Name, value, null);
+						throw new AtomNotFoundException(value, spd.Name, null);
 					atom = spd.Atoms.Get(value);
 				}
 				else
@@ -202,7 +202,7 @@ namespace MS.Services
 			if (spd == null)
 				throw new ServiceNotFoundException("", null);
 			if (atom == null)
-				throw new AtomNotFoundException(spd.Name, "", null);
+				throw new AtomNotFoundException("", spd.Name, null);
 			this.context = context;
 
 			PrepareXMLRPCParameters();

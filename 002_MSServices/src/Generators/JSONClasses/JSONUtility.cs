@@ -65,9 +65,7 @@ namespace MS.Services.Generators.JSONClasses
 			for (int i = 0; i < length; i += 1) 
 			{
 				c = s[i];
-				// '>' is escaped as well as backslash and quote, so a closing tag never appears
-				// literally in the output.
-				if ((c == '\\') || (c == '"') || (c == '>')) 
+				if ((c == '\\') || (c == '"')) 
 				{
 					sb.Append('\\');
 					sb.Append(c);

@@ -1,0 +1,76 @@
+#!/usr/bin/env bash
+# Serves this site: builds the sample generator and MS.Services, prepares the database (db/setup.sh
+# when present), copies the assemblies into bin/ and starts fastcgi-mono-server4 behind nginx on
+# 127.0.0.1:$SITE_PORT. "start.sh stop" stops both.
+# Settings: SITE_PORT (8080), SITE_FASTCGI_PORT (9001), SITE_RUN (folder for pids, logs and the nginx
+# configuration; /tmp/backend-site-$SITE_PORT), CONFIGURATION (Release), SITE_NO_BUILD=1 to use the
+# assemblies already built, SITE_NO_DB=1 to skip the database.
+set -euo pipefail
+site="$(cd "$(dirname "$0")" && pwd)"
+root="$(cd "$site/../.." && pwd)"
+port="${SITE_PORT:-8080}"
+fcgi="${SITE_FASTCGI_PORT:-9001}"
+run="${SITE_RUN:-/tmp/backend-site-$port}"
+configuration="${CONFIGURATION:-Release}"
+
+stop() {
+  for f in "$run/nginx.pid" "$run/fastcgi.pid"; do
+    [ -f "$f" ] && kill "$(cat "$f")" 2>/dev/null || true
+    rm -f "$f"
+  done
+}
+if [ "${1:-}" = stop ]; then stop; exit 0; fi
+
+if [ -z "${SITE_NO_BUILD:-}" ]; then
+  # The sample generator's output folder holds MS.Services and everything it references.
+  dotnet build "$root/sample/Sample.csproj" -c "$configuration" -v q -nologo
+fi
+if [ -z "${SITE_NO_DB:-}" ] && [ -f "$root/002_MSServices/db/setup.sh" ]; then
+  bash "$root/002_MSServices/db/setup.sh"
+fi
+mkdir -p "$site/bin"
+cp "$root/sample/bin/$configuration/net48/"*.dll "$site/bin/"
+
+stop
+mkdir -p "$run/temp"
+chmod 1777 "$run/temp"
+cat > "$run/nginx.conf" <<EOF
+daemon on;
+pid $run/nginx.pid;
+error_log $run/nginx-error.log;
+events { worker_connections 64; }
+http {
+  access_log off;
+  client_body_temp_path $run/temp/body;
+  proxy_temp_path $run/temp/proxy;
+  fastcgi_temp_path $run/temp/fastcgi;
+  uwsgi_temp_path $run/temp/uwsgi;
+  scgi_temp_path $run/temp/scgi;
+  server {
+    listen 127.0.0.1:$port;
+    root $site;
+    location / {
+      include /etc/nginx/fastcgi_params;
+      fastcgi_param PATH_INFO "";
+      fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+      fastcgi_pass 127.0.0.1:$fcgi;
+    }
+  }
+}
+EOF
+# The site's relative data file names resolve from its folder.
+cd "$site"
+nohup fastcgi-mono-server4 "/applications=/:$site" "/socket=tcp:127.0.0.1:$fcgi" > "$run/fastcgi.log" 2>&1 &
+echo $! > "$run/fastcgi.pid"
+nginx -c "$run/nginx.conf" -p "$run"
+
+for _ in $(seq 1 60); do
+  code="$(curl -s -o /dev/null -w '%{http_code}' "http://127.0.0.1:$port/" || true)"
+  if [ "$code" != 000 ] && [ "$code" != 502 ] && [ "$code" != 504 ]; then
+    echo "Site served on http://127.0.0.1:$port/ (logs in $run)"
+    exit 0
+  fi
+  sleep 1
+done
+echo "The site did not answer; see $run/fastcgi.log and $run/nginx-error.log" >&2
+exit 1
