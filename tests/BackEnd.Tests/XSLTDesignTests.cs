@@ -10,8 +10,15 @@ using Xunit;
 
 namespace BackEnd.Tests
 {
-    public class XSLTDesignTests
+    public class XSLTDesignTests : IDisposable
     {
+        readonly System.Collections.Generic.List<string> files = new System.Collections.Generic.List<string>();
+
+        public void Dispose()
+        {
+            files.ForEach(File.Delete);
+        }
+
         // The console's part: its services, one open file, the plug-in's design manager found by the assembly attribute.
         class Console : IUIService, IServiceProvider
         {
@@ -74,10 +81,11 @@ namespace BackEnd.Tests
             public void ClearErrorDisplay() { }
         }
 
-        static string NewFile(string content)
+        string NewFile(string content)
         {
             string file = Path.Combine(Path.GetTempPath(), "xslt-design-" + Guid.NewGuid().ToString("N") + ".config");
             File.WriteAllText(file, content);
+            files.Add(file);
             return file;
         }
 
