@@ -46,10 +46,6 @@ namespace ConfigurationConsole
             tree.ContextMenuStrip = new ContextMenuStrip();
             tree.ContextMenuStrip.Opening += OnContextMenuOpening;
             tree.AfterSelect += delegate(object sender, TreeViewEventArgs e) { grid.SelectedObject = e.Node.Tag; };
-            tree.NodeMouseClick += delegate(object sender, TreeNodeMouseClickEventArgs e)
-            {
-                if (e.Button == MouseButtons.Right) tree.SelectedNode = e.Node;
-            };
             grid.Dock = DockStyle.Fill;
             grid.PropertyValueChanged += delegate { SyncTree(); };
             errors.Dock = DockStyle.Bottom;
@@ -130,6 +126,8 @@ namespace ConfigurationConsole
         {
             ContextMenuStrip menu = tree.ContextMenuStrip;
             menu.Items.Clear();
+            TreeNode clicked = tree.GetNodeAt(tree.PointToClient(MousePosition));
+            if (clicked != null) tree.SelectedNode = clicked;
             ConfigurationNode node = tree.SelectedNode == null ? null : (ConfigurationNode)tree.SelectedNode.Tag;
             if (node != null)
             {
