@@ -251,7 +251,7 @@ namespace MS.Services
 		/// Looks in request parameters, then persistent, then environment values, taking the first
 		/// non-empty one; returns "" when none is present.
 		/// </summary>
-		string SeekTicket(IParameters parameters, string name)
+		internal static string SeekTicket(IParameters parameters, string name)
 		{
 			var result = parameters.ParameterCollection[name];
 			if (string.IsNullOrEmpty(result))
@@ -306,7 +306,7 @@ namespace MS.Services
 			stream.Write(buffer, 0, buffer.Length);
 		}
 
-		private string[] GetHttpAuthorizationInfo(string text)
+		internal static string[] GetHttpAuthorizationInfo(string text)
 		{
 			string[] infos = text.Split(' ');
 

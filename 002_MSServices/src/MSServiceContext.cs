@@ -131,7 +131,9 @@ namespace MS.Services
 
 			SetCompression();
 			byte[] buffer = (stream as MemoryStream).ToArray();
-			httpContext.Response.OutputStream.Write(buffer, 0, buffer.Length);
+			// Mono's response stream refuses an empty write (a Null executor writes nothing).
+			if (buffer.Length > 0)
+				httpContext.Response.OutputStream.Write(buffer, 0, buffer.Length);
 		}
 
 		/// <summary>
@@ -223,14 +225,14 @@ namespace MS.Services
 		private void SetAuthorizationInfo()
 		{
 			Hashtable hashtable = new Hashtable { { "MSCONTEXT", this }, { "HTTPCONTEXT", httpContext },
-				{ "TICKET", SeekTicket(Properties.Resources.CookieName) },
+				{ "TICKET", ExecutionContext.SeekTicket(parameters, Properties.Resources.CookieName) },
 				{ "MACHINEID", parameters.PersistentCollection[Properties.Resources.MachineKeyCookieName] } };
 
 			string authorization = parameters.EnvironmentCollection["Authorization"];
 			bool basicAuth = serviceProvider.UseBasicAuthentication && !string.IsNullOrEmpty(authorization);
 			if (basicAuth)
 			{
-				string[] keys = GetHttpAuthorizationInfo(authorization);
+				string[] keys = ExecutionContext.GetHttpAuthorizationInfo(authorization);
 				hashtable.Add("NAME", keys[0]);
 				hashtable.Add("PASSWORD", keys[1]);
 			}
@@ -290,21 +292,6 @@ namespace MS.Services
 		}
 
 		/// <summary>
-		/// Looks in request parameters, then persistent, then environment values.
-		/// </summary>
-		string SeekTicket(string name)
-		{
-			var result = parameters.ParameterCollection[name];
-			if (string.IsNullOrEmpty(result))
-			{
-				result = parameters.PersistentCollection[name];
-				if (string.IsNullOrEmpty(result))
-					result = parameters.EnvironmentCollection[name];
-			}
-			return result;
-		}
-
-		/// <summary>
 		/// Discards anything already written and lets the service's "Exception" atom answer; when
 		/// even that fails (no such service), a plain-text report is written.
 		/// </summary>
@@ -338,26 +325,5 @@ namespace MS.Services
 			}
 		}
 
-		private string[] GetHttpAuthorizationInfo(string text)
-		{
-			string[] infos = text.Split(' ');
-
-			if (infos.Length == 2 && infos[0] == "Basic")
-			{
-				try
-				{
-					var parts = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(infos[1])).Split(':');
-					if (parts.Length == 2)
-						return parts;
-				}
-				catch (Exception ex)
-				{
-					throw new InvalidTicketException("Basic - Auth2:", ex);
-				}
-				throw new InvalidTicketException("Basic-Auth", null);
-			}
-
-			throw new InvalidTicketException("Basic-Auth3", null);
-		}
 	}
 }
