@@ -85,17 +85,10 @@ namespace Microsoft.Practices.EnterpriseLibrary.Common.Configuration
 				attributes.Add(parent.Attributes);
 		}
 
-		/// <summary>Keeps, for saving, the source's attributes that differ from the parent's.</summary>
 		public void HandleUnmerge(ConfigurationElement sourceElement, ConfigurationElement parentElement, ConfigurationSaveMode saveMode)
 		{
 			element.BaseUnmerge(sourceElement, parentElement, saveMode);
-			NameValueCollection source = ((ICustomProviderData)sourceElement).Attributes;
-			ICustomProviderData parent = parentElement as ICustomProviderData;
-			foreach (string key in source.AllKeys)
-			{
-				if (saveMode == ConfigurationSaveMode.Full || parent == null || parent.Attributes[key] != source[key])
-					attributes[key] = source[key];
-			}
+			attributes.Add(((ICustomProviderData)sourceElement).Attributes);
 		}
 	}
 }

@@ -36,11 +36,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Common.Configuration
 			DeserializeElement(reader, false);
 		}
 
-		internal void UnmergeFrom(ConfigurationElement sourceElement, ConfigurationElement parentElement, ConfigurationSaveMode saveMode)
-		{
-			Unmerge(sourceElement, parentElement, saveMode);
-		}
-
 		/// <summary>
 		/// Writes the free attributes of custom provider data (those that no declared property holds)
 		/// beside the declared ones.

@@ -62,23 +62,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Common.Configuration
 			for (int i = 0; i < Count; i++)
 				yield return (T)BaseGet(i);
 		}
-
-		/// <summary>
-		/// Copies the elements to save as their own classes, so that a derived element keeps the
-		/// properties its class declares.
-		/// </summary>
-		protected override void Unmerge(ConfigurationElement sourceElement, ConfigurationElement parentElement, ConfigurationSaveMode saveMode)
-		{
-			NamedElementCollection<T> source = (NamedElementCollection<T>)sourceElement;
-			NamedElementCollection<T> parent = parentElement as NamedElementCollection<T>;
-			foreach (T element in source)
-			{
-				T parentItem = parent == null ? null : parent.Get(element.Name);
-				T item = (T)Activator.CreateInstance(element.GetType());
-				item.UnmergeFrom(element, parentItem, parentItem == null ? ConfigurationSaveMode.Full : saveMode);
-				BaseAdd(item, false);
-			}
-		}
 	}
 
 	/// <summary>
