@@ -159,7 +159,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
         }
     }
 
-    /// <summary>A menu entry: its texts, its state for a node and the command it runs.</summary>
+    /// <summary>A menu entry: its texts, its state for a node and the command it runs (shortcut, place and icon are inert).</summary>
     public class ConfigurationUICommand
     {
         private readonly IServiceProvider serviceProvider;
@@ -169,9 +169,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
         private readonly NodeMultiplicity nodeMultiplicity;
         private readonly ConfigurationNodeCommand command;
         private readonly Type nodeType;
-        private readonly Shortcut shortcut;
-        private readonly InsertionPoint insertionPoint;
-        private readonly Icon icon;
 
         public ConfigurationUICommand(IServiceProvider serviceProvider, string text, string longText, CommandState commandState,
             ConfigurationNodeCommand command, Shortcut shortcut, InsertionPoint insertionPoint, Icon icon)
@@ -190,9 +187,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
             this.nodeMultiplicity = nodeMultiplicity;
             this.command = command;
             this.nodeType = nodeType;
-            this.shortcut = shortcut;
-            this.insertionPoint = insertionPoint;
-            this.icon = icon;
         }
 
         /// <summary>An entry that adds a node of nodeType, offered while the node holds none.</summary>
@@ -218,16 +212,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
         public string LongText
         {
             get { return longText; }
-        }
-
-        public Shortcut Shortcut
-        {
-            get { return shortcut; }
-        }
-
-        public InsertionPoint InsertionPoint
-        {
-            get { return insertionPoint; }
         }
 
         public virtual CommandState GetCommandState(ConfigurationNode node)

@@ -226,7 +226,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
     /// <summary>The root of a tree: the configuration file being edited.</summary>
     public class ConfigurationApplicationNode : ConfigurationNode
     {
-        private string configurationFile;
+        private readonly string configurationFile;
 
         public ConfigurationApplicationNode(string configurationFile)
             : base("Application Configuration")
@@ -234,11 +234,9 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
             this.configurationFile = configurationFile;
         }
 
-        [ReadOnly(true)]
         public string ConfigurationFile
         {
             get { return configurationFile; }
-            set { configurationFile = value; }
         }
     }
 
