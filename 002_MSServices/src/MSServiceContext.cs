@@ -173,7 +173,12 @@ namespace MS.Services
 				{
 					throw new XMLRPCInvalidMethodNameException(atomName, ex);
 				}
+				// ServiceProvider renames the values by position from the first one, so P0..Pn go
+				// before the query string's values (a ticket there is read before that).
+				NameValueCollection query = new NameValueCollection(parameters.ParameterCollection);
+				parameters.ParameterCollection.Clear();
 				parameters.ParameterCollection.Add(builder.Parameters);
+				parameters.ParameterCollection.Add(query);
 			}
 			else if (extension == "WS")
 				ReadSOAPEnvelope(request.InputStream);

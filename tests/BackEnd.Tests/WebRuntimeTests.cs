@@ -205,7 +205,8 @@ namespace BackEnd.Tests
         [Fact]
         public void XmlRpcMethodCallNamesTheAtomAndItsParameters()
         {
-            XmlDocument document = Call("Sample.xmlrpc", "<?xml version=\"1.0\"?><methodCall><methodName>GetProduct</methodName>" +
+            // A value of the query string does not take the place of the first positional value.
+            XmlDocument document = Call("Sample.xmlrpc?MSTICKET=", "<?xml version=\"1.0\"?><methodCall><methodName>GetProduct</methodName>" +
                 "<params><param><value><int>3</int></value></param></params></methodCall>").Xml;
             Assert.Contains("Cocoa", document.DocumentElement.InnerText);
         }
