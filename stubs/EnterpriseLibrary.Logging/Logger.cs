@@ -24,14 +24,14 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
 			MachineName = Environment.MachineName;
 		}
 
-		public ICollection<string> Categories { get; set; }
+		public ICollection<string> Categories { get; private set; }
 		public IDictionary<string, object> ExtendedProperties { get; set; }
 		public string Title { get; set; }
 		public string Message { get; set; }
 
 		/// <summary>When the entry was made, in UTC.</summary>
-		public DateTime TimeStamp { get; set; }
-		public string MachineName { get; set; }
+		public DateTime TimeStamp { get; private set; }
+		public string MachineName { get; private set; }
 	}
 
 	public static class Logger

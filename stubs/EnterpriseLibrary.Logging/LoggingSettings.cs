@@ -22,7 +22,6 @@
  *     </categorySources>
  *   </loggingConfiguration>
  */
-using System;
 using System.Collections.Specialized;
 using System.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
@@ -69,11 +68,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging.Configuration
 		public FormatterData()
 		{
 		}
-
-		public FormatterData(string name, Type type)
-			: base(name, type)
-		{
-		}
 	}
 
 	/// <summary>
@@ -87,13 +81,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging.Configuration
 		public CustomFormatterData()
 		{
 			helper = new CustomProviderDataHelper<CustomFormatterData>(this);
-		}
-
-		public CustomFormatterData(string name, Type type)
-		{
-			helper = new CustomProviderDataHelper<CustomFormatterData>(this);
-			Name = name;
-			Type = type;
 		}
 
 		public NameValueCollection Attributes
@@ -155,13 +142,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging.Configuration
 		{
 		}
 
-		public FlatFileTraceListenerData(string name, string fileName, string formatterName)
-			: base(name)
-		{
-			FileName = fileName;
-			Formatter = formatterName;
-		}
-
 		[ConfigurationProperty(fileNameProperty, IsRequired = true)]
 		public string FileName
 		{
@@ -202,11 +182,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging.Configuration
 	public class TraceListenerReferenceData : NamedConfigurationElement
 	{
 		public TraceListenerReferenceData()
-		{
-		}
-
-		public TraceListenerReferenceData(string name)
-			: base(name)
 		{
 		}
 	}
