@@ -94,8 +94,7 @@ namespace MS.Services.DefinitionGenerators
 			sb.Append(GetAtomDefinition(atom));
 			sb.Append("<hr></font><br><br>" + 
 				"<Blockquote>");
-			// Throws if Description is null, because only its length is checked.
-			if(atom.Description.Length >0)
+			if(!string.IsNullOrEmpty(atom.Description))
 			{
 				sb.Append("<b>Description:</b> <font color=\"black\">");
 				sb.Append(atom.Description);
