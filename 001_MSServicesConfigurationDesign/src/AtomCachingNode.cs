@@ -102,7 +102,7 @@ namespace MS.Services.Configuration.Design
         /// Gets or sets the ClientExpiration
         /// </summary>
         [SRCategory("CategoryGeneral", typeof(Properties.Resources))]
-        [SRDescription("AtomCachingNodeclientExpirationDescription", typeof(Properties.Resources))]
+        [SRDescription("AtomCachingNodeClientExpirationDescription", typeof(Properties.Resources))]
         public int ClientExpiration
         {
             get

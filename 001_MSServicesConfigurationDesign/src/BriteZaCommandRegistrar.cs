@@ -169,18 +169,18 @@ namespace MS.Services.Configuration.Design
         #region MS.Services.Configuration.Design.RSSFieldMapping
         /// <summary>
         /// Adds one menu entry per RSS item field to RSSGeneratorNode, seven in all. The enum name
-        /// becomes the mapping title; for example, RSSItemField.Title gives "Title". Renaming an
+        /// becomes the mapping title; for example, RSSItemField.title gives "title". Renaming an
         /// enum member therefore changes the title that is written.
         /// </summary>
         private void AddRSSFieldMappingCommand()
         {
-            AddRSSFieldMappingItemCommand(Resources.RSSTitleCommandText, RSSItemField.Title.ToString());
-            AddRSSFieldMappingItemCommand(Resources.RSSLinkCommandText, RSSItemField.Link.ToString());
-            AddRSSFieldMappingItemCommand(Resources.RSSGuidCommandText, RSSItemField.Guid.ToString());
-            AddRSSFieldMappingItemCommand(Resources.RSSDescriptionCommandText, RSSItemField.Description.ToString());
-            AddRSSFieldMappingItemCommand(Resources.RSSDateCommandText, RSSItemField.Date.ToString());
-            AddRSSFieldMappingItemCommand(Resources.RSSCategoryCommandText, RSSItemField.Category.ToString());
-            AddRSSFieldMappingItemCommand(Resources.RSSAuthorCommandText, RSSItemField.Author.ToString());
+            AddRSSFieldMappingItemCommand(Resources.RSSTitleCommandText, RSSItemField.title.ToString());
+            AddRSSFieldMappingItemCommand(Resources.RSSLinkCommandText, RSSItemField.link.ToString());
+            AddRSSFieldMappingItemCommand(Resources.RSSGuidCommandText, RSSItemField.guid.ToString());
+            AddRSSFieldMappingItemCommand(Resources.RSSDescriptionCommandText, RSSItemField.description.ToString());
+            AddRSSFieldMappingItemCommand(Resources.RSSDateCommandText, RSSItemField.date.ToString());
+            AddRSSFieldMappingItemCommand(Resources.RSSCategoryCommandText, RSSItemField.category.ToString());
+            AddRSSFieldMappingItemCommand(Resources.RSSAuthorCommandText, RSSItemField.author.ToString());
         }
 
         /// <summary>

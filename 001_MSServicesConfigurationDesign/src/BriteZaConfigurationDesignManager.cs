@@ -144,7 +144,7 @@ namespace MS.Services.Configuration.Design
 
 			// Update Node References
 			Microsoft.Practices.EnterpriseLibrary.Configuration.Design.IConfigurationUIHierarchy hierarchy = Microsoft.Practices.EnterpriseLibrary.Configuration.Design.ServiceHelper.GetCurrentHierarchy( serviceProvider );
-			System.Collections.ICollection services = hierarchy.FindNodesByType( typeof( BriteZaSettingsNode ) );
+			var services = hierarchy.FindNodesByType( typeof( BriteZaSettingsNode ) );
 			// Each settings node is bound by name to the first cache manager and symmetric
 			// provider whose name matches. When nothing matches, the reference properties are not
 			// assigned.
@@ -190,10 +190,10 @@ namespace MS.Services.Configuration.Design
 		/// </summary>
 		public static void UpdateNodeReferences( Microsoft.Practices.EnterpriseLibrary.Configuration.Design.IConfigurationUIHierarchy hierarchy )
 		{
-			System.Collections.ICollection services = hierarchy.FindNodesByType( typeof( ServiceProviderNode ) );
+			var services = hierarchy.FindNodesByType( typeof( ServiceProviderNode ) );
 			foreach ( ServiceProviderNode service in services )
 			{
-				System.Collections.ICollection dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
+				var dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
 				if ( dbglist != null )
 				{
 					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in dbglist )
@@ -210,7 +210,7 @@ namespace MS.Services.Configuration.Design
 			services = hierarchy.FindNodesByType( typeof( AtomNode ) );
 			foreach ( AtomNode service in services )
 			{
-				System.Collections.ICollection loglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Logging.Configuration.Design.Sources.TraceSourceNode ) );
+				var loglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Logging.Configuration.Design.Sources.TraceSourceNode ) );
 				if ( loglist != null )
 				{
 					foreach ( Microsoft.Practices.EnterpriseLibrary.Logging.Configuration.Design.Sources.TraceSourceNode node in loglist )
@@ -227,7 +227,7 @@ namespace MS.Services.Configuration.Design
 			services = hierarchy.FindNodesByType( typeof( DatabaseExecutorNode ) );
 			foreach ( DatabaseExecutorNode service in services )
 			{
-				System.Collections.ICollection dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
+				var dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
 				if ( dbglist != null )
 				{
 					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in dbglist )
@@ -244,7 +244,7 @@ namespace MS.Services.Configuration.Design
 			services = hierarchy.FindNodesByType( typeof( SQLExecutorNode ) );
 			foreach ( SQLExecutorNode service in services )
 			{
-				System.Collections.ICollection dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
+				var dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
 				if ( dbglist != null )
 				{
 					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in dbglist )
@@ -261,7 +261,7 @@ namespace MS.Services.Configuration.Design
 			services = hierarchy.FindNodesByType( typeof( DatabaseShieldNode ) );
 			foreach ( DatabaseShieldNode service in services )
 			{
-				System.Collections.ICollection dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
+				var dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
 				if ( dbglist != null )
 				{
 					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in dbglist )
@@ -278,7 +278,7 @@ namespace MS.Services.Configuration.Design
 			services = hierarchy.FindNodesByType( typeof( SQLShieldNode ) );
 			foreach ( SQLShieldNode service in services )
 			{
-				System.Collections.ICollection dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
+				var dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
 				if ( dbglist != null )
 				{
 					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in dbglist )
@@ -295,7 +295,7 @@ namespace MS.Services.Configuration.Design
 			services = hierarchy.FindNodesByType( typeof( DatabaseValidatorNode ) );
 			foreach ( DatabaseValidatorNode service in services )
 			{
-				System.Collections.ICollection dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
+				var dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
 				if ( dbglist != null )
 				{
 					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in dbglist )
@@ -312,7 +312,7 @@ namespace MS.Services.Configuration.Design
 			services = hierarchy.FindNodesByType( typeof( SQLValidatorNode ) );
 			foreach ( SQLValidatorNode service in services )
 			{
-				System.Collections.ICollection dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
+				var dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
 				if ( dbglist != null )
 				{
 					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in dbglist )
@@ -330,7 +330,7 @@ namespace MS.Services.Configuration.Design
 			services = hierarchy.FindNodesByType( typeof( ShieldLinkNode ) );
 			foreach ( ShieldLinkNode service in services )
 			{
-				System.Collections.ICollection dbglist = hierarchy.FindNodesByType( typeof( ShieldNode ) );
+				var dbglist = hierarchy.FindNodesByType( typeof( ShieldNode ) );
 				if ( dbglist != null )
 				{
 					foreach ( ShieldNode node in dbglist )

@@ -62,7 +62,7 @@ namespace MS.Services.Configuration.Design
         {
             // The node type is picked from the data's runtime type; when no node is registered for
             // that type, nothing is added and null is returned.
-            ConfigurationNode shieldNode = NodeCreationService.CreateNodeByDataType(data.GetType(), data);
+            ConfigurationNode shieldNode = NodeCreationService.CreateNodeByDataType(data.GetType(), new object[] { data });
 
             if (shieldNode != null)
             {
@@ -117,7 +117,7 @@ namespace MS.Services.Configuration.Design
 
                 foreach (DefinitionGeneratorData defGenData in data.DefinitionGenerators)
                 {
-                    ConfigurationNode defGenNode = NodeCreationService.CreateNodeByDataType(defGenData.GetType(), defGenData);
+                    ConfigurationNode defGenNode = NodeCreationService.CreateNodeByDataType(defGenData.GetType(), new object[] { defGenData });
 
                     definitionGeneratorsNode.AddNode(defGenNode);
                 }
@@ -138,7 +138,7 @@ namespace MS.Services.Configuration.Design
             if (!String.IsNullOrEmpty(atomData.ExecutorName))
             {
                 ExecutorData executorData = atomData.ExecutorData;
-                ConfigurationNode executorNode = NodeCreationService.CreateNodeByDataType(executorData.GetType(), executorData);
+                ConfigurationNode executorNode = NodeCreationService.CreateNodeByDataType(executorData.GetType(), new object[] { executorData });
 
                 if (executorNode != null)
                 {

@@ -6,7 +6,6 @@ using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using MS.Services.Configuration.Design.Properties;
 using Microsoft.Practices.EnterpriseLibrary.Configuration.Design.Validation;
 using System.Security.Cryptography;
-using MS.Services.MSBase.Configuration.Design;
 using MS.Services.Generators;
 
 

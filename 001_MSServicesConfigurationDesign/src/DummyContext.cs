@@ -58,6 +58,11 @@ namespace MS.Services.Configuration.Design
 			get { throw new Exception("Extension property is not supported."); }
 		}
 
+		public string PageName
+		{
+			get { throw new Exception("PageName property is not supported."); }
+		}
+
 		public string ServiceName
 		{
 			get { throw new Exception("ServiceName property is not supported."); }

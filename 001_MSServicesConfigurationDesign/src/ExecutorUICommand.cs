@@ -19,7 +19,7 @@ namespace MS.Services.Configuration.Design
 			: base( serviceProvider, text, 
 				string.Format( Properties.Resources.GenericCommandLongText, text ), 
 				Microsoft.Practices.EnterpriseLibrary.Configuration.Design.CommandState.Enabled, 
-				Microsoft.Practices.EnterpriseLibrary.Configuration.Design.NodeMultiplicity.Single, 
+				Microsoft.Practices.EnterpriseLibrary.Configuration.Design.NodeMultiplicity.Disallow, 
 				new Microsoft.Practices.EnterpriseLibrary.Configuration.Design.AddChildNodeCommand( serviceProvider, nodeType ), 
 				nodeType,
 				Shortcut.None,

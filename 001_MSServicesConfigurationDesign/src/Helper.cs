@@ -1,19 +1,13 @@
 using System;
 using System.Text;
 using Microsoft.Practices.EnterpriseLibrary.Configuration;
-using MS.Services.Configuration.AccessControl;
 using MS.Services;
 using MS.Services.Configuration.Design;
 using Microsoft.Practices.EnterpriseLibrary.Configuration.Design;
 using System.Collections;
 using System.Data;
 using System.Data.SqlClient;
-using MS.Services.Configuration.Authenticators;
 using MS.Services.Configuration.Executors;
-using MS.Services.Configuration.Generators;
-using MS.Services.Configuration.Authenticators.Design;
-using MS.Services.Configuration.Executors.Design;
-using MS.Services.Configuration.Generators.Design;
 using MS.Services.Configuration.Design.DefinitionGenerators;
 using System.Windows.Forms;
 using Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design;
@@ -21,7 +15,6 @@ using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using MS.Services.Configuration;
 using System.Net;
 using MS.Services.Configuration.Shields;
-using MS.Services.Configuration.Shields.Design;
 
 
 namespace MS.Services.Configuration.Design
@@ -383,20 +376,20 @@ namespace MS.Services.Configuration.Design
                         switch(direction)
                         {
                         case 1: 
-                                paramData.Direction = MS.Services.ParameterDirection.In; break;
+                                paramData.Direction = MS.Services.ParameterDirection.Input; break;
                         case 2: 
-                                paramData.Direction = MS.Services.ParameterDirection.Out; break;
+                                paramData.Direction = MS.Services.ParameterDirection.Output; break;
                         case 3: 
-                                paramData.Direction = MS.Services.ParameterDirection.InOut; break;
+                                paramData.Direction = MS.Services.ParameterDirection.InputOutput; break;
                         case 4:
                                 paramData.Direction = MS.Services.ParameterDirection.Return; break;
                         default:
-                                paramData.Direction = MS.Services.ParameterDirection.In; break;
+                                paramData.Direction = MS.Services.ParameterDirection.Input; break;
                         }
 
                         // Only input parameters keep the nullability read from the database. Out,
                         // InOut and Return parameters are always marked nullable.
-                        paramData.IsNullable = (paramData.Direction != MS.Services.ParameterDirection.In ? true : isNullable);
+                        paramData.IsNullable = (paramData.Direction != MS.Services.ParameterDirection.Input ? true : isNullable);
                         al.Add(paramData);
 
                     }
@@ -456,15 +449,15 @@ namespace MS.Services.Configuration.Design
         {
             switch (type)
             {
-                case SqlType.bigint: return ParameterTypeType.Long;
-                case SqlType.binary: return ParameterTypeType.Bytes;
-                case SqlType.image: return ParameterTypeType.Bytes;
+                case SqlType.bigint: return ParameterTypeType.Int64;
+                case SqlType.binary: return ParameterTypeType.Binary;
+                case SqlType.image: return ParameterTypeType.Binary;
                 case SqlType.bit: return ParameterTypeType.Boolean;
                 case SqlType.@char: return ParameterTypeType.Char;
                 case SqlType.datetime: return ParameterTypeType.DateTime;
                 case SqlType.@decimal: return ParameterTypeType.Decimal;
                 case SqlType.@float: return ParameterTypeType.Double;
-                case SqlType.@int: return ParameterTypeType.Int;
+                case SqlType.@int: return ParameterTypeType.Int32;
                 case SqlType.money: return ParameterTypeType.Decimal;
                 case SqlType.nchar: return ParameterTypeType.Char;
                 case SqlType.ntext: return ParameterTypeType.String;
@@ -472,16 +465,16 @@ namespace MS.Services.Configuration.Design
                 case SqlType.numeric: return ParameterTypeType.Decimal;
                 case SqlType.real: return ParameterTypeType.Float;
                 case SqlType.smalldatetime: return ParameterTypeType.DateTime;
-                case SqlType.smallint: return ParameterTypeType.Short;
+                case SqlType.smallint: return ParameterTypeType.Int16;
                 case SqlType.smallmoney: return ParameterTypeType.Decimal;
                 case SqlType.sql_variant: return ParameterTypeType.String;
                 case SqlType.sysname: return ParameterTypeType.String;
                 case SqlType.text: return ParameterTypeType.String;
                 case SqlType.tinyint: return ParameterTypeType.Byte;
                 case SqlType.uniqueidentifier: return ParameterTypeType.String;
-                case SqlType.varbinary: return ParameterTypeType.Bytes;
+                case SqlType.varbinary: return ParameterTypeType.Binary;
                 case SqlType.varchar: return ParameterTypeType.String;
-                case SqlType.timestamp: return ParameterTypeType.TimeSpan;
+                case SqlType.timestamp: return ParameterTypeType.TimeStamp;
                 default: throw new System.ArgumentException("Unknown Sql Type");
             }
 
@@ -496,7 +489,7 @@ namespace MS.Services.Configuration.Design
         {
             switch (type)
             {
-                case ParameterTypeType.Bytes: return SqlType.binary;
+                case ParameterTypeType.Binary: return SqlType.binary;
                 case ParameterTypeType.Boolean: return SqlType.bit;
                 case ParameterTypeType.Byte: return SqlType.tinyint;
                 case ParameterTypeType.Char: return SqlType.@char;
@@ -504,11 +497,11 @@ namespace MS.Services.Configuration.Design
                 case ParameterTypeType.DateTime: return SqlType.datetime;
                 case ParameterTypeType.Decimal: return SqlType.@decimal;
                 case ParameterTypeType.Double: return SqlType.@float;
-                case ParameterTypeType.Int: return SqlType.@int;
-                case ParameterTypeType.Long: return SqlType.bigint;
-                case ParameterTypeType.Short: return SqlType.smallint;
+                case ParameterTypeType.Int32: return SqlType.@int;
+                case ParameterTypeType.Int64: return SqlType.bigint;
+                case ParameterTypeType.Int16: return SqlType.smallint;
                 case ParameterTypeType.String: return SqlType.varchar;
-                case ParameterTypeType.TimeSpan: return SqlType.timestamp;
+                case ParameterTypeType.TimeStamp: return SqlType.timestamp;
                 default: throw new System.ArgumentException("Unknown Parameter Type");
             }
 
@@ -521,13 +514,13 @@ namespace MS.Services.Configuration.Design
         public static ParameterTypeType GetParameterTypeFromDotNetType(System.Type type)
         {
             if (type.Equals(System.Type.GetType("System.Int64")) || type.Equals(System.Type.GetType("System.Int64&")))
-                return ParameterTypeType.Long;
+                return ParameterTypeType.Int64;
 
             if (type.Equals(System.Type.GetType("System.Int32")) || type.Equals(System.Type.GetType("System.Int32&")))
-                return ParameterTypeType.Int;
+                return ParameterTypeType.Int32;
 
             if (type.Equals(System.Type.GetType("System.Int16")) || type.Equals(System.Type.GetType("System.Int16&")))
-                return ParameterTypeType.Short;
+                return ParameterTypeType.Int16;
 
             if (type.Equals(System.Type.GetType("System.Decimal")) || type.Equals(System.Type.GetType("System.Decimal&")))
                 return ParameterTypeType.Decimal;
@@ -561,10 +554,10 @@ namespace MS.Services.Configuration.Design
 
             atomData = NewAtom(Properties.Resources.UserAtomName);
             atomData.Parameters.Add(
-                NewParameter(Properties.Resources.Name, 20, MS.Services.ParameterDirection.In));
+                NewParameter(Properties.Resources.Name, 20, MS.Services.ParameterDirection.Input));
 
             atomData.Parameters.Add(
-                NewParameter(Properties.Resources.Password, 20, MS.Services.ParameterDirection.In));
+                NewParameter(Properties.Resources.Password, 20, MS.Services.ParameterDirection.Input));
 
             atomData.Parameters.Add(
                 NewParameter(Properties.Resources.Ticket, 40, MS.Services.ParameterDirection.Return));

@@ -27,7 +27,7 @@ namespace MS.Services.Configuration.Design
       this(new JSONGeneratorData(Properties.Resources.JSONGenerator))
     {
       this.indentation = false;
-      this.requestMethod = RequestMethod.None;
+      this.requestMethod = RequestMethod.Post;
       this.mapFieldsToRecords = false;
     }
 

@@ -1,4 +1,3 @@
-using MS.Services.Configuration.Validators;
 using System.Collections.Generic;
 using Microsoft.Practices.EnterpriseLibrary.Configuration.Design;
 using System.Drawing;

@@ -40,11 +40,11 @@ namespace MS.Services.Configuration.Design
             this.@default = data.Default;
             this.direction = data.Direction;
             this._isNullable = data.IsNullable;
-            // An empty or null map string means no mapping: type String with an empty name.
+            // An empty or null map string means no mapping: type Empty with an empty name.
             // Otherwise the parsed MapTo supplies both.
             if (string.IsNullOrEmpty(data.MapToString))
             {
-                this.mapToType = MS.Services.ParameterMapToType.String;
+                this.mapToType = MS.Services.ParameterMapToType.Empty;
                 this.mapToName = string.Empty;
             }
             else
@@ -161,7 +161,7 @@ namespace MS.Services.Configuration.Design
                 parameterData.IsNullable = this.IsNullable;
                 // String is the "no mapping" value, so any map name entered with type String is
                 // dropped on save.
-                if (this.mapToType == ParameterMapToType.String)
+                if (this.mapToType == ParameterMapToType.Empty)
                 {
                     parameterData.MapToString = null;
                 }

@@ -77,7 +77,7 @@ namespace MS.Services.Configuration.Design
         /// Property to get and set Image Link
         /// </summary>
         [SRCategory("CategoryGeneral", typeof(Resources))]
-        [SRDescription("imageLink", typeof(Resources))]
+        [SRDescription("RSSGeneratorImageLink", typeof(Resources))]
         public string ImageLink
         {
             // Plain field access. As with the other feed and image properties, a value set here is
@@ -96,7 +96,7 @@ namespace MS.Services.Configuration.Design
         /// Property to get and set Image URL
         /// </summary>
         [SRCategory("CategoryGeneral", typeof(Resources))]
-        [SRDescription("imageURL", typeof(Resources))]
+        [SRDescription("RSSGeneratorImageURL", typeof(Resources))]
         public string ImageURL
         {
             get
@@ -112,7 +112,7 @@ namespace MS.Services.Configuration.Design
         /// <summary>
         /// Property to get and set Image Title
         /// </summary>
-        [SRDescription("imageTitle", typeof(Resources))]
+        [SRDescription("RSSGeneratorImageTitle", typeof(Resources))]
         [SRCategory("CategoryGeneral", typeof(Resources))]
         public string ImageTitle
         {
@@ -129,7 +129,7 @@ namespace MS.Services.Configuration.Design
         /// <summary>
         /// Property to get and set Feed Description
         /// </summary>
-        [SRDescription("feedDescription", typeof(Resources))]
+        [SRDescription("RSSGeneratorFeedDescription", typeof(Resources))]
         [SRCategory("CategoryGeneral", typeof(Resources))]
         public string FeedDescription
         {
@@ -147,7 +147,7 @@ namespace MS.Services.Configuration.Design
         /// Property to get and set Feed Language
         /// </summary>
         [SRCategory("CategoryGeneral", typeof(Resources))]
-        [SRDescription("feedLanguage", typeof(Resources))]
+        [SRDescription("RSSGeneratorFeedLanguage", typeof(Resources))]
         public string FeedLanguage
         {
             get
@@ -164,7 +164,7 @@ namespace MS.Services.Configuration.Design
         /// Property to get and set Feed Creator
         /// </summary>
         [SRCategory("CategoryGeneral", typeof(Resources))]
-        [SRDescription("feedCreator", typeof(Resources))]
+        [SRDescription("RSSGeneratorFeedCreator", typeof(Resources))]
         public string FeedCreator
         {
             get
@@ -180,7 +180,7 @@ namespace MS.Services.Configuration.Design
         /// <summary>
         /// Property to get and set Feed Copyrights
         /// </summary>
-        [SRDescription("feedCopyrights", typeof(Resources))]
+        [SRDescription("RSSGeneratorFeedCopyrights", typeof(Resources))]
         [SRCategory("CategoryGeneral", typeof(Resources))]
         public string FeedCopyrights
         {
@@ -197,7 +197,7 @@ namespace MS.Services.Configuration.Design
         /// <summary>
         /// Property to get and set Feed Link Advertisement
         /// </summary>
-        [SRDescription("feedLinkAds", typeof(Resources))]
+        [SRDescription("RSSGeneratorFeedLinkAds", typeof(Resources))]
         [SRCategory("CategoryGeneral", typeof(Resources))]
         public string FeedLinkAds
         {
@@ -214,7 +214,7 @@ namespace MS.Services.Configuration.Design
         /// <summary>
         /// Property to get and set Feed Link
         /// </summary>
-        [SRDescription("feedLink", typeof(Resources))]
+        [SRDescription("RSSGeneratorFeedLink", typeof(Resources))]
         [SRCategory("CategoryGeneral", typeof(Resources))]
         public string FeedLink
         {
@@ -232,7 +232,7 @@ namespace MS.Services.Configuration.Design
         /// Property to get and set Feed Title
         /// </summary>
         [SRCategory("CategoryGeneral", typeof(Resources))]
-        [SRDescription("feedTitle", typeof(Resources))]
+        [SRDescription("RSSGeneratorFeedTitle", typeof(Resources))]
         public string FeedTitle
         {
             get
@@ -302,8 +302,8 @@ namespace MS.Services.Configuration.Design
                 foreach (ConfigurationNode node in Nodes)
                 {
                     // A child counts as the title only when its node name equals the enum name of
-                    // RSSItemField.Title, compared ordinally and case-sensitively.
-                    if (node.Name == RSSItemField.Title.ToString())
+                    // RSSItemField.title, compared ordinally and case-sensitively.
+                    if (node.Name == RSSItemField.title.ToString())
                     {
                         foundTitle = true;
                         break;

@@ -30,11 +30,11 @@ namespace MS.Services.Configuration.Design
                   text,
                   string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.GenericCommandLongText, text),
                   CommandState.Enabled,
-                  NodeMultiplicity.Single,
+                  NodeMultiplicity.Disallow,
                   new RSSNameValueCommand(serviceProvider, title),
                   typeof(NameValueNode),
                   Shortcut.None,
-                  InsertionPoint.Last, 
+                  InsertionPoint.New, 
                   null)
           {
               // Kept for the command's own use; the same provider and title also go to the

@@ -43,6 +43,7 @@ namespace MS.Services.Configuration.Design
 		ConnectionStringSettingsNode credentialInfoProviderDatabaseNode;
 
 		string credentialInfoProvider;
+		string authorizationInfoProvider;
 
 		/// <summary>
 		/// The base constructor runs first and fills every field from a default data object, so the
@@ -65,6 +66,7 @@ namespace MS.Services.Configuration.Design
 
 			this.credentialInfoProvider = "";
 			this.credentialInfoProviderDatabase = "";
+			this.authorizationInfoProvider = "MS.Services.MSAuthorizationInfo, MS.Services";
 		}
 
 		public ServiceProviderNode( ServiceProviderData data ) : base( data.Name )
@@ -92,6 +94,7 @@ namespace MS.Services.Configuration.Design
 
 			this.credentialInfoProvider = data.CredentialInfoProvider;
 			this.credentialInfoProviderDatabase = data.CredentialInfoProviderDatabase;
+			this.authorizationInfoProvider = data.AuthorizationInfoProviderName;
 		}
 
 
@@ -111,6 +114,16 @@ namespace MS.Services.Configuration.Design
 			 set { this.credentialInfoProvider = value; }
 		}
 
+
+		/// The runtime creates the service's ticket and roles holder from this "Type, Assembly".
+		[SRCategory( "UserCategoryProperties", typeof( Resources ) )]
+		[Editor( typeof( TypeSelectorEditor ), typeof( System.Drawing.Design.UITypeEditor ) )]
+		[BaseType( typeof( IAuthorizationInfo ) )]
+		public String AuthorizationInfoProvider
+		{
+			get { return this.authorizationInfoProvider; }
+			set { this.authorizationInfoProvider = value; }
+		}
 
 		[SRCategory( "UserCategoryProperties", typeof( Resources ) )]
 		[SRDescription( "CredentialDatabasePropertyDescription", typeof( Resources ) )]
@@ -310,6 +323,7 @@ namespace MS.Services.Configuration.Design
 						UserRolesProviderName = this.UserRolesProvider,
 						UseBasicAuthentication = this.UseBasicAuthentication,
 						CredentialInfoProvider = this.CredentialInfoProvider,
+						AuthorizationInfoProviderName = this.AuthorizationInfoProvider,
 						CredentialInfoProviderDatabase = this.CredentialInfoProviderDatabase != null
 							? this.CredentialInfoProviderDatabaseName
 							: ""

@@ -52,12 +52,12 @@ namespace MS.Services.Configuration.Design
 
             switch (data.ParameterMappingType)
             {
-                case ShieldParameterMapToType.Request:
+                case ShieldParameterMapToType.AtomParameter:
                 {
                     this.parameterName = data.Value;
                     break;
                 }
-                case ShieldParameterMapToType.Credentials:
+                case ShieldParameterMapToType.Credential:
                 {
                     this.credentialInformation = data.Value;
                     break;
@@ -72,7 +72,7 @@ namespace MS.Services.Configuration.Design
                     this.headerValue = data.Value;
                     break;
                 }
-                case ShieldParameterMapToType.Static:
+                case ShieldParameterMapToType.StaticValue:
                 {
                     this.staticValue = data.Value;
                     break;
@@ -212,12 +212,12 @@ namespace MS.Services.Configuration.Design
                 // it.
                 switch (this.ParameterMappingType)
                 {
-                    case ShieldParameterMapToType.Request:
+                    case ShieldParameterMapToType.AtomParameter:
                         {
                             data.Value = this.ParameterName;
                             break;
                         }
-                    case ShieldParameterMapToType.Credentials:
+                    case ShieldParameterMapToType.Credential:
                         {
                             data.Value = this.credentialInformation;
                             break;
@@ -232,7 +232,7 @@ namespace MS.Services.Configuration.Design
                             data.Value = this.HeaderValue;
                             break;
                         }
-                    case ShieldParameterMapToType.Static:
+                    case ShieldParameterMapToType.StaticValue:
                         {
                             data.Value = this.StaticValue;
                             break;
@@ -258,7 +258,7 @@ namespace MS.Services.Configuration.Design
             // fields are filled.
             switch (this.ParameterMappingType)
             {
-                case ShieldParameterMapToType.Request:
+                case ShieldParameterMapToType.AtomParameter:
                     {
                         if (string.IsNullOrEmpty(parameterName))
                         {
@@ -268,7 +268,7 @@ namespace MS.Services.Configuration.Design
                         }
                         break;
                     }
-                case ShieldParameterMapToType.Credentials:
+                case ShieldParameterMapToType.Credential:
                     {
                         if (string.IsNullOrEmpty(credentialInformation))
                         {
@@ -292,7 +292,7 @@ namespace MS.Services.Configuration.Design
                         }
                         break;
                     }
-                case ShieldParameterMapToType.Static:
+                case ShieldParameterMapToType.StaticValue:
                     {
                         if (string.IsNullOrEmpty(staticValue))
                         {

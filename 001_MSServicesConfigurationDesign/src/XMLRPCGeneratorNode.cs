@@ -1,4 +1,3 @@
-using MS.Services.Configuration.Generators;
 using Microsoft.Practices.EnterpriseLibrary.Configuration.Design;
 using MS.Services.Generators;
 using System.ComponentModel;
@@ -28,7 +27,7 @@ namespace MS.Services.Configuration.Design
             : this(new XMLRPCGeneratorData(Resources.XMLRPCGenerator))
         {
             this.indentation = false;
-            intTypeString = XMLRPCIntType.intEx;
+            intTypeString = XMLRPCIntType.Int;
         }
 
         /// <summary>

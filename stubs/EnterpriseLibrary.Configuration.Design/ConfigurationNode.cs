@@ -88,7 +88,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
             if (node == null) throw new ArgumentNullException("node");
             string unique = node.Name;
             for (int i = 1; nodes[unique] != null; i++) unique = node.Name + " " + i;
-            node.Name = unique;
+            if (unique != node.Name) node.Name = unique;
             ConfigurationNodeChangedEventArgs e = new ConfigurationNodeChangedEventArgs(node);
             OnChildAdding(e);
             node.parent = this;

@@ -1,9 +1,6 @@
 using System;
-using MS.Services.Generators.ProxyClasses;
 using Microsoft.Practices.EnterpriseLibrary.Configuration.Design;
-using MS.Services.Configuration.Generators;
 using System.ComponentModel;
-using MS.Services.Configuration.DefinitionGeneratos;
 using System.Drawing;
 using System.Drawing.Design;
 using MS.Services.Configuration.Design.Properties;
