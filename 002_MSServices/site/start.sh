@@ -28,6 +28,9 @@ fi
 if [ -z "${SITE_NO_DB:-}" ] && [ -f "$root/002_MSServices/db/setup.sh" ]; then
   bash "$root/002_MSServices/db/setup.sh"
 fi
+if [ -z "${SITE_NO_DB:-}" ]; then
+  bash "$root/002_MSServices/mq/setup.sh"
+fi
 mkdir -p "$site/bin"
 cp "$root/sample/bin/$configuration/net48/"*.dll "$site/bin/"
 
@@ -60,7 +63,10 @@ http {
 EOF
 # The site's relative data file names resolve from its folder.
 cd "$site"
-nohup fastcgi-mono-server4 "/applications=/:$site" "/socket=tcp:127.0.0.1:$fcgi" > "$run/fastcgi.log" 2>&1 &
+# Visual Basic scripts compile through stubs/vbnc (Mono runs "vbnc").
+# The MSMQ executor's queues live in RabbitMQ (002_MSServices/mq/setup.sh).
+export MONO_MESSAGING_PROVIDER="Mono.Messaging.RabbitMQ.RabbitMQMessagingProvider,Mono.Messaging.RabbitMQ, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756"
+PATH="$root/stubs/vbnc:$PATH" nohup fastcgi-mono-server4 "/applications=/:$site" "/socket=tcp:127.0.0.1:$fcgi" > "$run/fastcgi.log" 2>&1 &
 echo $! > "$run/fastcgi.pid"
 nginx -c "$run/nginx.conf" -p "$run"
 

@@ -237,8 +237,7 @@ namespace MS.Services
 				// already holds otherwise.
 				if (atom.CachingData.ClientExpiration > 0)
 					context.ClientExpires(atom.CachingData.ClientExpiration);
-				// The generator was never started on this path; reading its MIME type relies on an
-				// earlier SetGenerator call in this instance.
+				SetGenerator();
 				context.ContentType = generator.MimeType;
 				Log(context, true);
 
@@ -689,7 +688,8 @@ namespace MS.Services
 			foreach (ValidatorData valData in parameter.Validators)
 			{
 				IValidator validator = ValidatorFactory.CreateValidator(parameter, valData.Name);
-				validator.Validate(parameter, result, spd.Name, atom.Name, settings.CacheName);
+				if (!validator.Validate(parameter, result, spd.Name, atom.Name, settings.CacheName))
+					throw new ParameterException(parameter.Name, string.Format(Properties.Resources.ParameterValidationException, result), null);
 			}
 			return result;
 		}

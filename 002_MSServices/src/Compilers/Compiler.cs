@@ -47,13 +47,13 @@ namespace MS.Services.Compilers
 
             Assembly msExecsAssembly = data.GetType().Assembly;
 
-            string assemblyPath = msExecsAssembly.CodeBase.Substring(8);
+            string assemblyPath = new Uri(msExecsAssembly.CodeBase).LocalPath.Replace('\\', '/');
             int index = assemblyPath.LastIndexOf("/");
             // CodeBase uses forward slashes, so the directory is found by the last "/". With no
             // slash the whole path is used as the directory.
             string assemblyDirectory = index > 0 ? assemblyPath.Substring(0, index) : assemblyPath;
 
-            options.ReferencedAssemblies.Add("system.dll");
+            options.ReferencedAssemblies.Add("System.dll");
             options.ReferencedAssemblies.Add("System.Configuration.dll");
             // Referencing the assembly of the data object lets scripts see the script interfaces
             // it defines.
@@ -134,14 +134,14 @@ namespace MS.Services.Compilers
 
                 Assembly msExecsAssembly = data.GetType().Assembly;
 
-                string assemblyPath = msExecsAssembly.CodeBase.Substring(8);
+                string assemblyPath = new Uri(msExecsAssembly.CodeBase).LocalPath.Replace('\\', '/');
                 int index = assemblyPath.LastIndexOf("/");
                 string assemblyDirectory = index > 0 ? assemblyPath.Substring(0, index) : assemblyPath;
                 
                 // Stricter than Compile: here any warning makes the check fail.
                 options.TreatWarningsAsErrors = true;
 
-                options.ReferencedAssemblies.Add("system.dll");
+                options.ReferencedAssemblies.Add("System.dll");
                 options.ReferencedAssemblies.Add("System.Configuration.dll");
                 options.ReferencedAssemblies.Add(assemblyPath);
                 options.ReferencedAssemblies.Add(assemblyDirectory + "/Microsoft.Practices.EnterpriseLibrary.Common.dll");

@@ -6,8 +6,7 @@ using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 namespace MS.Services.Compression
 {
     /// <summary>
-    /// Compresses the response body with raw deflate. The second argument to Deflater is true,
-    /// which means no zlib header, and the data is tagged with the "deflate" content encoding.
+    /// Compresses the response body in the zlib format that the "deflate" content encoding names.
     /// </summary>
     public class DeflateFilter : HttpCompressingFilter
     {
@@ -34,15 +33,15 @@ namespace MS.Services.Compression
                 {
                     case CompressionLevels.Normal:
                     default:
-                        deflater = new Deflater(Deflater.DEFAULT_COMPRESSION, true);
+                        deflater = new Deflater(Deflater.DEFAULT_COMPRESSION, false);
                         break;
 
                     case CompressionLevels.High:
-                        deflater = new Deflater(Deflater.BEST_COMPRESSION, true);
+                        deflater = new Deflater(Deflater.BEST_COMPRESSION, false);
                         break;
 
                     case CompressionLevels.Low:
-                        deflater = new Deflater(Deflater.BEST_SPEED, true);
+                        deflater = new Deflater(Deflater.BEST_SPEED, false);
                         break;
 
                 }
