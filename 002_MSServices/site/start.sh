@@ -1,10 +1,10 @@
 #!/usr/bin/env bash
 # Serves this site: builds the sample generator and MS.Services, prepares the database (db/setup.sh
-# when present), copies the assemblies into bin/ and starts fastcgi-mono-server4 behind nginx on
-# 127.0.0.1:$SITE_PORT. "start.sh stop" stops both.
+# when present) and the message broker (mq/setup.sh), copies the assemblies into bin/ and starts
+# fastcgi-mono-server4 behind nginx on 127.0.0.1:$SITE_PORT. "start.sh stop" stops both.
 # Settings: SITE_PORT (8080), SITE_FASTCGI_PORT (9001), SITE_RUN (folder for pids, logs and the nginx
 # configuration; /tmp/backend-site-$SITE_PORT), CONFIGURATION (Release), SITE_NO_BUILD=1 to use the
-# assemblies already built, SITE_NO_DB=1 to skip the database.
+# assemblies already built, SITE_NO_DB=1 to skip the database and the broker.
 set -euo pipefail
 site="$(cd "$(dirname "$0")" && pwd)"
 root="$(cd "$site/../.." && pwd)"
