@@ -177,28 +177,34 @@ namespace BackEnd.Tests
             BriteZaSettingsNode settings = console.Settings;
             Assert.Equal(before.CacheName, settings.CacheManager.Name);
             Assert.Equal(before.SymmetricEncryptionName, settings.SymmetricAlgorithmProvider.Name);
-            ServiceProviderNode service = console.Find<ServiceProviderNode>(before.DefaultServiceName);
-            Assert.Same(service, settings.DefaultServiceProvider);
-            ServiceProviderData serviceData = before.Services.Get(before.DefaultServiceName);
-            Assert.Equal(serviceData.Atoms.Cast<AtomData>().Select(a => a.Name).OrderBy(n => n),
-                Names(console.Root.Hierarchy.FindNodesByType(service, typeof(AtomNode))).OrderBy(n => n));
-            foreach (AtomData atom in serviceData.Atoms)
+            Assert.Same(console.Find<ServiceProviderNode>(before.DefaultServiceName), settings.DefaultServiceProvider);
+            Assert.Equal(before.Shields.Cast<MS.Services.Configuration.Shields.ShieldData>().Select(d => d.Name).OrderBy(n => n), Names(console.Nodes(settings, "ShieldNode")).OrderBy(n => n));
+            foreach (ServiceProviderData serviceData in before.Services)
             {
-                ConfigurationNode atomNode = console.Root.Hierarchy.FindNodesByType(service, typeof(AtomNode)).Single(n => n.Name == atom.Name);
-                Assert.Equal(atom.ExecutorName, console.Root.Hierarchy.FindNodeByType(atomNode, typeof(ExecutorNode)).Name);
-                Assert.Equal(atom.Generators.Cast<GeneratorData>().Select(g => g.Name).OrderBy(n => n),
-                    Names(console.Root.Hierarchy.FindNodesByType(atomNode, typeof(GeneratorNode))).OrderBy(n => n));
-                Assert.Equal(atom.Parameters.Cast<ParameterData>().Select(p => p.Name),
-                    Names(console.Nodes(atomNode, "ParameterNode")));
+                ServiceProviderNode service = console.Find<ServiceProviderNode>(serviceData.Name);
+                ConfigurationNode[] atoms = console.Nodes(service, "AtomNode");
+                Assert.Equal(serviceData.Atoms.Cast<AtomData>().Select(a => a.Name).OrderBy(n => n), Names(atoms).OrderBy(n => n));
+                foreach (AtomData atom in serviceData.Atoms)
+                {
+                    ConfigurationNode atomNode = atoms.Single(n => n.Name == atom.Name);
+                    Assert.Equal(atom.ExecutorName, console.Nodes(atomNode, "ExecutorNode").Single().Name);
+                    Assert.Equal(atom.Generators.Cast<GeneratorData>().Select(g => g.Name).OrderBy(n => n), Names(console.Nodes(atomNode, "GeneratorNode")).OrderBy(n => n));
+                    Assert.Equal(atom.Parameters.Cast<ParameterData>().Select(p => p.Name), Names(console.Nodes(atomNode, "ParameterNode")));
+                    Assert.Equal(atom.Shields.Cast<MS.Services.Configuration.Shields.ShieldLinkData>().Select(l => l.Name).OrderBy(n => n), Names(console.Nodes(atomNode, "ShieldLinkNode")).OrderBy(n => n));
+                    Assert.Equal(atom.Parameters.Cast<ParameterData>().Sum(p => p.Validators.Count), console.Nodes(atomNode, "ValidatorNode").Length);
+                }
+                Assert.Equal(serviceData.DefinitionGenerators.Count, console.Nodes(service, "DefinitionGeneratorNode").Length);
             }
-            Assert.Equal(serviceData.DefinitionGenerators.Count, console.Nodes(service, "DefinitionGeneratorNode").Length);
 
             console.Save();
 
             BriteZaSettings after = ReadSection(file);
             AssertSameSettings(before, after);
-            Assert.Equal(serviceData.TargetNamespace, after.Services.Get(service.Name).TargetNamespace);
-            Assert.Equal(serviceData.AuthorizationInfoProviderName, after.Services.Get(service.Name).AuthorizationInfoProviderName);
+            foreach (ServiceProviderData serviceData in before.Services)
+            {
+                Assert.Equal(serviceData.TargetNamespace, after.Services.Get(serviceData.Name).TargetNamespace);
+                Assert.Equal(serviceData.AuthorizationInfoProviderName, after.Services.Get(serviceData.Name).AuthorizationInfoProviderName);
+            }
         }
 
         // Everything the site lacks: categories, validators, caching, shields and their links.
