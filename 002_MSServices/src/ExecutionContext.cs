@@ -216,7 +216,9 @@ namespace MS.Services
 			if (!string.IsNullOrEmpty(encryptedTicket) && !string.IsNullOrEmpty(ticket))
 			{
 				this.credentialData = ticket;
-				var hashtable = new Hashtable { { "TICKET", ticket }, { "ENCRYPTEDTICKET", encryptedTicket }, { "MACHINEID", machineId } };
+				// The authorization info reads the service's settings and decrypts the ticket itself.
+				serviceProvider.Service = serviceName;
+				var hashtable = new Hashtable { { "MSCONTEXT", this }, { "TICKET", encryptedTicket }, { "MACHINEID", machineId } };
 				authorizationInfo = serviceProvider.GetAuthorizationInfo(hashtable);
 
 				parameters.CredentialCollection.Add(CredentialValue.UserName.ToString(), authorizationInfo.UserName);

@@ -53,6 +53,21 @@ namespace BackEnd.Tests
             }
         }
 
+        /// <summary>
+        /// The server's answer, an error status included.
+        /// </summary>
+        public static HttpWebResponse Answer(HttpWebRequest request)
+        {
+            try
+            {
+                return (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException ex) when (ex.Response != null)
+            {
+                return (HttpWebResponse)ex.Response;
+            }
+        }
+
         public void Dispose()
         {
             Run("stop");
@@ -100,16 +115,7 @@ namespace BackEnd.Tests
                 using (Stream stream = request.GetRequestStream())
                     stream.Write(data, 0, data.Length);
             }
-            HttpWebResponse response;
-            try
-            {
-                response = (HttpWebResponse)request.GetResponse();
-            }
-            catch (WebException ex) when (ex.Response != null)
-            {
-                response = (HttpWebResponse)ex.Response;
-            }
-            using (response)
+            using (HttpWebResponse response = SiteFixture.Answer(request))
             using (var memory = new MemoryStream())
             {
                 response.GetResponseStream().CopyTo(memory);

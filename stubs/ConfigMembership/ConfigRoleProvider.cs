@@ -1,0 +1,52 @@
+/*
+ * Stand-in for a sign-in service's role store (an ASP.NET role provider), which doesn't run here.
+ * Each user's roles are kept in the provider's own entry of the site's configuration; only
+ * GetRolesForUser, the member the runtime calls, does anything.
+ *
+ *   <roleManager defaultProvider="SampleRoles">
+ *     <providers>
+ *       <add name="SampleRoles" type="ConfigMembership.ConfigRoleProvider, ConfigMembership" roles="alice=Staff, Customer; bob=Customer" />
+ *     </providers>
+ *   </roleManager>
+ */
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Web.Security;
+
+namespace ConfigMembership
+{
+	public class ConfigRoleProvider : RoleProvider
+	{
+		private Dictionary<string, string> roles;
+
+		public override void Initialize(string name, NameValueCollection config)
+		{
+			roles = ConfigMembershipProvider.ReadList(config["roles"]);
+			config.Remove("roles");
+			base.Initialize(name, config);
+		}
+
+		/// <summary>
+		/// A user who is not listed has no roles.
+		/// </summary>
+		public override string[] GetRolesForUser(string username)
+		{
+			string list;
+			if (username == null || !roles.TryGetValue(username, out list))
+				return new string[0];
+			return Array.ConvertAll(list.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries), role => role.Trim());
+		}
+
+		public override string ApplicationName { get; set; }
+		public override void AddUsersToRoles(string[] usernames, string[] roleNames) => throw new NotSupportedException();
+		public override void CreateRole(string roleName) => throw new NotSupportedException();
+		public override bool DeleteRole(string roleName, bool throwOnPopulatedRole) => throw new NotSupportedException();
+		public override string[] FindUsersInRole(string roleName, string usernameToMatch) => throw new NotSupportedException();
+		public override string[] GetAllRoles() => throw new NotSupportedException();
+		public override string[] GetUsersInRole(string roleName) => throw new NotSupportedException();
+		public override bool IsUserInRole(string username, string roleName) => throw new NotSupportedException();
+		public override void RemoveUsersFromRoles(string[] usernames, string[] roleNames) => throw new NotSupportedException();
+		public override bool RoleExists(string roleName) => throw new NotSupportedException();
+	}
+}
