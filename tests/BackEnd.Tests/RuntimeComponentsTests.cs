@@ -120,6 +120,19 @@ namespace BackEnd.Tests
             Assert.Equal("1", answer.Cookies["visits"].Value);
         }
 
+        string Ticket(string user)
+        {
+            string text = Call("Sample.User.txt?Name=" + user + "&Password=" + user + "-secret").Text;
+            return Uri.EscapeDataString(Regex.Match(text, ";ticket;(.*)").Groups[1].Value.Trim());
+        }
+
+        [Fact]
+        public void AParameterMappedToACredentialTakesTheUserOfTheTicket()
+        {
+            Answer answer = Call("Sample.Greeting.txt?name=Ann&MSTICKET=" + Ticket("alice"));
+            Assert.Equal("Hello Ann, guest of Sample (alice)", answer.Headers["X-Greeting"]);
+        }
+
         [Fact]
         public void AVisualBasicScriptRuns()
         {
@@ -221,6 +234,13 @@ namespace BackEnd.Tests
         {
             Assert.Contains("13 is kept for the sample client", Call("Sample.Guarded.txt?number=13", "client=other", "X-Key", "open").Text);
             Assert.Equal("", Call("Sample.Guarded.txt?number=13", "client=sample-client", "X-Key", "open").Text);
+        }
+
+        [Fact]
+        public void AShieldReadsTheUserOfTheTicket()
+        {
+            Assert.Equal("", Call("Sample.Guarded.txt?number=12&MSTICKET=" + Ticket("alice")).Text);
+            Assert.Contains("bob is not on the staff", Call("Sample.Guarded.txt?number=12&MSTICKET=" + Ticket("bob")).Text);
         }
 
         // Caching
