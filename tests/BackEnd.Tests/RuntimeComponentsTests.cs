@@ -100,6 +100,25 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void TheFileExecutorWritesARawFileFromTheCacheUntilTheFileChanges()
+        {
+            string name = "page-" + Unique();
+            string file = Path.Combine(SiteFolder, "App_Data", name + ".txt");
+            try
+            {
+                File.WriteAllText(file, "first");
+                Assert.Equal("first", Call("Sample.Page.txt?name=" + name).Text);
+                File.WriteAllText(file, "second");
+                File.SetLastWriteTimeUtc(file, DateTime.UtcNow.AddSeconds(2));
+                Assert.Equal("second", Call("Sample.Page.txt?name=" + name).Text);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void TheStoredProcedureAtomAnswersOverHttpForTheClientOfACookie()
         {
             Answer answer = Call("Sample.Products.txt?category=Music", "client=sample-client");
@@ -178,6 +197,10 @@ namespace BackEnd.Tests
                 while ((string)body["quantity"] != quantity.ToString());
                 Assert.Equal("Order", message.Label);
                 Assert.Equal("3", body["product"]);
+                Assert.Equal(MessagePriority.High, message.Priority);
+                Assert.True(message.Recoverable);
+                Assert.Equal(TimeSpan.FromSeconds(30), message.TimeToReachQueue);
+                Assert.EndsWith(@"private$\replies", message.ResponseQueue.QueueName);
             }
         }
 
@@ -311,18 +334,32 @@ namespace BackEnd.Tests
 
         // Logging
 
+        /// <summary>The site's log entry that holds both texts, waiting for the background writer.</summary>
+        static string LogEntry(string text, string other)
+        {
+            string log = Path.Combine(SiteFolder, "App_Data", "services.log");
+            for (int i = 0; i < 100; i++, Thread.Sleep(100))
+                if (File.Exists(log))
+                    foreach (string entry in Regex.Split(File.ReadAllText(log), @"(?=<\?xml )"))
+                        if (entry.Contains(text) && entry.Contains(other))
+                            return entry.Trim();
+            return null;
+        }
+
+        [Fact]
+        public void AnExecutionIsLogged()
+        {
+            string code = "c" + Unique();
+            Call("Sample.Check.txt?" + Valid + "&" + code + "=1");
+            Assert.Contains("<Executed>true</Executed>", LogEntry("<Parameter Name=\"" + code + "\"", "<Execution Name=\"even\" Value=\"4\" />"));
+        }
+
         [Fact]
         public void AnExceptionIsLoggedAndTheLoggedRequestRunsAgain()
         {
             int number = new Random().Next(1000, 1000000);
             Call("Sample.Check.txt?" + Valid.Replace("number=5", "number=" + number));
-            string log = Path.Combine(SiteFolder, "App_Data", "services.log");
-            string entry = null;
-            for (int i = 0; i < 100 && entry == null; i++, Thread.Sleep(100))
-                if (File.Exists(log))
-                    foreach (string text in Regex.Split(File.ReadAllText(log), @"(?=<\?xml )"))
-                        if (text.Contains("<Parameter Name=\"number\" Value=\"" + number + "\" />") && text.Contains("<Exception Name=\"Message\""))
-                            entry = text.Trim();
+            string entry = LogEntry("<Parameter Name=\"number\" Value=\"" + number + "\" />", "<Exception Name=\"Message\"");
             Assert.NotNull(entry);
             Assert.Contains("<Atom>Check</Atom>", entry);
             Assert.Contains("Parameter number: The value '" + number + "' is bigger than 10.", replay.Run(entry));
