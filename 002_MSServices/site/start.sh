@@ -32,7 +32,7 @@ if [ -z "${SITE_NO_DB:-}" ]; then
   bash "$root/002_MSServices/mq/setup.sh"
 fi
 mkdir -p "$site/bin"
-cp "$root/sample/bin/$configuration/net48/"*.dll "$site/bin/"
+cp -u "$root/sample/bin/$configuration/net48/"*.dll "$site/bin/"
 
 stop
 mkdir -p "$run/temp"
