@@ -21,7 +21,8 @@ namespace BackEnd.Tests
     /// The users and roles are those of the sign-in stand-in in web.config: alice (Staff, Customer)
     /// and bob (Customer).
     /// </summary>
-    public class LoginTests : IClassFixture<SiteFixture>, IClassFixture<LoginTests.Installed>
+    [Collection("Site")]
+    public class LoginTests : IClassFixture<LoginTests.Installed>
     {
         // Runs requests inside an application whose .config file is the site's web.config.
         public class Application : MarshalByRefObject

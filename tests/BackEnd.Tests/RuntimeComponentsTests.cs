@@ -22,7 +22,8 @@ namespace BackEnd.Tests
     /// served by its start script; the database, the message broker and the site's assemblies are
     /// those that .ci/run prepares.
     /// </summary>
-    public class RuntimeComponentsTests : IClassFixture<SiteFixture>, IClassFixture<RuntimeComponentsTests.Replay>
+    [Collection("Site")]
+    public class RuntimeComponentsTests : IClassFixture<RuntimeComponentsTests.Replay>
     {
         readonly SiteFixture site;
         readonly Replay replay;

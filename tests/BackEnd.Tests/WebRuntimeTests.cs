@@ -14,6 +14,14 @@ namespace BackEnd.Tests
     /// The site of 002_MSServices/site served by its start script (fastcgi-mono-server4 behind nginx)
     /// with the assemblies this test run built.
     /// </summary>
+    /// <summary>
+    /// One started site for every test class that calls it: they share the site's bin folder.
+    /// </summary>
+    [CollectionDefinition("Site")]
+    public class SiteCollection : ICollectionFixture<SiteFixture>
+    {
+    }
+
     public class SiteFixture : IDisposable
     {
         public readonly string Url;
@@ -74,7 +82,8 @@ namespace BackEnd.Tests
         }
     }
 
-    public class WebRuntimeTests : IClassFixture<SiteFixture>
+    [Collection("Site")]
+    public class WebRuntimeTests
     {
         readonly SiteFixture site;
 
