@@ -150,6 +150,7 @@ namespace MS.Services.Configuration.Design
             AddShieldLinkCommand();
             AddMoveUpDownCommands(typeof(ShieldLinkNode));
             AddDefaultCommands(typeof(ShieldLinkNode));
+            AddShieldLinkParameterCommand();
 
             // Definition Generators
             AddDefinitionGeneratorsCommand();

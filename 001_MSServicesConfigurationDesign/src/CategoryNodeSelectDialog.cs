@@ -9,6 +9,7 @@ namespace MS.Services.Configuration.Design
     public class CategoryNodeSelectDialog : Form
     {
         private readonly TreeView tree = new TreeView();
+        private ConfigurationNode selected;
 
         public CategoryNodeSelectDialog(ConfigurationNode node)
         {
@@ -19,7 +20,9 @@ namespace MS.Services.Configuration.Design
             ServiceProviderNode service = Helper.GetServiceProviderNode(node);
             TreeNode root = Add(tree.Nodes, service, node);
             root.ExpandAll();
+            tree.AfterSelect += delegate(object sender, TreeViewEventArgs e) { selected = (ConfigurationNode)e.Node.Tag; };
             tree.SelectedNode = root;
+            selected = service;
             Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Left = 150, Top = 325 };
             Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Left = 235, Top = 325 };
             Controls.AddRange(new Control[] { tree, ok, cancel });
@@ -28,11 +31,11 @@ namespace MS.Services.Configuration.Design
         }
 
         /// <summary>
-        /// The chosen service or category node.
+        /// The chosen service or category node (kept when chosen: Mono's closed tree view has no selection).
         /// </summary>
         public ConfigurationNode Node
         {
-            get { return tree.SelectedNode == null ? null : (ConfigurationNode)tree.SelectedNode.Tag; }
+            get { return selected; }
         }
 
         // The moved node's own subtree is left out: a category cannot move into itself.

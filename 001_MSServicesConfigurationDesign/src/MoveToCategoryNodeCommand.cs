@@ -173,7 +173,7 @@ namespace MS.Services.Configuration.Design
 			}
 
 			// remove the node being copied only if it is the only node left in the category (remove the category also)
-			if (hierarchy.FindNodesByType(node.Parent, typeof(AtomNode)).Count < 2) 
+			if (node.Parent is CategoryNode && hierarchy.FindNodesByType(node.Parent, typeof(AtomNode)).Count < 2) 
 			{
 				node.Parent.Remove();
 			}

@@ -73,7 +73,8 @@ namespace MS.Services.Configuration.Design
 							s += ", " + i;
 						}
 						s = s.Length > 1 ? s.Substring(2) : "";
-						return s;
+						// An enum property (flags) takes the joined names back as its value.
+						return value is Enum ? Enum.Parse(value.GetType(), s.Length == 0 ? "0" : s) : s;
 					}
 				}
 			}
@@ -151,7 +152,7 @@ namespace MS.Services.Configuration.Design
 			// without any request.
 			if (name.EndsWith("User"))
 			{
-				userNode = currentNode.Parent as ServiceProviderNode;
+				userNode = Helper.GetServiceProviderNode(currentNode);
 				if (userNode != null)
 				{
 					roleProvider = userNode.UserRolesProvider;

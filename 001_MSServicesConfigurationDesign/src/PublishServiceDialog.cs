@@ -78,11 +78,7 @@ namespace MS.Services.Configuration.Design
         /// </summary>
         public void Publish()
         {
-            System.Configuration.Configuration configuration = Open();
-            if (configuration.Sections[SectionName] != null)
-                configuration.Sections.Remove(SectionName);
-            configuration.Sections.Add(SectionName, settings);
-            configuration.Save(ConfigurationSaveMode.Modified);
+            ConfigurationDesignManager.WriteSection(target.Text, new ConfigurationSectionInfo(null, settings, SectionName));
             differences.Items.Clear();
             publish.Enabled = false;
         }

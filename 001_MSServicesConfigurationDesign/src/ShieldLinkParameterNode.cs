@@ -83,8 +83,7 @@ namespace MS.Services.Configuration.Design
         /// <summary>
         /// Gets or sets the name of the node.
         /// </summary>
-        /// <value>The name of the node.</value>
-        [ReadOnly(true)]
+        /// <value>The name of the node: the name of the shield parameter it gives a value.</value>
         public override string Name
         {
             get { return base.Name; }

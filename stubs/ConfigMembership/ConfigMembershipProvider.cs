@@ -1,7 +1,7 @@
 /*
  * Stand-in for a sign-in service (an ASP.NET membership provider over a user store), which doesn't
  * run here. The users and their passwords are kept in the provider's own entry of the site's
- * configuration; only ValidateUser, the member the runtime calls, does anything.
+ * configuration; ValidateUser, the member the runtime calls, and GetAllUsers, which the site's Security pages call, work.
  *
  *   <membership defaultProvider="SampleMembership">
  *     <providers>
@@ -65,7 +65,17 @@ namespace ConfigMembership
 		public override bool DeleteUser(string username, bool deleteAllRelatedData) => throw new NotSupportedException();
 		public override MembershipUserCollection FindUsersByEmail(string emailToMatch, int pageIndex, int pageSize, out int totalRecords) => throw new NotSupportedException();
 		public override MembershipUserCollection FindUsersByName(string usernameToMatch, int pageIndex, int pageSize, out int totalRecords) => throw new NotSupportedException();
-		public override MembershipUserCollection GetAllUsers(int pageIndex, int pageSize, out int totalRecords) => throw new NotSupportedException();
+		/// <summary>
+		/// The listed users, in one page (the site's Security/Members.aspx lists them).
+		/// </summary>
+		public override MembershipUserCollection GetAllUsers(int pageIndex, int pageSize, out int totalRecords)
+		{
+			var users = new MembershipUserCollection();
+			foreach (string user in passwords.Keys)
+				users.Add(new MembershipUser(Name, user, user, null, null, null, true, false, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue));
+			totalRecords = users.Count;
+			return users;
+		}
 		public override int GetNumberOfUsersOnline() => throw new NotSupportedException();
 		public override string GetPassword(string username, string answer) => throw new NotSupportedException();
 		public override MembershipUser GetUser(string username, bool userIsOnline) => throw new NotSupportedException();

@@ -136,6 +136,24 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
         }
     }
 
+    /// <summary>Moves the node up (-1) or down (+1) among its siblings.</summary>
+    public class MoveNodeCommand : ConfigurationNodeCommand
+    {
+        private readonly int step;
+
+        public MoveNodeCommand(IServiceProvider serviceProvider, int step) : base(serviceProvider)
+        {
+            this.step = step;
+        }
+
+        protected override void ExecuteCore(ConfigurationNode node)
+        {
+            node.Move(step);
+            UIService.SetUIDirty(node.Hierarchy);
+            UIService.ActivateNode(node);
+        }
+    }
+
     /// <summary>Validates the node and its subtree, logs what is wrong and shows the log.</summary>
     public class ValidateNodeCommand : ConfigurationNodeCommand
     {
@@ -285,9 +303,13 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
                 new ValidateNodeCommand(serviceProvider), Shortcut.None, InsertionPoint.Action, null), registerType);
         }
 
-        /// <summary>Inert in this stand-in: children keep the order their parent gives them.</summary>
+        /// <summary>Move Up and Move Down entries (a parent that sorts its children keeps name order).</summary>
         protected void AddMoveUpDownCommands(Type registerType)
         {
+            AddUICommand(new ConfigurationUICommand(serviceProvider, "Move Up", "Move this node up", CommandState.Enabled,
+                new MoveNodeCommand(serviceProvider, -1), Shortcut.CtrlU, InsertionPoint.Action, null), registerType);
+            AddUICommand(new ConfigurationUICommand(serviceProvider, "Move Down", "Move this node down", CommandState.Enabled,
+                new MoveNodeCommand(serviceProvider, 1), Shortcut.CtrlD, InsertionPoint.Action, null), registerType);
         }
 
         protected void AddSingleChildNodeCommand(string text, string longText, Type childType, Type registerType)

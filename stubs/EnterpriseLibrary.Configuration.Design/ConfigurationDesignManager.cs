@@ -114,7 +114,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
         /// configSections when neither the file nor machine.config does; a null section is taken out.
         /// (Mono's configuration API neither removes nor replaces a section that the file holds.)
         /// </summary>
-        private static void WriteSection(string file, ConfigurationSectionInfo info)
+        public static void WriteSection(string file, ConfigurationSectionInfo info)
         {
             bool declared = OpenConfiguration(file).Sections[info.SectionName] != null;
             XmlDocument document = new XmlDocument();

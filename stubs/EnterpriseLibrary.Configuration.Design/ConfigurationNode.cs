@@ -107,6 +107,15 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
             return index;
         }
 
+        /// <summary>Moves the node step places among its siblings; a parent that sorts its children keeps name order.</summary>
+        public void Move(int step)
+        {
+            int index = parent.nodes.IndexOf(this) + step;
+            if (parent.SortChildren || index < 0 || index >= parent.nodes.Count) return;
+            parent.nodes.Remove(this);
+            parent.nodes.Insert(index, this);
+        }
+
         /// <summary>
         /// Takes the node and its subtree out of the tree. Only the parent may veto (OnChildRemoving);
         /// every node of the subtree raises its Removed event, so references to it are dropped.

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" ContentType="text/plain" %><%-- The membership providers of the site, one a line (the service's provider picker reads them). --%><%= string.Join("\r\n", MS.Services.SecurityHelper.GetMembershipProviders()) %>
