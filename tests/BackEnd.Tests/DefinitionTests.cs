@@ -14,7 +14,8 @@ namespace BackEnd.Tests
     /// <summary>
     /// The sample service's definition documents, asked of the started site as "Sample.dl?lang=NAME".
     /// </summary>
-    public class DefinitionTests : IClassFixture<SiteFixture>
+    [Collection("Site")]
+    public class DefinitionTests
     {
         readonly SiteFixture site;
 
