@@ -167,6 +167,23 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void AShieldLinkNeedsAParameterForEachShieldParameter()
+        {
+            var console = Open();
+            ConfigurationNode shields = console.Add(console.Root.Hierarchy.FindNodeByType(typeof(BriteZaSettingsNode)), "Shields");
+            ConfigurationNode shield = console.Add(shields, "SQL Shield");
+            console.Add(shield, "Parameters", "Parameter").Name = "Key";
+            ConfigurationNode link = console.Add(console.Service("Shop").Nodes.Single(), "Shield Links", "Shield Link");
+            Grid.Edit(link, "ShieldName", shield.Name);
+            console.Add(link, "Shield Link Parameter").Name = "Other";
+            var errors = new List<Microsoft.Practices.EnterpriseLibrary.Configuration.Design.Validation.ValidationError>();
+
+            link.Validate(errors);
+
+            Assert.Single(errors);
+        }
+
+        [Fact]
         public void CategoriesAtomsAndDefinitionGeneratorsAreAddedAndSaved()
         {
             var console = Open();
@@ -323,7 +340,7 @@ namespace BackEnd.Tests
             });
             Grid.Edit(executor, "Code");
 
-            Assert.NotEmpty(output);
+            Assert.Contains(output, line => line.StartsWith("At (1,") && line.Contains("ERROR"));
             Assert.Equal("public class Broken {", TypeDescriptor.GetProperties(executor)["CodeValue"].GetValue(executor));
         }
 
@@ -597,7 +614,7 @@ namespace BackEnd.Tests
         public void ProviderAndAllowedRolesPickersListWhatTheSiteHolds()
         {
             ServiceProviderNode shop = console.Service("Shop");
-            ConfigurationNode top = shop.Nodes.Single();
+            ConfigurationNode top = console.Add(shop, "Category", "Atom");
 
             Assert.Contains("SampleMembership", DesignCommandTests.Grid.Edit(shop, "UserAuthenticationProvider", "SampleMembership").Listed);
             Assert.Contains("SampleRoles", DesignCommandTests.Grid.Edit(shop, "UserRolesProvider", "SampleRoles").Listed);
