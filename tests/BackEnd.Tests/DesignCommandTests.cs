@@ -581,7 +581,8 @@ namespace BackEnd.Tests
     /// The site's security pages (Security/*.aspx under fastcgi-mono-server4) as the console's
     /// Manage users, Manage roles and provider and role pickers read them.
     /// </summary>
-    public class SecurityPagesTests : IClassFixture<SiteFixture>, IDisposable
+    [Collection("Site")]
+    public class SecurityPagesTests : IDisposable
     {
         readonly DesignCommandTests design = new DesignCommandTests();
         readonly DesignCommandTests.Console console;
