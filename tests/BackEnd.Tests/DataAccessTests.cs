@@ -108,9 +108,7 @@ namespace BackEnd.Tests
             public Service()
             {
                 File.WriteAllText(file, Config);
-                var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = file };
-                domain = AppDomain.CreateDomain("data", null, setup);
-                Application = (Application)domain.CreateInstanceAndUnwrap(typeof(Application).Assembly.FullName, typeof(Application).FullName);
+                Application = ConfiguredDomain.Create<Application>(file, out domain);
             }
 
             public void Dispose()

@@ -97,8 +97,7 @@ namespace BackEnd.Tests
                 string bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
                 string site = Path.GetFullPath(Path.Combine(bin, "../../../../../002_MSServices/site/"));
                 File.WriteAllText(file, File.ReadAllText(site + "web.config").Replace("{WebFolder}", site));
-                domain = AppDomain.CreateDomain("login", null, new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = file });
-                Application = (Application)domain.CreateInstanceAndUnwrap(typeof(Application).Assembly.FullName, typeof(Application).FullName);
+                Application = ConfiguredDomain.Create<Application>(file, out domain, bin);
             }
 
             public void Dispose()

@@ -398,9 +398,7 @@ namespace BackEnd.Tests
 
             public Replay()
             {
-                var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = Path.Combine(SiteFolder, "web.config") };
-                domain = AppDomain.CreateDomain("replay", null, setup);
-                application = (Application)domain.CreateInstanceAndUnwrap(typeof(Application).Assembly.FullName, typeof(Application).FullName);
+                application = ConfiguredDomain.Create<Application>(Path.Combine(SiteFolder, "web.config"), out domain);
             }
 
             public string Run(string xml) { return application.Run(xml); }

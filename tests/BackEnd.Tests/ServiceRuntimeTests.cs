@@ -97,9 +97,7 @@ namespace BackEnd.Tests
             File.WriteAllText(Path.Combine(folder, "main", "pt.txt"), "ola");
             File.WriteAllText(Path.Combine(folder, "x.txt"), "outside");
             File.WriteAllText(Path.Combine(folder, "app.config"), Config.Replace("FOLDER", folder));
-            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = Path.Combine(folder, "app.config") };
-            domain = AppDomain.CreateDomain(folder, null, setup);
-            application = (Application)domain.CreateInstanceAndUnwrap(typeof(Application).Assembly.FullName, typeof(Application).FullName);
+            application = ConfiguredDomain.Create<Application>(Path.Combine(folder, "app.config"), out domain);
         }
 
         public void Dispose()
