@@ -13,7 +13,7 @@ password="${MSS_DB_PASSWORD:-msservices}"
 if ! command -v mariadbd >/dev/null; then
   export DEBIAN_FRONTEND=noninteractive
   apt-get update -qq
-  apt-get install -y -qq mariadb-server >/dev/null
+  apt-get install -y -qq mariadb-server >/tmp/mariadb-apt.log 2>&1 || { cat /tmp/mariadb-apt.log; exit 1; }
 fi
 
 if ! mariadb-admin --protocol=tcp -h 127.0.0.1 -P "$port" ping >/dev/null 2>&1; then

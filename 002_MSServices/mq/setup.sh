@@ -7,7 +7,7 @@ set -euo pipefail
 if ! command -v rabbitmq-server >/dev/null; then
   export DEBIAN_FRONTEND=noninteractive
   apt-get update -qq
-  apt-get install -y -qq rabbitmq-server >/dev/null
+  apt-get install -y -qq rabbitmq-server >/tmp/rabbitmq-apt.log 2>&1 || { cat /tmp/rabbitmq-apt.log; exit 1; }
 fi
 export ERL_EPMD_ADDRESS=127.0.0.1
 if ! rabbitmqctl -q status >/dev/null 2>&1; then

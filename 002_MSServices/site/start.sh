@@ -1,5 +1,6 @@
 #!/usr/bin/env bash
-# Serves this site: builds the sample generator and MS.Services, prepares the database (db/setup.sh
+# Serves this site (installing Debian's mono-fastcgi-server4 and nginx-light if missing; run as
+# root): builds the sample generator and MS.Services, prepares the database (db/setup.sh
 # when present) and the message broker (mq/setup.sh), copies the assemblies into bin/ and starts
 # fastcgi-mono-server4 behind nginx on 127.0.0.1:$SITE_PORT. "start.sh stop" stops both.
 # Settings: SITE_PORT (8080), SITE_FASTCGI_PORT (9001), SITE_RUN (folder for pids, logs and the nginx
@@ -21,6 +22,11 @@ stop() {
 }
 if [ "${1:-}" = stop ]; then stop; exit 0; fi
 
+if ! command -v fastcgi-mono-server4 >/dev/null || ! command -v nginx >/dev/null; then
+  export DEBIAN_FRONTEND=noninteractive
+  apt-get update -qq
+  apt-get install -y -qq mono-fastcgi-server4 nginx-light >/tmp/site-apt.log 2>&1 || { cat /tmp/site-apt.log; exit 1; }
+fi
 if [ -z "${SITE_NO_BUILD:-}" ]; then
   # The sample generator's output folder holds MS.Services and everything it references.
   dotnet build "$root/sample/Sample.csproj" -c "$configuration" -v q -nologo
