@@ -28,13 +28,5 @@ namespace CYVALIX.EnterpriseLibrary.XSLTManager
         {
             transform.Transform(input, arguments, results);
         }
-
-        /// <summary>
-        /// Writes as the style sheet's xsl:output says (text and html are not escaped as XML).
-        /// </summary>
-        public void Transform(XmlReader input, XsltArgumentList arguments, TextWriter results)
-        {
-            transform.Transform(input, arguments, results);
-        }
     }
 }

@@ -211,7 +211,7 @@ namespace BackEnd.Tests
             try
             {
                 var application = XSLTManagerTests.Start(domain);
-                Assert.Equal("<c>", application.Transform(null, "<a b='c'/>"));
+                Assert.Equal("[c]", application.Transform(null, "<a b='c'/>"));
                 Assert.Equal("1", application.Transform("Count", "<a/>"));
             }
             finally

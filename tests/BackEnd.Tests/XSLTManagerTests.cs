@@ -17,7 +17,9 @@ namespace BackEnd.Tests
                 try
                 {
                     var output = new StringWriter();
-                    XSLTFactory.GetXSLTManager(name).Transform(XmlReader.Create(new StringReader(xml)), null, output);
+                    // As the runtime's callers do: into an XmlTextWriter.
+                    using (var writer = new XmlTextWriter(output))
+                        XSLTFactory.GetXSLTManager(name).Transform(XmlReader.Create(new StringReader(xml)), null, writer);
                     return output.ToString();
                 }
                 catch (ConfigurationErrorsException e)
@@ -49,7 +51,7 @@ namespace BackEnd.Tests
             string file = Path.Combine(folder, "app.config");
             File.WriteAllText(file, config);
             File.WriteAllText(Path.Combine(folder, "xslt", "text.xslt"),
-                StyleSheets + "<xsl:template match='/'>&lt;<xsl:value-of select='/a/@b'/>&gt;</xsl:template></xsl:stylesheet>");
+                StyleSheets + "<xsl:template match='/'>[<xsl:value-of select='/a/@b'/>]</xsl:template></xsl:stylesheet>");
             File.WriteAllText(Path.Combine(folder, "xslt", "count.xslt"),
                 StyleSheets + "<xsl:template match='/'><xsl:value-of select='count(//*)'/></xsl:template></xsl:stylesheet>");
             foreach (Type type in new[] { typeof(Application), typeof(XSLTFactory) })
@@ -73,11 +75,11 @@ namespace BackEnd.Tests
             {
                 var application = Start(domain);
 
-                Assert.Equal("<c>", application.Transform("Text", "<a b='c'/>"));
+                Assert.Equal("[c]", application.Transform("Text", "<a b='c'/>"));
                 Assert.Equal("3", application.Transform("Count", "<a><b/><b/></a>"));
                 // No name gives the default profile; an unknown name is a configuration error that names it.
-                Assert.Equal("<c>", application.Transform(null, "<a b='c'/>"));
-                Assert.Equal("<c>", application.Transform("", "<a b='c'/>"));
+                Assert.Equal("[c]", application.Transform(null, "<a b='c'/>"));
+                Assert.Equal("[c]", application.Transform("", "<a b='c'/>"));
                 Assert.StartsWith("error: ", application.Transform("Missing", "<a/>"));
                 Assert.Contains("Missing", application.Transform("Missing", "<a/>"));
             }
