@@ -2,8 +2,6 @@ using System;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using MS.Services.Validators;
 using System.Configuration;
-using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.ObjectBuilder;
-using Microsoft.Practices.ObjectBuilder2;
 using System.Collections.Generic;
 
 namespace MS.Services.Configuration
@@ -11,7 +9,6 @@ namespace MS.Services.Configuration
     /// <summary>
     /// Configuration for a validator that accepts only the items of a comma-separated list.
     /// </summary>
-    [AssemblerAttribute(typeof(ListValidatorAssembler))]
     public class ListValidatorData : ValidatorData, IMSComparable
     {
         const String listProperty = "list";
@@ -62,20 +59,6 @@ namespace MS.Services.Configuration
             }
 
             return list;
-        }
-    }
-
-    /// <summary>
-    /// This class knows how to build the validator.
-    /// </summary>
-    public class ListValidatorAssembler : IAssembler<IValidator, ValidatorData>
-    {
-        public IValidator Assemble(IBuilderContext context,
-                                        ValidatorData objectConfiguration,
-                                        IConfigurationSource configurationSource,
-                                        ConfigurationReflectionCache reflectionCache)
-        {
-            return new ListValidator((ListValidatorData)objectConfiguration);
         }
     }
 }

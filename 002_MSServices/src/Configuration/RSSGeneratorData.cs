@@ -1,6 +1,4 @@
 using System.Configuration;
-using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.ObjectBuilder;
-using Microsoft.Practices.ObjectBuilder2;
 using MS.Services.Generators;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 
@@ -10,7 +8,6 @@ namespace MS.Services.Configuration
 	/// Settings of the RSS 2.0 feed: channel and image fields, and the field mappings that name
 	/// the columns of each item (title, link, guid, category, author, date, description).
 	/// </summary>
-	[Assembler(typeof(RSSGeneratorAssembler))]
 	public class RSSGeneratorData : GeneratorData, IMSComparable
 	{
 		private const string extensionProperty = "extension";
@@ -137,18 +134,6 @@ namespace MS.Services.Configuration
 		public NamedElementCollection<NameValueData> FieldMappings
 		{
 			get { return (NamedElementCollection<NameValueData>)this[fieldMappingsProperty]; }
-		}
-	}
-
-	/// <summary>
-	/// Builds an RSSGenerator from RSSGeneratorData.
-	/// </summary>
-	public class RSSGeneratorAssembler : IAssembler<IGenerator, GeneratorData>
-	{
-		public IGenerator Assemble(IBuilderContext context, GeneratorData objectConfiguration, IConfigurationSource configurationSource, ConfigurationReflectionCache reflectionCache)
-		{
-			RSSGeneratorData data = (RSSGeneratorData)objectConfiguration;
-			return new RSSGenerator(data);
 		}
 	}
 }

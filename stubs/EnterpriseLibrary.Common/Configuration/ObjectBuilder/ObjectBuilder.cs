@@ -35,16 +35,13 @@ namespace Microsoft.Practices.EnterpriseLibrary.Common.Configuration.ObjectBuild
 		TObject Assemble(IBuilderContext context, TConfiguration objectConfiguration, IConfigurationSource configurationSource, ConfigurationReflectionCache reflectionCache);
 	}
 
-	/// <summary>Names, on a configuration class, the assembler of the objects it configures.</summary>
+	/// <summary>Names, on a configuration class, the assembler of the objects it configures (inert here: nothing reads it).</summary>
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AssemblerAttribute : Attribute
 	{
 		public AssemblerAttribute(Type assemblerType)
 		{
-			AssemblerType = assemblerType;
 		}
-
-		public Type AssemblerType { get; private set; }
 	}
 
 	/// <summary>Named by [Assembler] attributes only; the project's factories create these objects themselves.</summary>
