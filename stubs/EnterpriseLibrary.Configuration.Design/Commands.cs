@@ -24,7 +24,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
     public enum InsertionPoint
     {
         Action,
-        Help,
         New
     }
 
@@ -180,7 +179,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
     /// <summary>A menu entry: its texts, its state for a node and the command it runs (shortcut, place and icon are inert).</summary>
     public class ConfigurationUICommand
     {
-        private readonly IServiceProvider serviceProvider;
         private readonly string text;
         private readonly string longText;
         private readonly CommandState commandState;
@@ -198,7 +196,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
             NodeMultiplicity nodeMultiplicity, ConfigurationNodeCommand command, Type nodeType, Shortcut shortcut,
             InsertionPoint insertionPoint, Icon icon)
         {
-            this.serviceProvider = serviceProvider;
             this.text = text;
             this.longText = longText;
             this.commandState = commandState;
