@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
-using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using MS.Services;
 using MS.Services.Configuration;
 using MS.Services.Configuration.Executors;
@@ -147,7 +146,7 @@ namespace BackEnd.Tests
             configuration.Sections.Add(BriteZaSettings.SectionName, settings);
             configuration.Save();
 
-            var loaded = (BriteZaSettings)new FileConfigurationSource(path).GetSection(BriteZaSettings.SectionName);
+            var loaded = (BriteZaSettings)ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = path }, ConfigurationUserLevel.None).GetSection(BriteZaSettings.SectionName);
             Assert.Equal("Cache", loaded.CacheName);
             AtomData product = loaded.Services.Get("Shop").Atoms.Get("Product");
             Assert.Equal(new[] { "Id", "Name" }, new[] { product.Parameters.Get(0).Name, product.Parameters.Get(1).Name });
