@@ -119,9 +119,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design
 
         public override void Register()
         {
-            AddUICommand(ConfigurationUICommand.CreateSingleUICommand(ServiceProvider, "Connection Strings", "Add the connection strings section",
-                new AddChildNodeCommand(ServiceProvider, typeof(ConnectionStringsSectionNode)), typeof(ConnectionStringsSectionNode)),
-                typeof(ConfigurationApplicationNode));
+            AddSingleChildNodeCommand("Connection Strings", "Add the connection strings section", typeof(ConnectionStringsSectionNode), typeof(ConfigurationApplicationNode));
             AddDefaultCommands(typeof(ConnectionStringsSectionNode));
             AddMultipleChildNodeCommand("Connection String", "Add a connection string", typeof(ConnectionStringSettingsNode), typeof(ConnectionStringsSectionNode));
             AddDefaultCommands(typeof(ConnectionStringSettingsNode));
