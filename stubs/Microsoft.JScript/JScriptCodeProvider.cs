@@ -12,11 +12,6 @@ namespace Microsoft.JScript
 	{
 		private const string NotAvailable = "JScript can't be compiled here: this runtime has no JScript compiler.";
 
-		public override string FileExtension
-		{
-			get { return "js"; }
-		}
-
 		public override CompilerResults CompileAssemblyFromSource(CompilerParameters options, params string[] sources)
 		{
 			CompilerResults results = new CompilerResults(options.TempFiles);
