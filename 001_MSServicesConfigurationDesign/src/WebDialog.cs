@@ -18,7 +18,6 @@ namespace MS.Services.Configuration.Design
             Text = title;
             Width = width;
             Height = height;
-            Url = url;
             Controls.Add(page);
             string html = Helper.WebRequest(url).Replace("\r", "").Replace("\n", "");
             html = Regex.Replace(html, @"<(head|script|style)[\s\S]*?</\1>|<!--[\s\S]*?-->", "", RegexOptions.IgnoreCase);
@@ -27,9 +26,6 @@ namespace MS.Services.Configuration.Design
             html = Regex.Replace(html, @"<[^>]*>", "");
             page.Text = WebUtility.HtmlDecode(html).Trim();
         }
-
-        /// <summary>The address of the page shown.</summary>
-        public string Url { get; private set; }
 
         /// <summary>The page as shown.</summary>
         public string PageText
