@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.ComponentModel.Design;
 using System.Configuration;
 using System.Data.SqlClient;
 using System.IO;
@@ -406,42 +405,12 @@ namespace BackEnd.Tests
             Assert.Contains("(none)", grid.Listed);
         }
 
-        internal class Console : IUIService, IServiceProvider
+        internal class Console : DesignConsole
         {
-            readonly ServiceContainer services = new ServiceContainer();
-            readonly UICommandService commands = new UICommandService();
-            readonly List<ConfigurationDesignManager> managers = new List<ConfigurationDesignManager>();
-            public readonly ErrorLogService Errors = new ErrorLogService();
-            public readonly List<ConfigurationNode> Activated = new List<ConfigurationNode>();
-            public readonly ConfigurationApplicationNode Root;
-
             public Console(string file)
+                : base(file, typeof(Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode), typeof(AtomNode))
             {
-                var hierarchies = new ConfigurationUIHierarchyService();
-                services.AddService(typeof(IUIService), this);
-                services.AddService(typeof(IErrorLogService), Errors);
-                services.AddService(typeof(IUICommandService), commands);
-                services.AddService(typeof(INodeCreationService), new NodeCreationService());
-                services.AddService(typeof(IConfigurationUIHierarchyService), hierarchies);
-                Root = new ConfigurationApplicationNode(file);
-                hierarchies.SelectedHierarchy = new ConfigurationUIHierarchy(Root);
-                foreach (Type block in new[] { typeof(Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode), typeof(AtomNode) })
-                    foreach (ConfigurationDesignManagerAttribute attribute in block.Assembly.GetCustomAttributes(typeof(ConfigurationDesignManagerAttribute), false))
-                        managers.Add((ConfigurationDesignManager)Activator.CreateInstance(attribute.ConfigurationDesignManager));
-                managers.ForEach(m => m.Register(this));
-                managers.ForEach(m => m.Open(this));
-                Assert.Empty(Errors.ValidationErrors);
-            }
-
-            public void Save()
-            {
-                managers.ForEach(m => m.Save(this));
-                Assert.Empty(Errors.ValidationErrors.Select(e => e.Message));
-            }
-
-            public ConfigurationUICommand Command(ConfigurationNode node, string text)
-            {
-                return commands.GetCommands(node.GetType()).Single(c => c.Text == text);
+                Open();
             }
 
             /// <summary>Runs the menu entry and gives the nodes it added under the node.</summary>
@@ -470,22 +439,6 @@ namespace BackEnd.Tests
             {
                 return Root.Hierarchy.FindNodesByType(parent, typeof(ConfigurationNode)).Single(n => Is(n, type) && (name == null || n.Name == name));
             }
-
-            public static bool Is(ConfigurationNode node, string type)
-            {
-                for (Type t = node.GetType(); t != null; t = t.BaseType)
-                    if (t.Name == type) return true;
-                return false;
-            }
-
-            public object GetService(Type serviceType) { return services.GetService(serviceType); }
-            public IWin32Window OwnerWindow { get { return null; } }
-            public void BeginUpdate() { }
-            public void EndUpdate() { }
-            public void SetUIDirty(IConfigurationUIHierarchy hierarchy) { }
-            public void ActivateNode(ConfigurationNode node) { Activated.Add(node); }
-            public void DisplayErrorLog(IErrorLogService errorLogService) { }
-            public void ClearErrorDisplay() { }
         }
 
         /// <summary>The property grid's side of a drop-down editor: it picks the items named.</summary>

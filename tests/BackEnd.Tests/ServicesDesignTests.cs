@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel.Design;
 using System.Configuration;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using System.Xml;
 using Microsoft.Practices.EnterpriseLibrary.Configuration.Design;
 using MS.Services.Configuration;
@@ -26,59 +24,28 @@ namespace BackEnd.Tests
             folders.ForEach(f => Directory.Delete(f, true));
         }
 
-        class Console : IUIService, IServiceProvider
+        class Console : DesignConsole
         {
-            readonly ServiceContainer services = new ServiceContainer();
-            public readonly ErrorLogService Errors = new ErrorLogService();
-            public readonly UICommandService Commands = new UICommandService();
-            public readonly List<ConfigurationDesignManager> Managers = new List<ConfigurationDesignManager>();
-            public readonly ConfigurationApplicationNode Root;
-
-            public Console(string file)
-            {
-                var hierarchies = new ConfigurationUIHierarchyService();
-                services.AddService(typeof(IUIService), this);
-                services.AddService(typeof(IErrorLogService), Errors);
-                services.AddService(typeof(IUICommandService), Commands);
-                services.AddService(typeof(INodeCreationService), new NodeCreationService());
-                services.AddService(typeof(IConfigurationUIHierarchyService), hierarchies);
-                Root = new ConfigurationApplicationNode(file);
-                hierarchies.SelectedHierarchy = new ConfigurationUIHierarchy(Root);
-
-                Type[] blocks =
-                {
+            Console(string file)
+                : base(file,
                     typeof(Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode),
                     typeof(Microsoft.Practices.EnterpriseLibrary.Caching.Configuration.Design.CacheManagerNode),
                     typeof(Microsoft.Practices.EnterpriseLibrary.Security.Cryptography.Configuration.Design.SymmetricAlgorithmProviderNode),
                     typeof(Microsoft.Practices.EnterpriseLibrary.Logging.Configuration.Design.Sources.TraceSourceNode),
-                    typeof(BriteZaConfigurationDesignManager),
-                };
-                foreach (Type block in blocks)
-                    foreach (ConfigurationDesignManagerAttribute attribute in block.Assembly.GetCustomAttributes(typeof(ConfigurationDesignManagerAttribute), false))
-                    {
-                        var manager = (ConfigurationDesignManager)Activator.CreateInstance(attribute.ConfigurationDesignManager);
-                        manager.Register(this);
-                        Managers.Add(manager);
-                    }
+                    typeof(BriteZaConfigurationDesignManager))
+            {
             }
 
             public static Console Open(string file)
             {
                 var console = new Console(file);
-                console.Managers.ForEach(m => m.Open(console));
-                Assert.Empty(console.Errors.ValidationErrors);
+                console.Open();
                 return console;
-            }
-
-            public void Save()
-            {
-                Managers.ForEach(m => m.Save(this));
-                Assert.Empty(Errors.ValidationErrors.Select(e => e.Message));
             }
 
             public void Run(ConfigurationNode node, string text)
             {
-                Commands.GetCommands(node.GetType()).Single(c => c.Text == text).Execute(node);
+                Command(node, text).Execute(node);
             }
 
             public BriteZaSettingsNode Settings
@@ -91,7 +58,6 @@ namespace BackEnd.Tests
                 return Root.Hierarchy.FindNodesByType(typeof(T)).Cast<T>().Single(n => n.Name == name);
             }
 
-            // The plug-in's internal node classes, found by their (base) type's name.
             public ConfigurationNode[] Nodes(ConfigurationNode parent, string type)
             {
                 return Root.Hierarchy.FindNodesByType(parent, typeof(ConfigurationNode)).Where(n => Is(n, type)).ToArray();
@@ -101,28 +67,6 @@ namespace BackEnd.Tests
             {
                 return Nodes(Root, type).Single(n => n.Name == name);
             }
-
-            static bool Is(ConfigurationNode node, string type)
-            {
-                for (Type t = node.GetType(); t != null; t = t.BaseType)
-                    if (t.Name == type) return true;
-                return false;
-            }
-
-            // What the property grid does.
-            public static object Get(ConfigurationNode node, string property)
-            {
-                return System.ComponentModel.TypeDescriptor.GetProperties(node)[property].GetValue(node);
-            }
-
-            public object GetService(Type serviceType) { return services.GetService(serviceType); }
-            public IWin32Window OwnerWindow { get { return null; } }
-            public void BeginUpdate() { }
-            public void EndUpdate() { }
-            public void SetUIDirty(IConfigurationUIHierarchy hierarchy) { }
-            public void ActivateNode(ConfigurationNode node) { }
-            public void DisplayErrorLog(IErrorLogService errorLogService) { }
-            public void ClearErrorDisplay() { }
         }
 
         static string SiteFolder

@@ -1,9 +1,6 @@
 using System;
-using System.ComponentModel;
-using System.ComponentModel.Design;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using CYVALIX.EnterpriseLibrary.XSLTManager.Configuration.Design;
 using Microsoft.Practices.EnterpriseLibrary.Configuration.Design;
 using Xunit;
@@ -19,35 +16,16 @@ namespace BackEnd.Tests
             files.ForEach(File.Delete);
         }
 
-        // The console's part: its services, one open file, the plug-in's design manager found by the assembly attribute.
-        class Console : IUIService, IServiceProvider
+        // The console with the plug-in's design manager, found by the assembly attribute.
+        class Console : DesignConsole
         {
-            readonly ServiceContainer services = new ServiceContainer();
-            public readonly ErrorLogService Errors = new ErrorLogService();
-            public readonly UICommandService Commands = new UICommandService();
-            public readonly ConfigurationDesignManager Manager;
-            public readonly ConfigurationApplicationNode Root;
-
-            public Console(string file)
+            public Console(string file) : base(file, typeof(XSLTConfigurationDesignManager))
             {
-                var hierarchies = new ConfigurationUIHierarchyService();
-                services.AddService(typeof(IUIService), this);
-                services.AddService(typeof(IErrorLogService), Errors);
-                services.AddService(typeof(IUICommandService), Commands);
-                services.AddService(typeof(INodeCreationService), new NodeCreationService());
-                services.AddService(typeof(IConfigurationUIHierarchyService), hierarchies);
-                Root = new ConfigurationApplicationNode(file);
-                hierarchies.SelectedHierarchy = new ConfigurationUIHierarchy(Root);
-
-                var attribute = (ConfigurationDesignManagerAttribute)typeof(XSLTConfigurationDesignManager).Assembly
-                    .GetCustomAttributes(typeof(ConfigurationDesignManagerAttribute), false).Single();
-                Manager = (ConfigurationDesignManager)Activator.CreateInstance(attribute.ConfigurationDesignManager);
-                Manager.Register(this);
             }
 
-            public ConfigurationUICommand Command(ConfigurationNode node, string text)
+            public ConfigurationDesignManager Manager
             {
-                return Commands.GetCommands(node.GetType()).Single(c => c.Text == text);
+                get { return Managers.Single(); }
             }
 
             public void Run(ConfigurationNode node, string text)
@@ -59,26 +37,6 @@ namespace BackEnd.Tests
             {
                 get { return Root.Nodes.Single(); }
             }
-
-            // What the property grid does.
-            public static object Get(ConfigurationNode node, string property)
-            {
-                return TypeDescriptor.GetProperties(node)[property].GetValue(node);
-            }
-
-            public static void Set(ConfigurationNode node, string property, object value)
-            {
-                TypeDescriptor.GetProperties(node)[property].SetValue(node, value);
-            }
-
-            public object GetService(Type serviceType) { return services.GetService(serviceType); }
-            public IWin32Window OwnerWindow { get { return null; } }
-            public void BeginUpdate() { }
-            public void EndUpdate() { }
-            public void SetUIDirty(IConfigurationUIHierarchy hierarchy) { }
-            public void ActivateNode(ConfigurationNode node) { }
-            public void DisplayErrorLog(IErrorLogService errorLogService) { }
-            public void ClearErrorDisplay() { }
         }
 
         string NewFile(string content)
