@@ -255,10 +255,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Configuration.Design
         private bool requirePermission = true;
         private string protectionProvider;
 
-        protected ConfigurationSectionNode() : base()
-        {
-        }
-
         protected ConfigurationSectionNode(string name) : base(name)
         {
         }
