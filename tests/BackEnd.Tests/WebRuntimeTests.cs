@@ -8,6 +8,10 @@ using System.Web.Script.Serialization;
 using System.Xml;
 using Xunit;
 
+// One test class at a time: under Mono, Windows Forms dialogs and AppDomains made and unloaded on
+// several threads at once are a risk, and running in parallel saves no time here.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BackEnd.Tests
 {
     /// <summary>
