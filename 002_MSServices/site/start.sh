@@ -16,7 +16,8 @@ configuration="${CONFIGURATION:-Release}"
 
 stop() {
   for f in "$run/nginx.pid" "$run/fastcgi.pid"; do
-    [ -f "$f" ] && kill "$(cat "$f")" 2>/dev/null || true
+    # A pid file that outlived its server (the machine's processes ended) may name another process.
+    [ -f "$f" ] && grep -qa "nginx\|fastcgi-mono-server" "/proc/$(cat "$f")/cmdline" 2>/dev/null && kill "$(cat "$f")" || true
     rm -f "$f"
   done
 }
