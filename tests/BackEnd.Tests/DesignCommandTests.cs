@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Configuration;
 using System.Data.SqlClient;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -20,24 +21,55 @@ namespace BackEnd.Tests
     /// when they open, drop-down editors answered through the editor service. Windows Forms needs
     /// an X display (Xvfb; .ci/run starts one).
     /// </summary>
-    public class DesignCommandTests : IDisposable
+    public class DesignCommandTests : IClassFixture<DesignCommandTests.SqlServer>, IDisposable
     {
         readonly List<string> files = new List<string>();
+        readonly SqlServer sqlServer;
+
+        public DesignCommandTests(SqlServer sqlServer)
+        {
+            this.sqlServer = sqlServer;
+        }
+
+        /// <summary>
+        /// The SQL Server stand-in (stubs/SqlServer, built with the tests) on a free port, over the sample
+        /// database on the MariaDB server that 002_MSServices/db/setup.sh starts.
+        /// </summary>
+        public class SqlServer : IDisposable
+        {
+            public readonly int Port = SiteFixture.FreePort();
+            readonly Process process;
+
+            public SqlServer()
+            {
+                string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory.Replace("/tests/BackEnd.Tests/", "/stubs/SqlServer/"), "SqlServer.exe");
+                var start = new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
+                start.EnvironmentVariables["MSS_SQL_PORT"] = Port.ToString();
+                process = Process.Start(start);
+                Assert.StartsWith("SQL Server stand-in listening", process.StandardOutput.ReadLine());
+            }
+
+            public void Dispose()
+            {
+                process.Kill();
+                process.Dispose();
+            }
+        }
 
         public void Dispose()
         {
             files.ForEach(File.Delete);
         }
 
-        // A service with one atom, a SQL Server connection string (nothing listens on its port)
-        // and the site's security pages' address.
+        // A service with one atom, a SQL Server connection string (the SQL Server stand-in over the
+        // sample database) and the site's security pages' address.
         const string Shop = @"<?xml version='1.0' encoding='utf-8'?>
 <configuration>
   <configSections>
     <section name='BriteZaConfiguration' type='MS.Services.Configuration.BriteZaSettings, MS.Services' />
   </configSections>
   <connectionStrings>
-    <add name='Orders' connectionString='Server=127.0.0.1,1;Database=orders;Connect Timeout=2' providerName='System.Data.SqlClient' />
+    <add name='Orders' connectionString='Server=127.0.0.1,SQLPORT;Database=msservices;User ID=msservices;Password=msservices' providerName='System.Data.SqlClient' />
   </connectionStrings>
   <BriteZaConfiguration name='BriteZa' defaultServiceName='Shop' securityURL='SECURITY'>
     <serviceProviders>
@@ -230,7 +262,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void RefreshParametersRenewsTheParametersAndReadsADatabaseExecutorsProcedureFromSqlServer()
+        public void RefreshParametersRenewsTheParametersFromTheProcedureOfADatabaseExecutorOrShield()
         {
             var console = Open();
             ConfigurationNode top = console.Service("Shop").Nodes.Single();
@@ -242,30 +274,79 @@ namespace BackEnd.Tests
             ConfigurationNode atom = console.Add(console.Service("Shop"), "Atom");
             ConfigurationNode executor = console.Add(atom, "Database Executor");
             Grid.Edit(executor, "ConnectionStringSettings", "Orders");
-            TypeDescriptor.GetProperties(executor)["StoredProcedureName"].SetValue(executor, "dbo.Daily");
-            Assert.Equal("Orders", ((ConfigurationNode)TypeDescriptor.GetProperties(executor)["ConnectionStringSettings"].GetValue(executor)).Name);
-            // Without SQL Server the run stops at its catalog.
-            Assert.Throws<SqlException>(() => console.Run(atom, "Refresh Parameters"));
+            TypeDescriptor.GetProperties(executor)["StoredProcedureName"].SetValue(executor, "dbo.ValidateCategory");
+            console.Run(atom, "Refresh Parameters");
+            ConfigurationNode shield = console.Add(console.Root.Hierarchy.FindNodeByType(typeof(BriteZaSettingsNode)), "Shields", "Database Shield");
+            Grid.Edit(shield, "ConnectionStringSettings", "Orders");
+            TypeDescriptor.GetProperties(shield)["StoredProcedureName"].SetValue(shield, "GetProducts");
+            console.Run(shield, "Refresh Parameters");
+
+            BriteZaSettings saved = Saved(console);
+            var parameters = saved.Services.Get("Shop").Atoms.Get(atom.Name).Parameters.Cast<ParameterData>();
+            Assert.Equal(new[] { "Parameter1 Input", "RETURN_VALUE Return" }, parameters.Select(p => p.Name + " " + p.Direction));
+            Assert.Equal(new[] { "categoryName" }, ((MS.Services.Configuration.Shields.ShieldData)saved.Shields.Get(shield.Name)).Parameters.Cast<ShieldParameterData>().Select(p => p.Name));
         }
 
         [Fact]
-        public void StoredProcedureEditorReadsTheProceduresFromSqlServer()
+        public void StoredProcedureEditorListsTheProceduresOfTheConnection()
         {
             var console = Open();
             ConfigurationNode executor = console.Add(console.Service("Shop"), "Atom", "Database Executor");
             Grid.Edit(executor, "ConnectionStringSettings", "Orders");
 
-            Assert.Throws<SqlException>(() => Grid.Edit(executor, "StoredProcedureName", "dbo.Daily"));
+            Assert.Equal(Procedures, Grid.Edit(executor, "StoredProcedureName", "GetProducts").Listed);
+            Assert.Equal("GetProducts", TypeDescriptor.GetProperties(executor)["StoredProcedureName"].GetValue(executor));
+        }
+
+        static readonly string[] Procedures = { "CheckClient", "GetProducts", "ValidateCategory" };
+
+        // Checks the named procedures in the wizard's dialog once it shows, and keeps what it listed.
+        static List<string> Choose(string procedure)
+        {
+            var listed = new List<string>();
+            When<StoredProcedureSelectDialog>(d =>
+            {
+                CheckedListBox procedures = d.Controls.OfType<CheckedListBox>().Single();
+                listed.AddRange(procedures.Items.Cast<string>());
+                procedures.SetItemChecked(listed.IndexOf(procedure), true);
+            });
+            return listed;
         }
 
         [Fact]
-        public void DatabaseWizardsReadTheProceduresOfASqlServerConnection()
+        public void DatabaseWizardForAtomsMakesAnAtomPerChosenProcedureWithItsParameters()
+        {
+            var console = Open();
+            List<string> listed = Choose("GetProducts");
+            console.Run(console.Service("Shop"), "Database Executor Wizard for Atoms");
+
+            Assert.Equal(Procedures, listed);
+            AtomData atom = Saved(console).Services.Get("Shop").Atoms.Get("GetProducts");
+            var executor = (MS.Services.Configuration.Executors.DatabaseExecutorData)atom.ExecutorData;
+            Assert.Equal("Orders GetProducts", executor.ConnectionStringName + " " + executor.StoredProcedureName);
+            Assert.Equal(new[] { "categoryName Input", "productCount Output", "RETURN_VALUE Return" }, atom.Parameters.Cast<ParameterData>().Select(p => p.Name + " " + p.Direction));
+        }
+
+        [Fact]
+        public void DatabaseWizardForShieldsMakesAShieldPerChosenProcedureWithItsParameters()
         {
             var console = Open();
             ConfigurationNode shields = console.Add(console.Root.Hierarchy.FindNodeByType(typeof(BriteZaSettingsNode)), "Shields");
+            Choose("CheckClient");
+            console.Run(shields, "Database Executor Wizard for Shields");
 
-            Assert.Throws<SqlException>(() => console.Run(console.Service("Shop"), "Database Executor Wizard for Atoms"));
-            Assert.Throws<SqlException>(() => console.Run(shields, "Database Executor Wizard for Shields"));
+            var shield = (MS.Services.Configuration.Shields.DatabaseShieldData)Saved(console).Shields.Get("Shield: CheckClient");
+            Assert.Equal("CheckClient", shield.StoredProcedureName);
+            Assert.Equal(new[] { "clientKey" }, shield.Parameters.Cast<ShieldParameterData>().Select(p => p.Name));
+        }
+
+        [Fact]
+        public void AWrongPasswordStopsTheWizardWithTheServersLoginError()
+        {
+            var console = Open(Shop.Replace("Password=msservices", "Password=wrong"));
+
+            var e = Assert.Throws<SqlException>(() => console.Run(console.Service("Shop"), "Database Executor Wizard for Atoms"));
+            Assert.StartsWith("Login failed for user 'msservices'.", e.Message);
         }
 
         [Fact]
@@ -507,7 +588,7 @@ namespace BackEnd.Tests
         internal Console Open(string content = Shop, string securityUrl = "http://127.0.0.1:1/")
         {
             string file = Path.Combine(Path.GetTempPath(), "design-commands-" + Guid.NewGuid().ToString("N") + ".config");
-            File.WriteAllText(file, content.Replace("SECURITY", securityUrl));
+            File.WriteAllText(file, content.Replace("SECURITY", securityUrl).Replace("SQLPORT", (sqlServer?.Port ?? 1).ToString()));
             files.Add(file);
             return new Console(file);
         }
@@ -537,7 +618,7 @@ namespace BackEnd.Tests
     [Collection("Site")]
     public class SecurityPagesTests : IDisposable
     {
-        readonly DesignCommandTests design = new DesignCommandTests();
+        readonly DesignCommandTests design = new DesignCommandTests(null);
         readonly DesignCommandTests.Console console;
 
         public SecurityPagesTests(SiteFixture site)

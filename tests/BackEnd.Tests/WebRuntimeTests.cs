@@ -44,7 +44,7 @@ namespace BackEnd.Tests
             Run("", "CONFIGURATION=" + bin.Parent.Name);
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
             listener.Start();
