@@ -139,9 +139,9 @@ class Session
     {
         var message = new MemoryStream();
         var header = new byte[8];
+        type = 0;
         do
         {
-            type = 0;
             if (!Fill(header)) return null;
             type = header[0];
             var body = new byte[(header[2] << 8 | header[3]) - 8];

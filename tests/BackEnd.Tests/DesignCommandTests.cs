@@ -300,7 +300,7 @@ namespace BackEnd.Tests
 
         static readonly string[] Procedures = { "CheckClient", "GetProducts", "ValidateCategory" };
 
-        // Checks the named procedures in the wizard's dialog once it shows, and keeps what it listed.
+        // Checks the named procedure in the wizard's dialog once it shows, and keeps what the dialog listed.
         static List<string> Choose(string procedure)
         {
             var listed = new List<string>();
