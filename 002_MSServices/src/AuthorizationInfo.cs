@@ -35,7 +35,7 @@ namespace MS.Services
                     int pos = context.ServiceProvider.CredentialInfoProvider.IndexOf(',');
                     if (pos < 0) return null;
                     string className = context.ServiceProvider.CredentialInfoProvider.Substring(0,pos);
-                    string dllName = context.ServiceProvider.CredentialInfoProvider.Substring(pos + 2);                    
+                    string dllName = context.ServiceProvider.CredentialInfoProvider.Substring(pos + 1).Trim();
                     ObjectHandle result = Activator.CreateInstance(dllName, className);
                     provider = result.Unwrap() as IMSCredentialInfoProvider;
                     cache.Add(cacheKey,provider);
@@ -115,7 +115,7 @@ namespace MS.Services
         {
             string[] fields = ticketText.Split(seperator);
             if (fields.Length < 4) throw new InvalidTicketException("Auth2", null);
-            lastAccessed = new DateTime(1969, 5, 14);
+            lastAccessed = new DateTime(long.Parse(fields[0]));
             username = fields[1];
             password = fields[2];
             string credential = fields[3];
@@ -156,7 +156,7 @@ namespace MS.Services
         {
             StringBuilder sb = new StringBuilder();
             
-            lastAccessed = new DateTime(1969, 5, 14);
+            lastAccessed = DateTime.Now;
             sb.Append(lastAccessed.Ticks.ToString());
             sb.Append(seperator);
             sb.Append(username);

@@ -21,13 +21,13 @@ namespace MS.Services
         public static IAuthorizationInfo Create(ServiceProviderData spd, Hashtable parameters)
         {
             string aiName = spd.AuthorizationInfoProviderName;
-            // The provider name is expected as "Assembly, Type name"; without a comma, idx is -1
-            // and Substring throws.
+            // The provider name is "Type name, Assembly", as the designer writes it: the part before
+            // the comma goes to CreateInstance as the type and the part after it as the assembly.
             int idx = aiName.IndexOf(',');
+            if (idx < 0) throw new AuthorizationInfoCreationException(aiName, null);
             string assemblyName = aiName.Substring(0, idx);
-            // This skips the comma and exactly one following space, e.g. "Asm, Ns.Type" gives
-            // "Ns.Type".
-            aiName = aiName.Substring(idx + 2);
+            // This skips the comma and any spaces, e.g. "Ns.Type, Asm" gives "Asm".
+            aiName = aiName.Substring(idx + 1).Trim();
             ObjectHandle oh = Activator.CreateInstance(aiName,assemblyName);
             IAuthorizationInfo authorizationInfo;
             if (oh != null)

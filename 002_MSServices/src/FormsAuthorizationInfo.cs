@@ -54,9 +54,9 @@ namespace MS.Services
 						return null;
 
 					string typeName = context.ServiceProvider.CredentialInfoProvider.Substring(0, separator);
-					// Skips the comma and one following character: "A.B, C" has its comma at index
-					// 3, giving type "A.B" and assembly "C".
-					string assemblyName = context.ServiceProvider.CredentialInfoProvider.Substring(separator + 2);
+					// Skips the comma and any spaces: "A.B, C" has its comma at index 3, giving type
+					// "A.B" and assembly "C".
+					string assemblyName = context.ServiceProvider.CredentialInfoProvider.Substring(separator + 1).Trim();
 
 					ObjectHandle handle = Activator.CreateInstance(assemblyName, typeName);
 					if (handle != null)
@@ -93,9 +93,9 @@ namespace MS.Services
 			// Taken from the identity at Init time; the setter can change it later.
 			Authorized = httpContext.User.Identity.IsAuthenticated;
 			LastAccessed = new DateTime(0);
-			// Goes through the Roles setter, so when a session exists an empty array is stored
-			// under MSS_ROLES; the sessionRoles field is left null.
-			Roles = new string[0];
+			// The roles of an earlier request of the session stay under MSS_ROLES; without them the
+			// Roles getter asks the role provider.
+			sessionRoles = null;
 
 			// Optional; when missing or empty, the Roles getter has no provider to ask and yields
 			// an empty array.

@@ -53,9 +53,8 @@ namespace MS.Services {
 		}
 
 		/// <summary>
-		/// Same lookup as GetMembershipProvider, except that an exception thrown while
-		/// instantiating the role provider is swallowed, so a provider that fails to build also
-		/// yields null instead of an error.
+		/// Same lookup as GetMembershipProvider: an exception thrown while instantiating the role
+		/// provider reaches the caller.
 		/// </summary>
 		public static System.Web.Security.RoleProvider GetRoleProvider( string name) {
 			System.Web.Security.RoleProvider result = null;
@@ -67,6 +66,7 @@ namespace MS.Services {
 					try {
 						result = System.Web.Configuration.ProvidersHelper.InstantiateProvider( providerSettings, typeof( System.Web.Security.RoleProvider)) as System.Web.Security.RoleProvider;
 					} catch {
+						throw;
 					}
 			}
 

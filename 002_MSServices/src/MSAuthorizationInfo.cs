@@ -74,7 +74,7 @@ namespace MS.Services
 		{
 			string[] fields = ticketText.Split(seperator);
 			if (fields.Length < 4) throw new InvalidTicketException("Auth2", null);
-			lastAccessed = new DateTime(1969, 5, 14);
+			lastAccessed = new DateTime(long.Parse(fields[0]));
 			username = fields[1];
 			password = fields[2];
 			string credentialText = fields[3];
@@ -146,8 +146,8 @@ namespace MS.Services
 		{
 			StringBuilder builder = new StringBuilder();
 			
-			// set the last accessed date used for encryption
-			lastAccessed = new DateTime(1969, 5, 14);
+			// set the last accessed date, written into the ticket
+			lastAccessed = DateTime.Now;
 			builder.Append(lastAccessed.Ticks.ToString());
 			builder.Append(seperator);
 

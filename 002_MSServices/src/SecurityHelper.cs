@@ -49,6 +49,7 @@ namespace MS.Services
 						provider = System.Web.Configuration.ProvidersHelper.InstantiateProvider(settings, typeof(RoleProvider)) as RoleProvider;
 					} catch (Exception)
 					{
+						throw;
 					}
 				}
 			}

@@ -67,21 +67,28 @@ namespace BackEnd.Tests
             }
 
             /// <summary>
-            /// A service that names FormsAuthorizationInfo, for a request of the given forms user
-            /// (none: anonymous) with a session; the roles are set as the service's Login sets them.
+            /// A service that names FormsAuthorizationInfo, for two requests of the given forms user
+            /// (none: anonymous) in one session; between them the roles are set as the service's
+            /// Login sets them.
             /// </summary>
             public string FormsUser(string user)
             {
-                var http = new HttpContext(new HttpRequest("", "http://localhost/Sample.Stock.json", ""), new HttpResponse(TextWriter.Null));
-                http.User = new GenericPrincipal(user == null ? (IIdentity)new GenericIdentity("") : new FormsIdentity(new FormsAuthenticationTicket(user, false, 30)), null);
-                SessionStateUtility.AddHttpSessionStateToContext(http, new HttpSessionStateContainer("session", new SessionStateItemCollection(),
-                    new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
-                var service = new ServiceProviderData("Sample") { AuthorizationInfoProviderName = "MS.Services.FormsAuthorizationInfo, MS.Services" };
-                IAuthorizationInfo info = AuthorizationInfoFactory.Create(service,
-                    new Hashtable { { "MSCONTEXT", new ExecutionContext(State("Stock", null), null) }, { "HTTPCONTEXT", http } });
-                string roles = string.Join(",", (string[])http.Session["MSS_ROLES"]);
+                var session = new HttpSessionStateContainer("session", new SessionStateItemCollection(),
+                    new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
+                var service = new ServiceProviderData("Sample") { AuthorizationInfoProviderName = "MS.Services.FormsAuthorizationInfo,MS.Services" };
+                HttpContext http = null;
+                Func<IAuthorizationInfo> request = () =>
+                {
+                    http = new HttpContext(new HttpRequest("", "http://localhost/Sample.Stock.json", ""), new HttpResponse(TextWriter.Null));
+                    http.User = new GenericPrincipal(user == null ? (IIdentity)new GenericIdentity("") : new FormsIdentity(new FormsAuthenticationTicket(user, false, 30)), null);
+                    SessionStateUtility.AddHttpSessionStateToContext(http, session);
+                    return AuthorizationInfoFactory.Create(service,
+                        new Hashtable { { "MSCONTEXT", new ExecutionContext(State("Stock", null), null) }, { "HTTPCONTEXT", http } });
+                };
+                IAuthorizationInfo info = request();
+                bool staff = info.HasRole("Staff");
                 info.Roles = new[] { "Staff" };
-                return info.Authorized + " " + info.UserName + " [" + roles + "] " + info.HasRole("Staff") + " [" + string.Join(",", (string[])http.Session["MSS_ROLES"]) + "] [" + info.GetTicket() + "]";
+                return info.Authorized + " " + info.UserName + " " + staff + " [" + string.Join(",", (string[])http.Session["MSS_ROLES"]) + "] " + request().HasRole("Staff") + " [" + info.GetTicket() + "]";
             }
         }
 
@@ -142,7 +149,8 @@ namespace BackEnd.Tests
             foreach (string extension in new[] { "json", "rest", "txt", "ws", "xmlrpc" })
             {
                 string[] fields = application.CredentialData(Login("alice", "alice-secret", extension)).Split('\n');
-                // ticks, user, password, credential data, roles.
+                // ticks (the time of the login), user, password, credential data, roles.
+                Assert.InRange(new DateTime(long.Parse(fields[0])), DateTime.Now.AddMinutes(-10), DateTime.Now);
                 Assert.Equal(new[] { "alice", "alice-secret", "", "Staff", "Customer" }, new ArraySegment<string>(fields, 1, fields.Length - 1));
             }
         }
@@ -209,9 +217,10 @@ namespace BackEnd.Tests
         [Fact]
         public void FormsAuthorizationTakesTheFormsUserAndKeepsTheRolesInTheSession()
         {
-            // The session's roles start empty and keep what the login sets; forms users have no ticket.
-            Assert.Equal("True alice [] True [Staff] []", application.FormsUser("alice"));
-            Assert.Equal("False  [] True [Staff] []", application.FormsUser(null));
+            // The session keeps the roles that the login sets for its next request; forms users have
+            // no ticket.
+            Assert.Equal("True alice False [Staff] True []", application.FormsUser("alice"));
+            Assert.Equal("False  False [Staff] True []", application.FormsUser(null));
         }
     }
 }
