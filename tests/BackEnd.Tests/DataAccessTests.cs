@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Xml;
 using MS.Services;
 using Xunit;
 
@@ -28,6 +31,24 @@ namespace BackEnd.Tests
                 };
                 var context = new ExecutionContext(state, null);
                 context.Process();
+                return context.Output.TrimStart('\uFEFF');
+            }
+
+            // The atom Figures in the given format, on a thread whose culture writes 1,5 for 1.5.
+            public string Figures(ExtensionType extension)
+            {
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                var state = new ExecutionState
+                {
+                    Service = "Sample", Atom = "Figures", Extension = extension,
+                    ParameterCollection = new List<NameValueType> { new NameValueType { Name = "id", Value = "2" } },
+                    EnvironmentCollection = new List<NameValueType>(),
+                    PersistentCollection = new List<NameValueType>()
+                };
+                var context = new ExecutionContext(state, null);
+                context.Process();
+                CultureInfo.CurrentCulture = culture;
                 return context.Output.TrimStart('\uFEFF');
             }
         }
@@ -86,6 +107,18 @@ namespace BackEnd.Tests
               </add>
             </parameters>
           </add>
+          <add name=""Figures"" returnDataSet=""true"" executorName=""Figures"">
+            <executors>
+              <add name=""Figures"" type=""MS.Services.Executors.SQLExecutor, MS.Services"" connectionStringName=""Sample"" sql=""SELECT name, price / 4E0 AS quarter, NULLIF(id, id) AS none FROM product WHERE id = @id"" />
+            </executors>
+            <generators>
+              <add name=""JSON (.json)"" type=""MS.Services.Generators.JSONGenerator, MS.Services"" indentation=""false"" />
+              <add name=""Excel (.xls)"" type=""MS.Services.Generators.ExcelGenerator, MS.Services"" />
+            </generators>
+            <parameters>
+              <add name=""id"" parameterName=""@id"" type=""Int32"" direction=""Input"" />
+            </parameters>
+          </add>
         </atoms>
       </add>
     </serviceProviders>
@@ -139,6 +172,18 @@ namespace BackEnd.Tests
         public void ASQLStatementAtomWritesTheRowsOfItsParameter()
         {
             Assert.Equal("#|;name;price|;Grammar;12.50$|;id;2", application.Run("Product", "sample-client", "id", "2"));
+        }
+
+        [Fact]
+        public void ANullAndAFractionAreWrittenAsJsonAndSpreadsheetValues()
+        {
+            Assert.Contains("[\"Grammar\",\"3,125\",null]", application.Figures(ExtensionType.JSON));
+            var workbook = new XmlDocument();
+            workbook.LoadXml(application.Figures(ExtensionType.XLS));
+            var names = new XmlNamespaceManager(workbook.NameTable);
+            names.AddNamespace("ss", "urn:schemas-microsoft-com:office:spreadsheet");
+            XmlNodeList numbers = workbook.SelectNodes("//ss:Data[@ss:Type='Number']", names);
+            Assert.Equal(new[] { "3.125" }, numbers.Cast<XmlNode>().Select(number => number.InnerText));
         }
 
         [Fact]

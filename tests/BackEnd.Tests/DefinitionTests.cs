@@ -60,7 +60,10 @@ namespace BackEnd.Tests
         public void JsdlIsAJavaScriptProxyWithTheValidatorsChecks()
         {
             string script = Get("lang=JSDL", "text/plain");
-            Assert.Contains("\"Check\":function(number,code,color,even,product){if(!number) return {'Errors':['NUL number']};if(number>'10') return {'Errors':['MAX number']};", script);
+            Assert.Contains("\"Check\":function(number,code,color,even,product){if(number==null) return {'Errors':['NUL number']};if(number>'10') return {'Errors':['MAX number']};", script);
+            Assert.Contains("if(code==null) return {'Errors':['NUL code']};if(code!=null&&code.length>10) return {'Errors':['SIZ code']};", script);
+            Assert.Contains("if(number==null){asyncResult({'Errors':['NUL number']});return;}", script);
+            Assert.Contains("if(code!=null&&code.length>10){asyncResult( {'Errors':['SIZ code']});return;}", script);
             Assert.Contains("\"CheckAsync\":function(number,code,color,even,product, asyncResult){", script);
             Assert.Contains("if(!(new RegExp('^[A-Z]{3}$','g')).test(code)) {asyncResult(  {'Errors':['REG code']}); return;}", script);
             Assert.Contains(".c(\"/Sample.GetProduct.json\",\"POST\",pJr,", script);
@@ -88,6 +91,8 @@ namespace BackEnd.Tests
             Assert.Contains("var url : String = 'http://localhost:8080/';", script);
             Assert.Contains("public function GetProduct(asyncResult : Function, Id : int, asyncState : Object = null) : void {", script);
             Assert.Contains("if(number>'10') {asyncResult( {'Errors':['MAX number']}); return;}", script);
+            Assert.Contains("if(number==null){asyncResult({'Errors':['NUL number']});return;}", script);
+            Assert.Contains("if(code!=null&&code.length>10){asyncResult( {'Errors':['SIZ code']});return;}", script);
             Assert.Contains("public function Login(Name : String, Password : String) : void {", script);
         }
 
@@ -97,6 +102,8 @@ namespace BackEnd.Tests
             string page = Get("lang=XSLT", "text/html");
             Assert.Contains("<h1>Sample</h1>", page);
             Assert.Contains("<li>GetProduct: One product by its Id</li>", page);
+            // A request parameter named service does not replace the service's name.
+            Assert.Contains("<h1>Sample</h1>", Get("lang=XSLT&service=Other", "text/html"));
         }
 
         [Fact]

@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Text;
 using Microsoft.Practices.EnterpriseLibrary.Caching;
 using MS.Services;
 using MS.Services.Configuration;
+using MS.Services.Generators.JSONClasses;
+using MS.Services.Generators.XMLRPCClasses;
 using MS.Services.Validators;
 using Xunit;
 
@@ -158,6 +162,46 @@ namespace BackEnd.Tests
             Assert.True(validator.Validate(parameter, "PT", "Shop", "Page", "Cache"));
             Assert.Throws<ParameterException>(() => validator.Validate(parameter, "de", "Shop", "Page", "Cache"));
             Assert.Null(ValidatorFactory.CreateValidator(parameter, "Missing"));
+        }
+
+        [Fact]
+        public void ARegularExpressionKeepsItsBackslashesAndApostrophesInTheClientScript()
+        {
+            var parameter = new ParameterData("code");
+            var validator = new RegExpValidator(new RegExpValidatorData("Code") { RegExp = @"^\d+'s$" });
+            Assert.Equal(@"if(!(new RegExp('^\\d+\'s$','g')).test(code)) return {'Errors':['REG code']};", validator.GetClientSyncCode(parameter));
+            Assert.StartsWith(@"if(!(new RegExp('^\\d+\'s$','g')).test(code)) {asyncResult(", validator.GetClientAsyncCode(parameter));
+        }
+
+        [Fact]
+        public void TheJsonAndXmlRpcWritersWriteStandardValuesUnderAnyCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var text = new StringWriter();
+                var json = new JSONTextWriter(text);
+                // One writer, two documents.
+                for (int i = 0; i < 2; i++)
+                {
+                    json.WriteStartDocument("", false);
+                    json.WriteProperty("ratio", 1.5);
+                    json.WriteEndDocument();
+                }
+                Assert.Equal("{\"ratio\":1.5}{\"ratio\":1.5}", text.ToString());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            var stream = new MemoryStream();
+            var xmlRpc = new XMLRPCTextWriter(stream);
+            xmlRpc.WriteValue(true);
+            xmlRpc.WriteValue(false);
+            xmlRpc.Flush();
+            Assert.Equal("<boolean>1</boolean><boolean>0</boolean>", Encoding.UTF8.GetString(stream.ToArray()).TrimStart('\uFEFF'));
         }
     }
 }

@@ -125,9 +125,9 @@ namespace MS.Services.DefinitionGenerators {
 
 		/// <summary>
 		/// For each parameter that is sent, emits an early-return check that reports an error code
-		/// and the name through asyncResult: NUL when a non-nullable value is falsy, SIZ when a
+		/// and the name through asyncResult: NUL when a non-nullable value is null, SIZ when a
 		/// String or Char is longer than the configured Size. A String parameter name with size 50
-		/// gives if(name.length&gt;50){asyncResult( {'Errors':['SIZ name']});return;}.
+		/// gives if(name!=null&amp;&amp;name.length&gt;50){asyncResult( {'Errors':['SIZ name']});return;}.
 		/// </summary>
 		private static string GetASDLValidationCode( NamedElementCollection<ParameterData> parameters) {
 			StringBuilder result = new StringBuilder();
@@ -139,10 +139,10 @@ namespace MS.Services.DefinitionGenerators {
 						string pname = parameter.Name;
 						if (!parameter.IsNullable)
 							// Valida nulidade
-							result.Append( String.Format("\r\n\t\t\tif(!{0}){{asyncResult({{'Errors':['NUL {0}']}});return;}}", pname));
+							result.Append( String.Format("\r\n\t\t\tif({0}==null){{asyncResult({{'Errors':['NUL {0}']}});return;}}", pname));
 						if (parameter.Type == ParameterTypeType.String || parameter.Type == ParameterTypeType.Char) {
 							// Valida tamanho
-							result.Append( String.Format("\r\n\t\t\tif({0}.length>{1}){{asyncResult( {{'Errors':['SIZ {0}']}});return;}}", pname, parameter.Size));
+							result.Append( String.Format("\r\n\t\t\tif({0}!=null&&{0}.length>{1}){{asyncResult( {{'Errors':['SIZ {0}']}});return;}}", pname, parameter.Size));
 						}
 						// Each configured validator is built through ValidatorFactory and may add
 						// client code of its own; an empty result adds nothing.

@@ -186,10 +186,10 @@ namespace MS.Services.DefinitionGenerators
                         string param = data.Name;
                         //Check for null, if not allowed
                         if (!data.IsNullable)
-                            aux.Append(String.Format("if(!{0}){{asyncResult({{'Errors':['NUL {0}']}});return;}}", param));
+                            aux.Append(String.Format("if({0}==null){{asyncResult({{'Errors':['NUL {0}']}});return;}}", param));
                         //Check for string size
                         if (data.Type == ParameterTypeType.String || data.Type == ParameterTypeType.Char)
-                            aux.Append(String.Format("if({0}.length>{1}){{asyncResult( {{'Errors':['SIZ {0}']}});return;}}", param, data.Size));
+                            aux.Append(String.Format("if({0}!=null&&{0}.length>{1}){{asyncResult( {{'Errors':['SIZ {0}']}});return;}}", param, data.Size));
 
                         //Check for validators
                         foreach (ValidatorData validatorData in data.Validators)
@@ -227,10 +227,10 @@ namespace MS.Services.DefinitionGenerators
                         string param = data.Name;
                         //Check for null, if not allowed
                         if (!data.IsNullable)
-                            aux.Append(String.Format("if(!{0}) return {{'Errors':['NUL {0}']}};", param));
+                            aux.Append(String.Format("if({0}==null) return {{'Errors':['NUL {0}']}};", param));
                         //Check for string size
                         if (data.Type == ParameterTypeType.String || data.Type == ParameterTypeType.Char)
-                            aux.Append(String.Format("if({0}.length>{1}) return {{'Errors':['SIZ {0}']}};", param, data.Size));
+                            aux.Append(String.Format("if({0}!=null&&{0}.length>{1}) return {{'Errors':['SIZ {0}']}};", param, data.Size));
 
                         //Check for validators
                         foreach (ValidatorData validatorData in data.Validators)

@@ -251,7 +251,7 @@ namespace MS.Services.DefinitionGenerators
                     return "s:base64Binary";
 
                 case ParameterTypeType.Byte:
-                    return "s:byte";
+                    return "s:unsignedByte";
 
                 case ParameterTypeType.Char:
                     return "s:string";

@@ -32,12 +32,11 @@ namespace MS.Services.DefinitionGenerators
 			xsltArgList.AddParam("service", "", context.ServiceName);
 
 			// Every request parameter becomes an XSLT parameter except the one selecting the
-			// definition language; "service" is always added first, so a request parameter of that
-			// name would be a duplicate.
+			// definition language and "service", which is always the service's name.
 			for (int i = 0; i < parameters.Count; i++)
 			{
 				string key = parameters.GetKey(i);
-				if (key != Properties.Resources.RequestParameterDefinitionLanguage)
+				if (key != Properties.Resources.RequestParameterDefinitionLanguage && key != "service")
 					xsltArgList.AddParam(key, "", parameters.Get(i));
 			}
 

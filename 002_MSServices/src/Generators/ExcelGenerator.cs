@@ -148,8 +148,8 @@ public override void WriteParameters()
 
     writer.WriteStartElement("Table");
     writer.WriteAttributeString("ss:ExpandedColumnCount", "3");
-    // One row per execution-collection entry plus the caption row, so 4 entries give 5.
-    writer.WriteAttributeString("ss:ExpandedRowCount", (parameters.Count + 1).ToString());
+    // One row per atom parameter plus the caption row, so 4 parameters give 5.
+    writer.WriteAttributeString("ss:ExpandedRowCount", (Atom.Parameters.Count + 1).ToString());
     writer.WriteAttributeString("x:FullColumns", "1");
     writer.WriteAttributeString("x:FullRows", "1");
 
@@ -357,12 +357,12 @@ private void WriteTable(DataTable table)
         writer.WriteStartElement("Row");
         for(j = 0; j < columns; j++)
         {
-            // DateTime values are formatted by GetDateValue; every other value uses ToString, so
-            // DBNull gives an empty string.
-            string s = dataRow[j].GetType().Equals(typeof(System.DateTime)) ? GetDateValue((System.DateTime)dataRow[j]) : dataRow[j].ToString();
+            // DateTime values are formatted by GetDateValue; every other value is written in the
+            // invariant culture, so DBNull gives an empty string.
+            string s = dataRow[j].GetType().Equals(typeof(System.DateTime)) ? GetDateValue((System.DateTime)dataRow[j]) : Convert.ToString(dataRow[j], System.Globalization.CultureInfo.InvariantCulture);
             // The column's type name serves as both the cell style and ss:Type, so a Number column
-            // gets the right-aligned #,##0 style.
-            WriteCell(columnTypes[j], columnTypes[j], s);
+            // gets the right-aligned #,##0 style; an empty DBNull cell is typed String.
+            WriteCell(columnTypes[j], dataRow[j] == DBNull.Value ? "String" : columnTypes[j], s);
         }
         writer.WriteEndElement();
     }

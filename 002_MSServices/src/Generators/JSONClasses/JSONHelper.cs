@@ -66,6 +66,7 @@ namespace MS.Services.Generators.JSONClasses {
 								writer.WriteRawElement( JSONUtility.GetValue( reader.GetValue( i)));
 						}
 					} catch {
+						throw;
 					}
 					writer.WriteEndArray();
 				}

@@ -73,14 +73,15 @@ namespace MS.Services.Generators.JSONClasses {
 
 		#region Programmer-Visible Functions
 		/// <summary>
-		/// Must be called first: it opens the root brace and clears any errors and warnings from an
-		/// earlier document.
+		/// Must be called first: it opens the root brace and clears any errors and warnings and the
+		/// comma state from an earlier document.
 		/// </summary>
 		public void WriteStartDocument(string objectName, bool indent) {
 			this.indent = indent;
 			this.objectName = objectName;
 			this.errors.Clear();
 			this.warnings.Clear();
+			this.firstElement = true;
 
 			this.writer.Write("{");
 		}
@@ -172,7 +173,7 @@ namespace MS.Services.Generators.JSONClasses {
 		}
 
 		public void WriteValue(double value) {
-			this.WriteV(value.ToString());
+			this.WriteV(value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		public void WriteValue(string value) {
@@ -201,7 +202,7 @@ namespace MS.Services.Generators.JSONClasses {
 		}
 
 		public void WriteProperty(string name, double value) {
-			this.WriteP(name, value.ToString());
+			this.WriteP(name, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		public void WriteProperty(string name, string value) {

@@ -35,7 +35,7 @@ namespace MS.Services.Generators.JSONClasses
 				return data.ToString();
 			else if (data is DateTime) 
 				return GetDateString((DateTime)data);
-			else if (data == null) 
+			else if (data == null || data == DBNull.Value) 
 				return "null";
 			else 
 			{

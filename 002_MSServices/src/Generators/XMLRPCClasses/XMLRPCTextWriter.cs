@@ -279,8 +279,7 @@ namespace MS.Services.Generators.XMLRPCClasses
 
 		public void WriteValue(bool value)
 		{
-			// Writes the text "true" or "false" rather than 1 or 0.
-			writer.WriteElementString("bool", value ? "true" : "false");
+			writer.WriteElementString("boolean", value ? "1" : "0");
 		}
 
 		public void WriteValue(int value)
