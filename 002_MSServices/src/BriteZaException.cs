@@ -97,12 +97,8 @@ namespace MS.Services
 
 	public class ShieldException : BriteZaException
 	{
-		/// <summary>
-		/// string.Format with no arguments still parses braces in the message, so a message
-		/// containing "{" or "}" can throw FormatException.
-		/// </summary>
 		public ShieldException(string message, Exception ex)
-			: base(200, Resources.ShieldExceptionStatusText, Resources.ShieldExceptionID, string.Format(message), ex)
+			: base(200, Resources.ShieldExceptionStatusText, Resources.ShieldExceptionID, message, ex)
 		{ }
 	}
 

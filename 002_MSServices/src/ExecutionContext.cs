@@ -74,7 +74,7 @@ namespace MS.Services
 		{
 			set
 			{
-				using (var fileStream = new FileStream(value, FileMode.Open))
+				using (var fileStream = new FileStream(value, FileMode.Open, FileAccess.Read))
 					state = (ExecutionState)(new XmlSerializer(typeof(ExecutionState))).Deserialize(fileStream);
 				ParseState(null);
 			}
@@ -131,10 +131,9 @@ namespace MS.Services
 				{
 					serviceProvider.Service = serviceName;
 
-					// For the DL extension only a definition generator is fetched; no atom is
-					// executed.
+					// For the DL extension the HELP definition is written; no atom is executed.
 					if (dl)
-						serviceProvider.GetDefinitionGenerator("HELP");
+						serviceProvider.GetDefinitionGenerator("HELP").Write(this, parameters.ParameterCollection, AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
 					else
 						try
 						{

@@ -54,9 +54,8 @@ namespace MS.Services
 				{
 					xmlWriter.WriteStartElement(keyvalue.Key.Substring(0, ix));
 					xmlWriter.WriteAttributeString("Name", keyvalue.Key.Substring(ix + 1));
-					// Unlike the dotted case, a null value here is not skipped, so ToString
-					// throws.
-					xmlWriter.WriteAttributeString("Value", keyvalue.Value.ToString());
+					// A null value is written as an empty one.
+					xmlWriter.WriteAttributeString("Value", Convert.ToString(keyvalue.Value));
 					xmlWriter.WriteEndElement();
 				}
 				else

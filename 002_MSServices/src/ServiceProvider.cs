@@ -231,7 +231,8 @@ namespace MS.Services
 		/// </summary>
 		private void ExecuteCachedSync(string key)
 		{
-			if (cacheManager[key] != null)
+			byte[] cached = (byte[])cacheManager[key];
+			if (cached != null)
 			{
 				// Only a positive client expiration is sent again; the value set in Execute
 				// already holds otherwise.
@@ -241,8 +242,7 @@ namespace MS.Services
 				context.ContentType = generator.MimeType;
 				Log(context, true);
 
-				byte[] data = (byte[])cacheManager[key];
-				context.BaseStream.Write(data, 0, data.Length);
+				context.BaseStream.Write(cached, 0, cached.Length);
 				context.BaseStream.Flush();
 			}
 			else
@@ -798,7 +798,8 @@ namespace MS.Services
 						sb.Append("&");
 						sb.Append(varyByParameters[i]);
 						sb.Append("=");
-						sb.Append(context.Parameters.ExecutionCollection[varyByParameters[i]]);
+						// The value is URL-encoded, so no value can end early and look like another.
+						sb.Append(System.Web.HttpUtility.UrlEncode(Convert.ToString(context.Parameters.ExecutionCollection[varyByParameters[i]])));
 					}
 				}
 				return sb.ToString();

@@ -25,7 +25,8 @@ namespace BackEnd.Tests
                 return new ExecutionState
                 {
                     Service = "Shop", Atom = atom, Extension = ExtensionType.TXT,
-                    ParameterCollection = new List<NameValueType>(),
+                    // A parameter given without a value.
+                    ParameterCollection = new List<NameValueType> { new NameValueType { Name = "Note" } },
                     EnvironmentCollection = new List<NameValueType>(),
                     PersistentCollection = new List<NameValueType>()
                 };
@@ -57,7 +58,7 @@ namespace BackEnd.Tests
                 {
                     return new[] { e.GetType().Name };
                 }
-                return new[] { ticket, reader.UserName, reader.Password, string.Join(",", reader.Roles), reader.Authorized.ToString() };
+                return new[] { ticket, reader.UserName, reader.Password, string.Join(",", reader.Roles), reader.Authorized.ToString(), reader.LastAccessed.Ticks.ToString() };
             }
         }
 
@@ -153,6 +154,7 @@ namespace BackEnd.Tests
             Assert.Equal(4, product.Parameters.Get("Id").Size);
             // Each element comes back as the class its type asks for, with that class's attributes.
             Assert.True(product.ExecutorData is XMLExecutorData executor && executor.XMLName == "products.xml" && executor.WriteRaw);
+            Assert.IsType<MS.Services.Executors.XMLExecutor>(new XMLExecutorAssembler().Assemble(null, product.ExecutorData, null, null));
             Assert.IsType<JSONGeneratorData>(product.Generators.Get("JSON (.json)"));
             var custom = Assert.IsType<CustomGeneratorData>(product.Generators.Get("CSV (.csv)"));
             Assert.Equal(new[] { "CSV", "text/csv", ";" }, new[] { custom.Extension, custom.MimeType, custom.Attributes["separator"] });
@@ -165,6 +167,8 @@ namespace BackEnd.Tests
             string[] read = application.TicketReadBack("ana", "secret", new[] { "Admin", "Sales" }, null);
             Assert.DoesNotContain("secret", read[0]);
             Assert.Equal(new[] { "ana", "secret", "Admin,Sales", "True" }, new[] { read[1], read[2], read[3], read[4] });
+            // The ticket carries the time it was written.
+            Assert.InRange(new DateTime(long.Parse(read[5])), DateTime.Now.AddMinutes(-10), DateTime.Now);
 
             // Cipher text that the configured key did not make, or no cipher text at all, is refused.
             string foreign = Convert.ToBase64String(new byte[] { 7, 1, 9, 4, 2, 8, 3, 6, 5, 0, 7, 1, 9, 4, 2, 8, 3, 6, 5, 0, 7, 1, 9, 4, 2, 8, 3, 6, 5, 0, 7, 1 });
@@ -197,6 +201,7 @@ namespace BackEnd.Tests
             Assert.Contains("<Title>Product.Shop.TXT</Title>", text);
             Assert.Contains("<Executed>true</Executed>", text);
             Assert.Contains("<IsAuthenticated>False</IsAuthenticated>", text);
+            Assert.Contains("<Parameter Name=\"Note\" Value=\"\" />", text);
         }
     }
 }

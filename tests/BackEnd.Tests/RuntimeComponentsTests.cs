@@ -171,6 +171,8 @@ namespace BackEnd.Tests
         public void AnIronPythonScriptRuns()
         {
             Assert.Contains(";double;42", Call("Sample.Double.txt?number=21").Text);
+            // The second call runs the script kept in the cache.
+            Assert.Contains(";double;10", Call("Sample.Double.txt?number=5").Text);
         }
 
         [Fact]

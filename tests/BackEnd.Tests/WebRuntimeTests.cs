@@ -176,6 +176,9 @@ namespace BackEnd.Tests
             Answer answer = Call("Sample.GetProduct.txt?Id=2");
             Assert.StartsWith("text/plain", answer.ContentType);
             Assert.Contains("Coffee", answer.Text);
+            // The value is compared as a whole, apostrophe included: no product and no error.
+            Answer none = Call("Sample.GetProduct.txt?Id=" + Uri.EscapeDataString("2'"));
+            Assert.Contains("<Result></Result>", none.Text);
         }
 
         [Fact]

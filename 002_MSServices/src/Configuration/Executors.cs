@@ -119,9 +119,7 @@ namespace MS.Services.Configuration.Executors
 		/// <returns>The assembled object.</returns>
 		public IExecutor Assemble(IBuilderContext context, ExecutorData objectConfiguration, IConfigurationSource configurationSource, ConfigurationReflectionCache reflectionCache)
 		{
-			// The element is cast to FileExecutorData, not XMLExecutorData, so building only works
-			// if the element passed in is a FileExecutorData.
-			FileExecutorData castedObjectConfiguration = (FileExecutorData)objectConfiguration;
+			XMLExecutorData castedObjectConfiguration = (XMLExecutorData)objectConfiguration;
 
 			IExecutor newObject = new XMLExecutor(castedObjectConfiguration);
 

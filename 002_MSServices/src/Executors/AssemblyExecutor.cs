@@ -52,6 +52,7 @@ namespace MS.Services.Executors
       /// <param name="generator">Output generator.</param>
       public override void Execute(AtomData atom, IBriteZaContext context, IGenerator generator)
 		{
+         bool headerWritten = false;
          try
 			{
             ICommand comm;
@@ -65,8 +66,9 @@ namespace MS.Services.Executors
                throw new ExecutorNotCreatedException(assemblyName, className, null);
 
             // The header goes out before the command runs, so the footer in finally keeps the
-            // output closed even when the command fails.
+            // output closed even when the command fails; without a header no footer is written.
             generator.WriteHeader(true);
+            headerWritten = true;
 
             comm.Execute(context.Parameters.ExecutionCollection);
 
@@ -81,7 +83,8 @@ namespace MS.Services.Executors
 			}
          finally
          {
-            generator.WriteFooter(true);
+            if (headerWritten)
+               generator.WriteFooter(true);
          }
 		}
 

@@ -44,16 +44,17 @@ namespace MS.Services.Executors
                 ICacheManager cache = CacheFactory.GetCacheManager(CurrentCache);
                 string key = string.Format("Script:{0}.{1}.{2}", CurrentService, CurrentAtom, name);
 
-                if (! cache.Contains(key))
+                IScriptExecutor loader = cache[key] as IScriptExecutor;
+                if (loader == null)
                 {
                     Assembly assembly = Compiler.Compile(CurrentService, CurrentAtom, data);
                     Type type = assembly.GetType("Handler");
-                    IScriptExecutor loader = Activator.CreateInstance(type) as IScriptExecutor;
+                    loader = Activator.CreateInstance(type) as IScriptExecutor;
                     if (loader != null) cache.Add(key, loader);
                     else throw new CompilerCompileException(key, "Executor does not implement 'IScriptExecutor'!", null);
                 }
 
-                return cache[key] as IScriptExecutor;
+                return loader;
             }
 	    }
 

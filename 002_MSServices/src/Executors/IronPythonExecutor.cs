@@ -49,7 +49,8 @@ namespace MS.Services.Executors
 				// them gets its own compiled source.
 				String key = String.Format("Python:{0}.{1}.{2}", CurrentService, CurrentAtom, name);
 
-				ScriptEngine engine = Python.CreateEngine();
+				// A source kept in the cache runs on the engine that made it.
+				ScriptEngine engine = codeTable.Contains(key) ? ((ScriptSource)codeTable[key]).Engine : Python.CreateEngine();
 				ScriptScope scope = engine.CreateScope();
 				ScriptRuntime runtime = engine.Runtime;
 
@@ -60,7 +61,7 @@ namespace MS.Services.Executors
 				if (!codeTable.Contains(key))
 				{
 					// A source created on first use is bound to this call's engine. Later requests
-					// reuse it from the cache even though they create a new engine.
+					// reuse it and that engine.
 					pythonCode = engine.CreateScriptSourceFromString(code, SourceCodeKind.Statements);
 					codeTable.Add(key, pythonCode);
 				}

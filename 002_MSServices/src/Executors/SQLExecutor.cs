@@ -213,7 +213,7 @@ namespace MS.Services.Executors
 
             switch (type)
             {
-                // Several types share a DbType. Float maps to Double and TimeStamp maps to Byte.
+                // Several types share a DbType. Float maps to Double and TimeStamp maps to Binary.
                 // Unknown types fall back to String.
                 case ParameterTypeType.Binary:
                     return DbType.Binary;
@@ -240,7 +240,7 @@ namespace MS.Services.Executors
                 case ParameterTypeType.String:
                     return DbType.String;
                 case ParameterTypeType.TimeStamp:
-                    return DbType.Byte;
+                    return DbType.Binary;
                 default:
                     return DbType.String;
             }

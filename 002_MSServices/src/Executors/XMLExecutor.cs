@@ -6,6 +6,8 @@ using MS.Services.Configuration;
 using System.IO;
 using System.Xml;
 using System.Xml.XPath;
+using System.Xml.Xsl;
+using System.Text.RegularExpressions;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Microsoft.Practices.EnterpriseLibrary.Caching;
 using Microsoft.Practices.EnterpriseLibrary.Caching.Expirations;
@@ -188,15 +190,17 @@ namespace MS.Services.Executors
 
             XPathNavigator navigator = xmlContent.CreateNavigator();
 
-            string xPath;
+            XPathExpression xPath;
 
-            // Parse parameters in XPath
+            // Parse parameters in XPath: each {name}, with the quotes around it if any, becomes the
+            // variable $name that holds the request's value, so a value is never read as XPath.
             if (this.XPath.IndexOf('{') >= 0)
             {
-                xPath = Helper.ParseParameters(context, XPath);
+                xPath = XPathExpression.Compile(Regex.Replace(XPath, @"(['""]?)\{([^}]*)\}\1", "$$$2"));
+                xPath.SetContext(new ParameterContext(context));
             }
             else
-                xPath = XPath;
+                xPath = XPathExpression.Compile(XPath);
 
             // The XPath can contain request parameters, so the nodes it selects depend on the
             // request.
@@ -257,6 +261,74 @@ namespace MS.Services.Executors
         }
 
         #endregion Public Methods
+
+        /// <summary>
+        /// Gives the XPath's variables the request's parameters: $Id is the value of Id, as text.
+        /// </summary>
+        private class ParameterContext : XsltContext
+        {
+            private IBriteZaContext context;
+
+            public ParameterContext(IBriteZaContext context)
+            {
+                this.context = context;
+            }
+
+            public override IXsltContextVariable ResolveVariable(string prefix, string name)
+            {
+                return new ParameterVariable((string)context.Parameters.ExecutionCollection[name] ?? "");
+            }
+
+            public override IXsltContextFunction ResolveFunction(string prefix, string name, XPathResultType[] argTypes)
+            {
+                return null;
+            }
+
+            public override bool PreserveWhitespace(XPathNavigator node)
+            {
+                return true;
+            }
+
+            public override int CompareDocument(string baseUri, string nextbaseUri)
+            {
+                return 0;
+            }
+
+            public override bool Whitespace
+            {
+                get { return true; }
+            }
+        }
+
+        private class ParameterVariable : IXsltContextVariable
+        {
+            private string value;
+
+            public ParameterVariable(string value)
+            {
+                this.value = value;
+            }
+
+            public object Evaluate(XsltContext xsltContext)
+            {
+                return value;
+            }
+
+            public bool IsLocal
+            {
+                get { return false; }
+            }
+
+            public bool IsParam
+            {
+                get { return false; }
+            }
+
+            public XPathResultType VariableType
+            {
+                get { return XPathResultType.String; }
+            }
+        }
 
     }
 }

@@ -149,8 +149,8 @@ namespace MS.Services.Validators
                     }
                 case ParameterTypeType.TimeStamp:
                     {
-                        // TimeStamp maps to a single byte, not to a date or binary type.
-                        return DbType.Byte;
+                        // TimeStamp is the eight-byte row version.
+                        return DbType.Binary;
                     }
                 default:
                     return DbType.String;
