@@ -36,7 +36,7 @@ namespace MS.Services.Configuration.Design
 		
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
-			// A missing provider, a missing editor service or an empty list all return null.
+			// A missing provider, a missing editor service or an empty list return the value unchanged.
 			if (provider != null)
 			{
 				IWindowsFormsEditorService service = (IWindowsFormsEditorService)
@@ -79,7 +79,7 @@ namespace MS.Services.Configuration.Design
 				}
 			}
 
-			return null;
+			return value;
 		}
 
 		/// <summary>
@@ -132,7 +132,7 @@ namespace MS.Services.Configuration.Design
 		private string[] GetConfigSection(ITypeDescriptorContext context)
 		{
 			// Without a TextAttribute the name stays empty and matches no branch. The result is
-			// then an empty array, so EditValue returns null.
+			// then an empty array, so EditValue returns the value unchanged.
 			string name = "";
 			foreach (Attribute attrib in context.PropertyDescriptor.Attributes)
 			{

@@ -2,7 +2,8 @@
  * Shows a dropdown checklist of choices and reports which ones the user ticked. The three-argument
  * constructor splits the current comma-separated value into trimmed entries, and DisplayList ticks
  * each sorted item that exactly equals one of them. Either button closes the dropdown through the
- * editor service, which lets the waiting editor read Result.
+ * editor service, which lets the waiting editor read Result; Cancel first lists and ticks the
+ * original entries alone, so Result gives them back.
  */
 using System;
 using System.Windows.Forms;
@@ -68,6 +69,7 @@ namespace MS.Services.Configuration.Design
 		private void cancelButton_Click(object sender, EventArgs e)
 		{
 			items = values;
+			DisplayList();
 			service.CloseDropDown();
 		}
 

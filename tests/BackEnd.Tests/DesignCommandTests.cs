@@ -447,10 +447,17 @@ namespace BackEnd.Tests
         {
             var console = Open();
             ConfigurationNode top = console.Service("Shop").Nodes.Single();
-            console.Add(top, "Parameters", "Parameter").Name = "Day";
+            ConfigurationNode parameters = console.Add(top, "Parameters");
             console.Add(top, "Generators", "JSON Generator");
             ConfigurationNode caching = console.Add(top, "Caching");
             ConfigurationNode msmq = console.Add(console.Service("Shop"), "Atom", "MSMQ Executor");
+            // Nothing to offer, or Cancel pressed: the value stays.
+            ((AtomCachingNode)caching).VaryByParameters = "Old";
+            Grid.Edit(caching, "VaryByParameters");
+            Assert.Equal("Old", ((AtomCachingNode)caching).VaryByParameters);
+            console.Add(parameters, "Parameter").Name = "Day";
+            var cancelled = new Grid(caching, "VaryByParameters", new[] { "Day" }) { Cancel = true };
+            Assert.Equal("Old", new MultipleSelectEditor().EditValue(cancelled, cancelled, "Old"));
 
             Assert.Equal(new[] { "Day" }, Grid.Edit(caching, "VaryByParameters", "Day").Listed);
             Assert.Contains("JSON", Grid.Edit(caching, "Generators", "JSON").Listed);
@@ -527,6 +534,7 @@ namespace BackEnd.Tests
         {
             readonly string[] pick;
             public string[] Listed;
+            public bool Cancel;
 
             public Grid(object instance, string property, string[] pick)
             {
@@ -552,7 +560,8 @@ namespace BackEnd.Tests
                 for (int i = 0; i < list.Items.Count; i++)
                     if (checkedList != null) checkedList.SetItemChecked(i, pick.Contains(Listed[i]));
                     else if (pick.Contains(Listed[i])) list.SelectedIndex = i;
-                typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
+                Control clicked = Cancel ? control.Controls.OfType<Button>().Single(b => b.Text == "Cancel") : (Control)list;
+                typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(clicked, new object[] { EventArgs.Empty });
             }
 
             public object Instance { get; private set; }
