@@ -12,7 +12,7 @@ namespace MS.Services.Configuration.Design
 {
   /// <summary>
   /// Service entry node; owns at most one executor child and keeps the executor name in step with
-  /// adding and removing it.
+  /// adding, renaming and removing it.
   /// </summary>
   [ImageAttribute(typeof(AtomNode))]
   [SelectedImageAttribute(typeof(AtomNode))]
@@ -173,7 +173,7 @@ namespace MS.Services.Configuration.Design
         atomData.Description = this.Description;
         atomData.OneWay = this.OneWay;
         atomData.RequiresAuthentication = this.RequiresAuthentication;
-        // Uses the name recorded when the executor child was added, cleared to null when it was
+        // Uses the executor child's name, kept through its renames, cleared to null when it was
         // removed.
         atomData.ExecutorName = this.executorName;
         atomData.ReturnDataSet = this.returnDataSet;
@@ -250,8 +250,7 @@ namespace MS.Services.Configuration.Design
     }
 
 		/// <summary>
-		/// Records the new executor's name at add time; a later rename of the executor does not
-		/// update it.
+		/// Records the new executor's name at add time and again whenever the executor is renamed.
 		/// </summary>
 		protected override void OnChildAdded(ConfigurationNodeChangedEventArgs e)
 		{
@@ -261,6 +260,7 @@ namespace MS.Services.Configuration.Design
 			if (executorNode != null)
 			{
 				this.executorName = executorNode.Name;
+				executorNode.Renamed += (sender, args) => this.executorName = args.Node.Name;
 			}
 		}
 

@@ -429,17 +429,18 @@ namespace BackEnd.Tests
         {
             var console = Open();
             ConfigurationNode executor = console.Add(console.Service("Shop"), "Atom", "IronPython Executor");
+            executor.Name = "Script";
             string[] output = null;
             When<CodeEditorUI>(d =>
             {
-                Control<ICSharpCode.TextEditor.TextEditorControl>(d, "txtCode").Text = "print('atom ' + atom.Name)\nprint(generator is None)";
+                Control<ICSharpCode.TextEditor.TextEditorControl>(d, "txtCode").Text = "print('atom ' + atom.Name + ' ' + atom.ExecutorName)\nprint(generator is None)";
                 Control<ComboBox>(d, "cmbGenerator").SelectedIndex = 1;
                 Control<Button>(d, "btnRun").PerformClick();
                 output = Control<ListBox>(d, "lstOutput").Items.Cast<string>().ToArray();
             });
             Grid.Edit(executor, "Code");
 
-            Assert.Equal("atom Atom\nFalse", output[0]);
+            Assert.Equal("atom Atom Script\nFalse", output[0]);
         }
 
         [Fact]
