@@ -86,8 +86,9 @@ namespace MS.Services.Configuration.Design
 				Assembly ass = null;
 				try 
 				{
-					// Files that are not managed assemblies throw BadImageFormatException and are
-					// skipped. Other exceptions are not caught here.
+					// Files that are not managed assemblies throw BadImageFormatException, and those
+					// whose types or references can't be loaded ReflectionTypeLoadException or
+					// FileLoadException; all of them are skipped.
 					AssemblyName an = AssemblyName.GetAssemblyName(file);
 					// Loaded assemblies stay in the current AppDomain, which cannot unload them.
 					ass = System.Reflection.Assembly.Load(an);
@@ -102,6 +103,12 @@ namespace MS.Services.Configuration.Design
 					}
 				}
 				catch (BadImageFormatException )  
+				{
+				}
+				catch (ReflectionTypeLoadException)
+				{
+				}
+				catch (FileLoadException)
 				{
 				}
 			}

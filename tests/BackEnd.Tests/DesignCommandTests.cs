@@ -489,6 +489,13 @@ namespace BackEnd.Tests
             var console = Open();
             string runtime = typeof(MS.Services.MSCredentialInfoProvider).Assembly.FullName;
             var grid = new Grid(console.Service("Shop"), "CredentialInfoProvider", new[] { runtime });
+            // A library beside them whose base class can't be loaded is passed over.
+            string missing = Path.Combine(Path.GetTempPath(), "missing-" + Guid.NewGuid().ToString("N") + ".dll");
+            string broken = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "broken-" + Guid.NewGuid().ToString("N") + ".dll");
+            files.AddRange(new[] { missing, broken });
+            var compiler = new Microsoft.CSharp.CSharpCodeProvider();
+            Assert.False(compiler.CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters { OutputAssembly = missing }, "public class Missing {}").Errors.HasErrors);
+            Assert.False(compiler.CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters(new[] { missing }, broken), "public class Broken : Missing {}").Errors.HasErrors);
 
             Assert.Equal(runtime, new CredentialInfoSelectEditor().EditValue(grid, grid, ""));
             Assert.Contains("(none)", grid.Listed);
