@@ -29,11 +29,10 @@ namespace MS.Services.Configuration.Design
 		/// </summary>
 		public override ExecutorData ExecutorData
 		{
-			// This always returns new data with the default name, so a renamed node or the
-			// passed-in data is not carried into the saved configuration.
+			// A new data object is built on each read from the node's current Name.
 			get
 			{
-				return new NullExecutorData( Properties.Resources.DefaultNullExecutorName );
+				return new NullExecutorData( Name );
 			}
 		}
 	}

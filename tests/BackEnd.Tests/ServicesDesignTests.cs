@@ -151,7 +151,7 @@ namespace BackEnd.Tests
             }
         }
 
-        // Everything the site lacks: categories, validators, caching, shields and their links.
+        // Everything the site lacks: categories, validators, caching, shields and their links, a null executor named otherwise.
         const string Full = @"<?xml version='1.0' encoding='utf-8'?>
 <configuration>
   <configSections>
@@ -166,8 +166,8 @@ namespace BackEnd.Tests
     <serviceProviders>
       <add name='Shop' computer='www' port='80' path='/' domain='shop.com' targetNamespace='http://www.shop.com/Shop' protocol='http'>
         <atoms>
-          <add name='Top' executorName='Null'>
-            <executors><add name='Null' type='MS.Services.Executors.NullExecutor, MS.Services' /></executors>
+          <add name='Top' executorName='Nothing'>
+            <executors><add name='Nothing' type='MS.Services.Executors.NullExecutor, MS.Services' /></executors>
           </add>
           <add name='Daily' category='/Orders/Reports' executorName='Read' oneWay='false'>
             <executors>
