@@ -104,7 +104,7 @@ namespace MS.Services.Configuration.Design
                     if (null == this.Hierarchy.FindNodeByName(this, paramNode.Name))
                     {
                         errors.Add(new ValidationError(this, "Nodes",
-                                                       String.Format(Resources.RequiredShieldParameterMissingException, Name)));
+                                                       String.Format(Resources.RequiredShieldParameterMissingException, Name, paramNode.Name)));
                     }
                 }
             }
