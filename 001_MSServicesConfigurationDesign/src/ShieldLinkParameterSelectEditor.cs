@@ -57,18 +57,20 @@ namespace MS.Services.Configuration.Design
 						ShieldLinkSelectEditorUI ctl = new ShieldLinkSelectEditorUI(items, val, service);
 
 						service.DropDownControl(ctl);
+						string result = ctl.Result;
+						ctl.Dispose();
 						// The "(none)" sentinel maps to an empty string, which lets the user clear
 						// the value.
-						if (ctl.Result == "(none)") 
+						if (result == "(none)") 
 						{
 							return "";
 						}
-						return ctl.Result;
+						return result;
 					}
 				}
 			}
 
-			return null;
+			return value;
 		}
 
 		/// <summary>
