@@ -119,7 +119,11 @@ namespace MS.Services.Configuration.Design
                 {
                     ConfigurationNode defGenNode = NodeCreationService.CreateNodeByDataType(defGenData.GetType(), new object[] { defGenData });
 
-                    definitionGeneratorsNode.AddNode(defGenNode);
+                    // A type with no registered node is skipped, as for executors.
+                    if (defGenNode != null)
+                    {
+                        definitionGeneratorsNode.AddNode(defGenNode);
+                    }
                 }
 
                 serviceNode.AddNode(definitionGeneratorsNode);
