@@ -96,9 +96,9 @@ namespace MS.Services.Configuration.Design
 					{
 						if (type.GetInterface("IMSCredentialInfoProvider") != null)
 						{
-							// An assembly is added once for each matching type, so one with two
-							// provider types appears twice.
+							// An assembly is added once, at its first provider type.
 							list.Add(ass.FullName);
+							break;
 						}
 					}
 				}
