@@ -276,7 +276,7 @@ namespace MS.Services.Configuration.Design
             uiCommand = ConfigurationUICommand.CreateMultipleUICommand
                 (ServiceProvider,
                 Resources.ServiceCommandText,
-                Resources.GenericCommandLongText,
+                string.Format(Resources.GenericCommandLongText, Resources.ServiceCommandText),
                 new ServiceCommand(ServiceProvider),
                 typeof(ServiceProviderNode)
                 );
