@@ -55,6 +55,7 @@ namespace MS.Services.Configuration.Design
                     this.UIService.EndUpdate();
                 }
             }
+            d.Dispose();
         }
 
         /// <summary>

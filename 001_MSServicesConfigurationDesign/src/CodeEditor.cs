@@ -54,16 +54,17 @@ namespace MS.Services.Configuration.Design
                         parent = null; // there is no parent needed for this property
                     }
 
-                    CodeEditorUI codeEditor = new CodeEditorUI(node, parent, classText, GetTitle(context));
-
-                    // Cancelling returns the original text, so the property value stays unchanged.
-                    if (codeEditor.ShowDialog() == DialogResult.OK)
+                    using (CodeEditorUI codeEditor = new CodeEditorUI(node, parent, classText, GetTitle(context)))
                     {
-                        return codeEditor.Code;
-                    }
-                    else
-                    {
-                        return classText;
+                        // Cancelling returns the original text, so the property value stays unchanged.
+                        if (codeEditor.ShowDialog() == DialogResult.OK)
+                        {
+                            return codeEditor.Code;
+                        }
+                        else
+                        {
+                            return classText;
+                        }
                     }
                 }
             }

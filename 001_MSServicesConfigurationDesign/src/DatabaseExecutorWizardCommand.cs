@@ -89,6 +89,7 @@ namespace MS.Services.Configuration.Design
 					UIService.EndUpdate();
 				}
 			}
+			dialog.Dispose();
 		}
 
 		private void ProcessServiceProviderResult( ConfigurationNode node, ConnectionStringSettingsNode instanceNode, ArrayList storedProcedures )

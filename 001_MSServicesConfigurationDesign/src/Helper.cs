@@ -749,6 +749,7 @@ namespace MS.Services.Configuration.Design
 
                 url = sdDlg.URL;
             }
+            sdDlg.Dispose();
 
             AddDefaultAtomNodes(serviceProviderNode);
 

@@ -58,6 +58,7 @@ namespace MS.Services.Configuration.Design
 						// This blocks until the dropdown UI calls CloseDropDown.
 						service.DropDownControl(ctl);
 						string[] newValue = ctl.Result;
+						ctl.Dispose();
 						
 						if (newValue == null)
 						{
