@@ -68,7 +68,7 @@ namespace MS.Services.Configuration.Design
                     }
                 }
             }
-            return null;
+            return value;
         }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace MS.Services.Configuration.Design
 				}
 			}
 
-			return null;
+			return value;
 		}
 
 		private string[] GetDlls () 

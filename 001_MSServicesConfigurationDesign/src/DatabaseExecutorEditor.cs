@@ -44,7 +44,7 @@ namespace MS.Services.Configuration.Design
                     return configEditorUI.TheValue;
                 }
             }
-            return null;
+            return value;
         }
 
         public override UITypeEditorEditStyle GetEditStyle(System.ComponentModel.ITypeDescriptorContext context)
