@@ -50,24 +50,20 @@ namespace MS.Services.Executors
 				String key = String.Format("Python:{0}.{1}.{2}", CurrentService, CurrentAtom, name);
 
 				// A source kept in the cache runs on the engine that made it.
-				ScriptEngine engine = codeTable.Contains(key) ? ((ScriptSource)codeTable[key]).Engine : Python.CreateEngine();
+				ScriptSource pythonCode = codeTable[key] as ScriptSource;
+				ScriptEngine engine = pythonCode != null ? pythonCode.Engine : Python.CreateEngine();
 				ScriptScope scope = engine.CreateScope();
 				ScriptRuntime runtime = engine.Runtime;
 
 				// Loads the atom's assembly so the script can import its types.
 				runtime.LoadAssembly(Assembly.GetAssembly(atom.GetType()));
 
-				ScriptSource pythonCode;
-				if (!codeTable.Contains(key))
+				if (pythonCode == null)
 				{
 					// A source created on first use is bound to this call's engine. Later requests
 					// reuse it and that engine.
 					pythonCode = engine.CreateScriptSourceFromString(code, SourceCodeKind.Statements);
 					codeTable.Add(key, pythonCode);
-				}
-				else
-				{
-					pythonCode = codeTable[key] as ScriptSource;
 				}
 
 				// These variables are the names the script sees; renaming one breaks existing

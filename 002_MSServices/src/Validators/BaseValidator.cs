@@ -56,5 +56,13 @@ namespace MS.Services.Validators
 		public abstract string GetHelpHTML();
 
 		#endregion
+
+		/// <summary>
+		/// The text inside a single-quoted script literal: a\b's gives a\\b\'s.
+		/// </summary>
+		protected static string ToScriptLiteral(string text)
+		{
+			return text.Replace("\\", "\\\\").Replace("'", "\\'");
+		}
 	}
 }

@@ -93,10 +93,10 @@ namespace MS.Services.Validators
             // max and min are read without a null check here, unlike in Validate, so a missing
             // bound throws NullReferenceException.
             if (max.Length>0)
-                code.Append(String.Format(@"if({0}>'{1}') return {{'Errors':['MAX {0}']}};", paramName,max.Replace("\\", "\\\\").Replace("'", "\\'")));
+                code.Append(String.Format(@"if({0}>'{1}') return {{'Errors':['MAX {0}']}};", paramName,ToScriptLiteral(max)));
 
             if (min.Length > 0)
-                code.Append(String.Format(@"if({0}<'{1}') return {{'Errors':['MIN {0}']}};", paramName, min.Replace("\\", "\\\\").Replace("'", "\\'")));
+                code.Append(String.Format(@"if({0}<'{1}') return {{'Errors':['MIN {0}']}};", paramName, ToScriptLiteral(min)));
   
             return code.ToString();
         }
@@ -108,10 +108,10 @@ namespace MS.Services.Validators
             String paramName = parameterData.Name;
 
             if (max.Length > 0)
-                code.Append(String.Format(@"if({0}>'{1}') {{asyncResult( {{'Errors':['MAX {0}']}}); return;}}", paramName, max.Replace("\\", "\\\\").Replace("'", "\\'")));
+                code.Append(String.Format(@"if({0}>'{1}') {{asyncResult( {{'Errors':['MAX {0}']}}); return;}}", paramName, ToScriptLiteral(max)));
 
             if (min.Length > 0)
-                code.Append(String.Format(@"if({0}<'{1}') {{asyncResult(  {{'Errors':['MIN {0}']}}); return;}}", paramName, min.Replace("\\", "\\\\").Replace("'", "\\'")));
+                code.Append(String.Format(@"if({0}<'{1}') {{asyncResult(  {{'Errors':['MIN {0}']}}); return;}}", paramName, ToScriptLiteral(min)));
 
 
             return code.ToString();

@@ -55,7 +55,7 @@ namespace MS.Services.Validators
             String paramName = parameterData.Name;
 
             if(regExp.Length>0)
-                return String.Format("if(!(new RegExp('{0}','g{1}')).test({2})) return {{'Errors':['REG {2}']}};", regExp.Replace("\\", "\\\\").Replace("'", "\\'"),ToJScriptRegExpOptions(options), paramName);
+                return String.Format("if(!(new RegExp('{0}','g{1}')).test({2})) return {{'Errors':['REG {2}']}};", ToScriptLiteral(regExp),ToJScriptRegExpOptions(options), paramName);
             
             return "";
         }
@@ -65,7 +65,7 @@ namespace MS.Services.Validators
             String paramName = parameterData.Name;
 
             if (regExp.Length > 0)
-                return String.Format("if(!(new RegExp('{0}','g{1}')).test({2})) {{asyncResult(  {{'Errors':['REG {2}']}}); return;}}", regExp.Replace("\\", "\\\\").Replace("'", "\\'"), ToJScriptRegExpOptions(options), paramName);
+                return String.Format("if(!(new RegExp('{0}','g{1}')).test({2})) {{asyncResult(  {{'Errors':['REG {2}']}}); return;}}", ToScriptLiteral(regExp), ToJScriptRegExpOptions(options), paramName);
 
             return "";
         }
