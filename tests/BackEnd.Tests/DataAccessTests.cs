@@ -19,12 +19,17 @@ namespace BackEnd.Tests
         {
             public string Run(string atom, string client, params string[] nameValues)
             {
+                return Run(ExtensionType.TXT, atom, client, nameValues);
+            }
+
+            string Run(ExtensionType extension, string atom, string client, string[] nameValues)
+            {
                 var parameters = new List<NameValueType>();
                 for (int i = 0; i < nameValues.Length; i += 2)
                     parameters.Add(new NameValueType { Name = nameValues[i], Value = nameValues[i + 1] });
                 var state = new ExecutionState
                 {
-                    Service = "Sample", Atom = atom, Extension = ExtensionType.TXT,
+                    Service = "Sample", Atom = atom, Extension = extension,
                     ParameterCollection = parameters,
                     EnvironmentCollection = new List<NameValueType>(),
                     PersistentCollection = new List<NameValueType> { new NameValueType { Name = "client", Value = client } }
@@ -39,17 +44,9 @@ namespace BackEnd.Tests
             {
                 CultureInfo culture = CultureInfo.CurrentCulture;
                 CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-                var state = new ExecutionState
-                {
-                    Service = "Sample", Atom = "Figures", Extension = extension,
-                    ParameterCollection = new List<NameValueType> { new NameValueType { Name = "id", Value = "2" } },
-                    EnvironmentCollection = new List<NameValueType>(),
-                    PersistentCollection = new List<NameValueType>()
-                };
-                var context = new ExecutionContext(state, null);
-                context.Process();
+                string output = Run(extension, "Figures", "sample-client", new[] { "id", "2" });
                 CultureInfo.CurrentCulture = culture;
-                return context.Output.TrimStart('\uFEFF');
+                return output;
             }
         }
 
