@@ -19,9 +19,9 @@ namespace CYVALIX.EnterpriseLibrary.XSLTManager.Configuration.Design
 
             // ChildNode is the node the base command just added; base.OnExecuted must run first.
             XSLTManagerSettingsNode settingsNode = this.ChildNode as XSLTManagerSettingsNode;
-            XSLTManagerNode newProviderNode = new XSLTManagerNode();
-            settingsNode.AddNode(newProviderNode);
-            settingsNode.DefaultXSLTManager = newProviderNode;
+            XSLTManagerNode newXSLTManagerNode = new XSLTManagerNode();
+            settingsNode.AddNode(newXSLTManagerNode);
+            settingsNode.DefaultXSLTManager = newXSLTManagerNode;
         }
     }
 }

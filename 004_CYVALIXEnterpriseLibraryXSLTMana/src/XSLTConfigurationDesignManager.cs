@@ -53,18 +53,18 @@ namespace CYVALIX.EnterpriseLibrary.XSLTManager.Configuration.Design
 
             // Stays null when the tree has no section node; the section info is still returned
             // with a null node and settings.
-            XSLTManagerSettings exceptionHandlingSettings = null;
+            XSLTManagerSettings xsltManagerSettings = null;
 
             if (node != null)
             {
                 XSLTManagerSettingsBuilder builder = new XSLTManagerSettingsBuilder(serviceProvider, node);
-                exceptionHandlingSettings = builder.Build();
+                xsltManagerSettings = builder.Build();
             }
 
             string protectionProvider = GetProtectionProviderName(node);
 
             // The section is saved under the name XSLTManagerConfiguration.
-            return new ConfigurationSectionInfo(node, exceptionHandlingSettings, "XSLTManagerConfiguration", protectionProvider);
+            return new ConfigurationSectionInfo(node, xsltManagerSettings, "XSLTManagerConfiguration", protectionProvider);
         }
     }
 }

@@ -39,8 +39,7 @@ namespace CYVALIX.EnterpriseLibrary.XSLTManager.Configuration.Design
             // Profiles are saved in the order the hierarchy returns them.
             foreach (XSLTManagerNode node in hierarchy.FindNodesByType(xsltSettingsNode, typeof(XSLTManagerNode)))
             {
-                XSLTManagerData data = node.XSLTManagerData;
-                xsltConfiguration.XSLTManagers.Add(data);
+                xsltConfiguration.XSLTManagers.Add(node.XSLTManagerData);
             }
         }
     }

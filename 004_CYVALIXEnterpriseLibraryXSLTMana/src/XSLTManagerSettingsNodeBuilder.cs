@@ -40,7 +40,7 @@ namespace CYVALIX.EnterpriseLibrary.XSLTManager.Configuration.Design
         private void CreateXSLTManagerNode(XSLTManagerSettingsNode node, XSLTManagerData data)
         {
             XSLTManagerNode childNode = new XSLTManagerNode(data);
-            node.AddNode((ConfigurationNode)childNode);
+            node.AddNode(childNode);
 
             // With duplicate names the last match wins.
             if (childNode.Name == xsltManagerSettings.DefaultXSLTManager)
