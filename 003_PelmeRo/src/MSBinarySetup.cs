@@ -70,7 +70,6 @@ namespace PelmeRo
 
         private void MSBinarySetup_Committed(object sender, InstallEventArgs e)
         {
-            System.Collections.IDictionary savedState = e.SavedState;
             SetProperties();
             // Other APP values skip the file edits and the browser launch.
             if (app == "BinarySetup" || app == "SourceSetup")
@@ -124,7 +123,7 @@ namespace PelmeRo
                 string path = applicationFolder + "MS_CassiniWebServer.exe";
                 // The server gets the web folder without its trailing backslash, the port and the
                 // virtual directory.
-                Process process = Process.Start(path, "\"" + applicationFolder + "Web\" " + port + " /" + vDir);
+                Process.Start(path, "\"" + applicationFolder + "Web\" " + port + " /" + vDir);
                 // The fixed three-second pause gives the server time to listen before the browser
                 // asks for the page.
                 Thread.Sleep(3000);
