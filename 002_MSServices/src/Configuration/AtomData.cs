@@ -229,7 +229,7 @@ namespace MS.Services.Configuration
                 if (oldParameter == null)
                     list.Add(new MSCompareItem(CompareType.ParameterData, CompareAction.Remove, ComparePriority.Blocking, fields));
                 else
-                    list.AddRange(((IMSComparable)oldParameter).Compare(newParameter, fields));
+                    list.AddRange(oldParameter.Compare(newParameter, fields));
                 fields.Pop();
             }
 
@@ -240,7 +240,7 @@ namespace MS.Services.Configuration
                 if (oldLink == null)
                     list.Add(new MSCompareItem(CompareType.ShieldLinkData, CompareAction.Remove, ComparePriority.Warning, fields));
                 else
-                    list.AddRange(((IMSComparable)oldLink).Compare(newLink, fields));
+                    list.AddRange(oldLink.Compare(newLink, fields));
                 fields.Pop();
             }
 

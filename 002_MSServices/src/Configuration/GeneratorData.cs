@@ -53,8 +53,7 @@ namespace MS.Services.Configuration
       /// </summary>
       public virtual System.Collections.Generic.List<MSCompareItem> Compare(object data, System.Collections.Generic.Stack<string> fields)
       {
-         System.Collections.Generic.List<MSCompareItem> ret = new System.Collections.Generic.List<MSCompareItem>();
-         return ret;
+         return new System.Collections.Generic.List<MSCompareItem>();
       }
 
       #endregion

@@ -355,7 +355,7 @@ namespace MS.Services.Configuration
                     else
                     {
                         // Verificar alterações no atom
-                         list.AddRange( ((IMSComparable)oldAtom).Compare( newAtom, fields) );
+                         list.AddRange( oldAtom.Compare( newAtom, fields) );
                     }
                     fields.Pop();
                 }

@@ -90,33 +90,33 @@ namespace MS.Services.Configuration
 				
 			// Anything other than a TextGeneratorData gives null here, and the next line then
 			// throws.
-			TextGeneratorData xmldata = data as TextGeneratorData;
+			TextGeneratorData newData = data as TextGeneratorData;
 			
-			if(this.FieldSeperator != xmldata.FieldSeperator)
+			if(this.FieldSeperator != newData.FieldSeperator)
 			{
 				fields.Push(fieldSeperatorProperty);
-				diff.Add(new MSCompareItem(CompareType.GeneratorData, ComparePriority.Info,fields, xmldata.FieldSeperator, this.FieldSeperator));
+				diff.Add(new MSCompareItem(CompareType.GeneratorData, ComparePriority.Info,fields, newData.FieldSeperator, this.FieldSeperator));
 				fields.Pop();
 			}
 
-			if(this.RecordSeperator != xmldata.RecordSeperator)
+			if(this.RecordSeperator != newData.RecordSeperator)
 			{
 				fields.Push(recordSeperatorProperty);
-				diff.Add(new MSCompareItem(CompareType.GeneratorData, ComparePriority.Info,fields, xmldata.RecordSeperator, this.RecordSeperator));
+				diff.Add(new MSCompareItem(CompareType.GeneratorData, ComparePriority.Info,fields, newData.RecordSeperator, this.RecordSeperator));
 				fields.Pop();
 			}
 
-			if(this.TableSeperator != xmldata.TableSeperator)
+			if(this.TableSeperator != newData.TableSeperator)
 			{
 				fields.Push(tableSeperatorProperty);
-				diff.Add(new MSCompareItem(CompareType.GeneratorData, ComparePriority.Info,fields, xmldata.TableSeperator, this.TableSeperator));
+				diff.Add(new MSCompareItem(CompareType.GeneratorData, ComparePriority.Info,fields, newData.TableSeperator, this.TableSeperator));
 				fields.Pop();
 			}
 
-			if(this.ResultSeperator != xmldata.ResultSeperator)
+			if(this.ResultSeperator != newData.ResultSeperator)
 			{
 				fields.Push(resultSeperatorProperty);
-				diff.Add(new MSCompareItem(CompareType.GeneratorData, ComparePriority.Info,fields, xmldata.ResultSeperator, this.ResultSeperator));
+				diff.Add(new MSCompareItem(CompareType.GeneratorData, ComparePriority.Info,fields, newData.ResultSeperator, this.ResultSeperator));
 				fields.Pop();
 			}
 			

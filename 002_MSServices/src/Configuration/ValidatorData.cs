@@ -43,8 +43,7 @@ namespace MS.Services.Configuration
       public virtual List<MSCompareItem> Compare(object data, Stack<string> fields)
       {
          // Return a fresh list rather than a shared one, because callers append to it.
-         List<MSCompareItem> ret = new List<MSCompareItem>();
-         return ret;
+         return new List<MSCompareItem>();
       }
    }
 }

@@ -62,15 +62,15 @@ namespace MS.Services.Configuration
         public override List<MSCompareItem> Compare(object data, Stack<string> fields)
         {
             List<MSCompareItem> result = new List<MSCompareItem>();
-            WebServiceGeneratorData d = data as WebServiceGeneratorData;
-            // The cast is unchecked, so data of any other type gives a null d and a
+            WebServiceGeneratorData newData = data as WebServiceGeneratorData;
+            // The cast is unchecked, so data of any other type gives a null newData and a
             // NullReferenceException.
-            if (this.DataSetType != d.DataSetType)
+            if (this.DataSetType != newData.DataSetType)
             {
                 // The field name is pushed only while the item is built, so the shared stack is
                 // unchanged after Compare.
                 fields.Push(dataSetTypeProperty);
-                result.Add(new MSCompareItem(CompareType.GeneratorData, ComparePriority.Info, fields, d.DataSetType.ToString(), this.DataSetType.ToString()));
+                result.Add(new MSCompareItem(CompareType.GeneratorData, ComparePriority.Info, fields, newData.DataSetType.ToString(), this.DataSetType.ToString()));
                 fields.Pop();
             }
             return result;

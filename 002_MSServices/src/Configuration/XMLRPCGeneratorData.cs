@@ -77,8 +77,7 @@ namespace MS.Services.Configuration
         {
             // No differences are ever reported, so changes to Indentation or IntTypeString are not
             // reported by Compare.
-            List<MSCompareItem> result = new List<MSCompareItem>();
-            return result;
+            return new List<MSCompareItem>();
         }
     }
 

@@ -89,7 +89,7 @@ namespace MS.Services.Configuration.Shields
 					ShieldParameterData sourceParameter = Parameters.Get(parameterName);
 					if (sourceParameter != null)
 					{
-						results.AddRange(((IMSComparable)sourceParameter).Compare(targetParameter, fields));
+						results.AddRange(sourceParameter.Compare(targetParameter, fields));
 					}
 					else
 					{

@@ -100,7 +100,7 @@ namespace MS.Services.Configuration.Shields
                if (sourceShieldLinkParameterData == null)
                   list.Add(new MSCompareItem(CompareType.ShieldLinkParameterData, CompareAction.Remove, ComparePriority.Info, fields));
                else
-                  list.AddRange(((IMSComparable)sourceShieldLinkParameterData).Compare(targetShieldLinkParameterData, fields));
+                  list.AddRange(sourceShieldLinkParameterData.Compare(targetShieldLinkParameterData, fields));
 
                fields.Pop();
             });

@@ -45,23 +45,23 @@ namespace MS.Services.Configuration.Shields
             List<MSCompareItem> res = new List<MSCompareItem>();
             if (data is ShieldLinkParameterData)
             {
-                ShieldLinkParameterData sldata = data as ShieldLinkParameterData;
+                ShieldLinkParameterData targetData = data as ShieldLinkParameterData;
 
-                if (ParameterMappingType != sldata.ParameterMappingType)
+                if (ParameterMappingType != targetData.ParameterMappingType)
                 {
                     fields.Push(ShieldLinkParameterData.parameterParamTypeProperty);
 
-                    res.Add(new MSCompareItem(CompareType.ShieldLinkParameterData, ComparePriority.Info, fields, sldata.ParameterMappingType.ToString(), ParameterMappingType.ToString()));
+                    res.Add(new MSCompareItem(CompareType.ShieldLinkParameterData, ComparePriority.Info, fields, targetData.ParameterMappingType.ToString(), ParameterMappingType.ToString()));
 
                     fields.Pop();
                 }
 
                 // String comparison by value; null and an empty string count as different.
-                if (Value != sldata.Value)
+                if (Value != targetData.Value)
                 {
                     fields.Push(ShieldLinkParameterData.valueProperty);
 
-                    res.Add(new MSCompareItem(CompareType.ShieldLinkParameterData, ComparePriority.Info, fields, sldata.Value, Value));
+                    res.Add(new MSCompareItem(CompareType.ShieldLinkParameterData, ComparePriority.Info, fields, targetData.Value, Value));
 
                     fields.Pop();
                 }
