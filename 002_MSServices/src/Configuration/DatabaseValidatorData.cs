@@ -73,8 +73,7 @@ namespace MS.Services.Configuration {
         {
             // The direct cast throws if the configuration object is not DatabaseValidatorData.
             DatabaseValidatorData data = (DatabaseValidatorData)objectConfiguration;
-            IValidator databaseValidator = new DatabaseValidator(data);
-            return databaseValidator;
+            return new DatabaseValidator(data);
         }
     }
 }

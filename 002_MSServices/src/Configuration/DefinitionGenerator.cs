@@ -85,9 +85,7 @@ namespace MS.Services.Configuration
 		{
 			WSDLDefinitionGeneratorData castedObjectConfiguration = (WSDLDefinitionGeneratorData)objectConfiguration;
 
-			IDefinitionGenerator newObject = new WSDLDefinitionGenerator(castedObjectConfiguration);
-
-			return newObject;
+			return new WSDLDefinitionGenerator(castedObjectConfiguration);
 		}
 	}
 

@@ -94,8 +94,7 @@ namespace MS.Services.Configuration {
             // The direct cast throws InvalidCastException if the assembler attribute links it to
             // some other configuration type.
             DotNetScriptValidatorData data = (DotNetScriptValidatorData)objectConfiguration;
-            IValidator dotNetScriptValidator = new DotNetScriptValidator(data);
-            return dotNetScriptValidator;
+            return new DotNetScriptValidator(data);
         }
     }
 

@@ -70,8 +70,7 @@ namespace MS.Services.Configuration
         {
             // The cast throws if the assembler is bound to data of any other type.
             ExcelGeneratorData generatorData = (ExcelGeneratorData)objectConfiguration;
-            IGenerator generator = new Generators.ExcelGenerator(generatorData);
-            return generator;
+            return new Generators.ExcelGenerator(generatorData);
         }
     }
 }

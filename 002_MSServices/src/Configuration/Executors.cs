@@ -121,9 +121,7 @@ namespace MS.Services.Configuration.Executors
 		{
 			XMLExecutorData castedObjectConfiguration = (XMLExecutorData)objectConfiguration;
 
-			IExecutor newObject = new XMLExecutor(castedObjectConfiguration);
-
-			return newObject;
+			return new XMLExecutor(castedObjectConfiguration);
 		}
 	}
 }

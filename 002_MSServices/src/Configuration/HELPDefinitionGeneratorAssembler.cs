@@ -17,9 +17,7 @@ namespace MS.Services.Configuration
 			ConfigurationReflectionCache reflectionCache)
 		{
 			HELPDefinitionGeneratorData data = (HELPDefinitionGeneratorData)objectConfiguration;
-			IDefinitionGenerator definitionGenerator =  new HELPDefinitionGenerator(data);
-
-			return definitionGenerator;
+			return new HELPDefinitionGenerator(data);
 		}
 		#endregion
 	}

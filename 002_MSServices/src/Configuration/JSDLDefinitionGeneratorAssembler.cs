@@ -17,9 +17,7 @@ namespace MS.Services.Configuration
 			ConfigurationReflectionCache reflectionCache)
 		{
 			JSDLDefinitionGeneratorData data = (JSDLDefinitionGeneratorData)objectConfiguration;
-			IDefinitionGenerator definitionGenerator =  new JSDLDefinitionGenerator(data);
-
-			return definitionGenerator;
+			return new JSDLDefinitionGenerator(data);
 		}
 		#endregion
 	}

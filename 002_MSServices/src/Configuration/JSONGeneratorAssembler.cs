@@ -16,9 +16,7 @@ namespace MS.Services.Configuration
 			ConfigurationReflectionCache reflectionCache)
 		{
 			JSONGeneratorData data = (JSONGeneratorData)objectConfiguration;
-			IGenerator generator =  new JSONGenerator(data);
-
-			return generator;
+			return new JSONGenerator(data);
 		}
 		#endregion
 	}

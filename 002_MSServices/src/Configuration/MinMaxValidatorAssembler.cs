@@ -29,9 +29,7 @@ namespace MS.Services.Configuration
 
 			// The validator gets the whole configuration entry and reads Min and Max from it
 			// itself.
-			IValidator assembled = new MinMaxValidator(castedObjectConfiguration);
-
-			return assembled;
+			return new MinMaxValidator(castedObjectConfiguration);
 		}
 
 		#endregion

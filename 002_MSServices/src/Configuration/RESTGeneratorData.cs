@@ -151,9 +151,7 @@ namespace MS.Services.Configuration
             // The cast throws if the assembler is given any other GeneratorData type.
             RESTGeneratorData genConfigData = (RESTGeneratorData)objectConfiguration;
 
-            IGenerator generator = new RESTGenerator(genConfigData);
-
-            return generator;
+            return new RESTGenerator(genConfigData);
         }
     }
 }

@@ -83,8 +83,7 @@ namespace MS.Services.Configuration
             // The cast throws if any other ValidatorData type is registered with this assembler.
             RegExpValidatorData data = (RegExpValidatorData)objectConfiguration;
 
-            IValidator result = new RegExpValidator(data);
-            return result;
+            return new RegExpValidator(data);
         }
     }
 }

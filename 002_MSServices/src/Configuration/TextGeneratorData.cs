@@ -136,9 +136,7 @@ namespace MS.Services.Configuration
 		public IGenerator Assemble(IBuilderContext context, GeneratorData objectConfiguration, IConfigurationSource configurationSource, ConfigurationReflectionCache reflectionCache)
 		{
 			TextGeneratorData data = (TextGeneratorData)objectConfiguration;
-			IGenerator textGenerator = new TextGenerator(data);
-
-			return textGenerator;
+			return new TextGenerator(data);
 		}
 	}
 

@@ -115,9 +115,7 @@ namespace MS.Services.Configuration
 		{
 			// The cast throws if the configuration handed in is not an SQLValidatorData.
 			SQLValidatorData castedObjectConfiguration = (SQLValidatorData)objectConfiguration;
-			IValidator newObject = new SQLValidator(castedObjectConfiguration);
-
-			return newObject;
+			return new SQLValidator(castedObjectConfiguration);
 		}
 	}
 }

@@ -94,8 +94,7 @@ namespace MS.Services.Configuration
                                      IConfigurationSource configurationSource, ConfigurationReflectionCache reflectionCache)
         {
             WebServiceGeneratorData generatorData = (WebServiceGeneratorData)objectConfiguration;
-            IGenerator generator = new Generators.WebServiceGenerator(generatorData);
-            return generator;
+            return new Generators.WebServiceGenerator(generatorData);
         }
     }
 }

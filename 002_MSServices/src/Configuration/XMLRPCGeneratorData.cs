@@ -99,8 +99,7 @@ namespace MS.Services.Configuration
         {
             // The cast throws if the data is not XMLRPCGeneratorData.
             XMLRPCGeneratorData generatorData = (XMLRPCGeneratorData)objectConfiguration;
-            IGenerator generator = new Generators.XMLRPCGenerator(generatorData);
-            return generator;
+            return new Generators.XMLRPCGenerator(generatorData);
         }
     }
 }

@@ -86,8 +86,7 @@ namespace MS.Services.Configuration{
         {
             // The direct cast throws if the configuration object is not XMLValidatorData.
             XMLValidatorData data = (XMLValidatorData)objectConfiguration;
-            IValidator xmlValidator = new XMLValidator(data);
-            return xmlValidator;
+            return new XMLValidator(data);
         }
     }
 }

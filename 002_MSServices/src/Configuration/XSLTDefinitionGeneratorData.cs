@@ -86,8 +86,7 @@ namespace MS.Services.Configuration
         {
             // The cast throws if the assembler receives any other definition data type.
             XSLTDefinitionGeneratorData generatorData = (XSLTDefinitionGeneratorData)objectConfiguration;
-            IDefinitionGenerator generator = new DefinitionGenerators.XSLTDefinitionGenerator(generatorData);
-            return generator;
+            return new DefinitionGenerators.XSLTDefinitionGenerator(generatorData);
         }
     }
 }

@@ -85,9 +85,7 @@ namespace MS.Services.Configuration.Executors
 		public IExecutor Assemble(IBuilderContext context, ExecutorData objectConfiguration, IConfigurationSource configurationSource, ConfigurationReflectionCache reflectionCache)
 		{
 			AssemblyExecutorData data = (AssemblyExecutorData)objectConfiguration;
-			IExecutor assemblyExecutor = new MS.Services.Executors.AssemblyExecutor(data);
-
-			return assemblyExecutor;
+			return new MS.Services.Executors.AssemblyExecutor(data);
 		}
 	}
 }

@@ -107,9 +107,7 @@ namespace MS.Services.Configuration.Executors
             // The cast throws if the assembler is given any other ExecutorData type.
             DatabaseExecutorData execConfigData = (DatabaseExecutorData)objectConfiguration;
 
-            IExecutor executor = new DatabaseExecutor(execConfigData);
-
-            return executor;
+            return new DatabaseExecutor(execConfigData);
         }
 
 

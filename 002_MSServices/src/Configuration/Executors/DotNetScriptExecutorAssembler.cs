@@ -19,8 +19,7 @@ namespace MS.Services.Configuration.Executors
             // DotNetScriptExecutorData, so this assembler must only be registered for that
             // settings type.
             DotNetScriptExecutorData data = (DotNetScriptExecutorData)objectConfiguration;
-            IExecutor executor = new DotNetScriptExecutor(data);
-            return executor;
+            return new DotNetScriptExecutor(data);
         }
 
         #endregion

@@ -18,9 +18,7 @@ namespace MS.Services.Configuration.Executors
 			ConfigurationReflectionCache reflectionCache)
 		{
 			FileExecutorData data = (FileExecutorData)objectConfiguration;
-			IExecutor executor =  new FileExecutor(data);
-
-			return executor;
+			return new FileExecutor(data);
 		}
 		#endregion
 	}

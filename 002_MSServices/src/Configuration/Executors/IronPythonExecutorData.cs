@@ -42,8 +42,7 @@ namespace MS.Services.Configuration.Executors
 		public IExecutor Assemble(IBuilderContext context, ExecutorData objectConfiguration, IConfigurationSource configurationSource, ConfigurationReflectionCache reflectionCache)
 		{
 			IronPythonExecutorData executorData = (IronPythonExecutorData)objectConfiguration;
-			IExecutor executor = new IronPythonExecutor(executorData);
-			return executor;
+			return new IronPythonExecutor(executorData);
 		}
 	}
 

@@ -19,9 +19,7 @@ namespace MS.Services.Configuration.Executors
 			ConfigurationReflectionCache reflectionCache)
 		{
 			MSMQExecutorData data = (MSMQExecutorData)objectConfiguration;
-			IExecutor executor =  new MSMQExecutor(data);
-
-			return executor;
+			return new MSMQExecutor(data);
 		}
 		#endregion
 	}

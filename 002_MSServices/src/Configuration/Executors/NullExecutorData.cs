@@ -22,8 +22,7 @@ namespace MS.Services.Configuration.Executors
         {
             // Ignores the context, configuration and source; every build returns a new
             // NullExecutor constructed with null.
-            IExecutor obj = new MS.Services.Executors.NullExecutor(null);
-            return obj;
+            return new MS.Services.Executors.NullExecutor(null);
         }
     }
 }

@@ -19,9 +19,7 @@ namespace MS.Services.Configuration.Executors{
             // attribute.
             SQLExecutorData config = (SQLExecutorData)objectConfiguration;
 
-            IExecutor execToolAux = new SQLExecutor(config);
-
-            return execToolAux;
+            return new SQLExecutor(config);
         }
 
         #endregion

@@ -76,8 +76,7 @@ namespace MS.Services.Configuration.Shields
 		public IShield Assemble(IBuilderContext context, ShieldData objectConfiguration, IConfigurationSource configurationSource, ConfigurationReflectionCache reflectionCache)
 		{
 			DatabaseShieldData shieldData = (DatabaseShieldData)objectConfiguration;
-			IShield shield = new DatabaseShield(shieldData);
-			return shield;
+			return new DatabaseShield(shieldData);
 		}
 	}
 

@@ -209,9 +209,7 @@ namespace MS.Services.Configuration.Shields
 			// The cast throws if the configuration handed in is not an SQLShieldData.
 			SQLShieldData castedObjectConfiguration = (SQLShieldData)objectConfiguration;
 
-			IShield newObject = new SQLShield(castedObjectConfiguration);
-
-			return newObject;
+			return new SQLShield(castedObjectConfiguration);
 		}
 	}
 }
