@@ -40,7 +40,7 @@ namespace MS.Services.Configuration
 		/// <para>Gets or sets the min value for this validator.</para>
 		/// </summary>
 		/// <value>The min value.</value>
-      [ConfigurationProperty("min", IsRequired = false)]
+      [ConfigurationProperty(minProperty, IsRequired = false)]
 		public string Min
 		{
 			// Min and Max are kept as raw strings and are not parsed here, so "5" and "05" differ
@@ -53,7 +53,7 @@ namespace MS.Services.Configuration
 		/// <para>Gets or sets the max value for this validator.</para>
 		/// </summary>
 		/// <value>The max value.</value>
-      [ConfigurationProperty("max", IsRequired = false)]
+      [ConfigurationProperty(maxProperty, IsRequired = false)]
 		public string Max
 		{
 			get { return (string)this[maxProperty]; }

@@ -14,7 +14,7 @@ namespace MS.Services.Configuration
 	/// </summary>
 	public class ShieldParameterData : NamedConfigurationElement, IMSComparable
 	{
-		private const string parameterParamNameProperty = "parameterName";
+		private const string parameterNameProperty = "parameterName";
 		private const string parameterDefaultProperty = "default";
 		private const string parameterTypeTypeProperty = "type";
 		private const string parameterSizeProperty = "size";
@@ -30,11 +30,11 @@ namespace MS.Services.Configuration
 		{
 		}
 
-		[ConfigurationProperty(parameterParamNameProperty, IsRequired = true)]
+		[ConfigurationProperty(parameterNameProperty, IsRequired = true)]
 		public string ParameterName
 		{
-			get { return (string)base[parameterParamNameProperty]; }
-			set { base[parameterParamNameProperty] = value; }
+			get { return (string)base[parameterNameProperty]; }
+			set { base[parameterNameProperty] = value; }
 		}
 
 		[ConfigurationProperty(parameterDefaultProperty, IsRequired = true)]
@@ -86,7 +86,7 @@ namespace MS.Services.Configuration
 				{
 					// The property name is pushed so the item records its path, then popped so the
 					// caller's stack is left as it was.
-					fields.Push(parameterParamNameProperty);
+					fields.Push(parameterNameProperty);
 					list.Add(new MSCompareItem(CompareType.ShieldParameterData, ComparePriority.Info, fields, target.ParameterName, ParameterName));
 					fields.Pop();
 				}

@@ -20,7 +20,7 @@ namespace MS.Services.Configuration
 		/// SQLShieldData uses.
 		/// </summary>
 		private const string connectionStringNameProperty = "connectionStringName";
-		private const string storedProcedureNameProperty = "sql";
+		private const string sqlProperty = "sql";
 
 		#region constructors
 
@@ -52,11 +52,11 @@ namespace MS.Services.Configuration
 		/// <summary>
 		/// Holds the stored procedure or SQL string
 		/// </summary>
-		[ConfigurationProperty(storedProcedureNameProperty, IsRequired = true)]
+		[ConfigurationProperty(sqlProperty, IsRequired = true)]
 		public string SQLStatement
 		{
-			get { return (string)this[storedProcedureNameProperty]; }
-			set { this[storedProcedureNameProperty] = value; }
+			get { return (string)this[sqlProperty]; }
+			set { this[sqlProperty] = value; }
 		}
 
 		#region IMSComparable Implementation
@@ -86,7 +86,7 @@ namespace MS.Services.Configuration
 			// Compare SQLStatement
 			if (this.SQLStatement != target.SQLStatement) 
 			{
-				fields.Push(storedProcedureNameProperty);
+				fields.Push(sqlProperty);
 				list.Add(new MSCompareItem(CompareType.ValidatorData, ComparePriority.Warning, fields, target.SQLStatement, this.SQLStatement));
 				fields.Pop();
 			}

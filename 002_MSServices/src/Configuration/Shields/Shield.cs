@@ -113,7 +113,7 @@ namespace MS.Services.Configuration.Shields
 	public class SQLShieldData : ShieldData, IMSComparable
 	{
 		private const string connectionStringNameProperty = "connectionStringName";
-		private const string storedProcedureNameProperty = "sql";
+		private const string sqlProperty = "sql";
 
 		#region constructors
 
@@ -145,11 +145,11 @@ namespace MS.Services.Configuration.Shields
 		/// <summary>
 		/// Holds the stored procedure or SQL string
 		/// </summary>
-		[ConfigurationProperty(storedProcedureNameProperty, IsRequired = true)]
+		[ConfigurationProperty(sqlProperty, IsRequired = true)]
 		public string SQLStatement
 		{
-			get { return (string)this[storedProcedureNameProperty]; }
-			set { this[storedProcedureNameProperty] = value; }
+			get { return (string)this[sqlProperty]; }
+			set { this[sqlProperty] = value; }
 		}
 
 		#region IMSComparable Implementation
@@ -179,7 +179,7 @@ namespace MS.Services.Configuration.Shields
 			// Compare SQLStatement
 			if (this.SQLStatement != target.SQLStatement)
 			{
-				fields.Push(storedProcedureNameProperty);
+				fields.Push(sqlProperty);
 				list.Add(new MSCompareItem(CompareType.ShieldData, ComparePriority.Info, fields, target.SQLStatement, this.SQLStatement));
 				fields.Pop();
 			}

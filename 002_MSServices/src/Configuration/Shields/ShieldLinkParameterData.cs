@@ -13,18 +13,18 @@ namespace MS.Services.Configuration.Shields
 {
     public class ShieldLinkParameterData : NamedConfigurationElement, IMSComparable
     {
-        private const string parameterParamTypeProperty = "pType";
+        private const string parameterMappingTypeProperty = "pType";
         private const string valueProperty = "value";
 
         public ShieldLinkParameterData() { }
 
         public ShieldLinkParameterData(string name) : base(name) { }
 
-        [ConfigurationProperty(parameterParamTypeProperty, IsRequired = false)]
+        [ConfigurationProperty(parameterMappingTypeProperty, IsRequired = false)]
         public ShieldParameterMapToType ParameterMappingType
         {
-            get { return (ShieldParameterMapToType)base[parameterParamTypeProperty]; }
-            set { base[parameterParamTypeProperty] = value; }
+            get { return (ShieldParameterMapToType)base[parameterMappingTypeProperty]; }
+            set { base[parameterMappingTypeProperty] = value; }
         }
 
         [ConfigurationProperty(valueProperty, IsRequired = false)]
@@ -49,7 +49,7 @@ namespace MS.Services.Configuration.Shields
 
                 if (ParameterMappingType != targetData.ParameterMappingType)
                 {
-                    fields.Push(ShieldLinkParameterData.parameterParamTypeProperty);
+                    fields.Push(ShieldLinkParameterData.parameterMappingTypeProperty);
 
                     res.Add(new MSCompareItem(CompareType.ShieldLinkParameterData, ComparePriority.Info, fields, targetData.ParameterMappingType.ToString(), ParameterMappingType.ToString()));
 
