@@ -38,11 +38,6 @@ namespace MS.Services.Compilers
                     throw new NotSupportedCodeCompilerException(data.Name, data.Language, null);
             }
 
-            // Built but never passed to the compiler, so the assembly name is left to CodeDOM.
-            String assemblyUniqueName = String.Format("{0}.{1}.{2}",service,atom,data.Name);
-               
-            Assembly compiledAssembly;
-
             CompilerParameters options = new CompilerParameters();
 
             Assembly msExecsAssembly = data.GetType().Assembly;
@@ -94,8 +89,7 @@ namespace MS.Services.Compilers
                 throw new CompilerCompileException(data.Name, sb.ToString(), null);
             }
 
-            compiledAssembly = results.CompiledAssembly;
-            return compiledAssembly;
+            return results.CompiledAssembly;
 
         }
 
@@ -126,9 +120,6 @@ namespace MS.Services.Compilers
                     default:
                         throw new NotSupportedCodeCompilerException(data.Name, data.Language, null);
                 }
-
-                // Never used, and counter is never incremented here.
-                string atomUniqueName = data.Name + counter.ToString();
 
                 CompilerParameters options = new CompilerParameters();
 

@@ -61,9 +61,9 @@ namespace MS.Services.Configuration
             buffer.Append("] : ");
             
             // Each name is followed by "/", including the last one.
-            foreach( string s in NodeNames)
+            foreach( string nodeName in NodeNames)
             {
-                buffer.Append(s);
+                buffer.Append(nodeName);
                 buffer.Append("/");
                 
             }
