@@ -58,8 +58,8 @@ namespace MS.Services
 		{
 			try
 			{
-				TargetInfo ti = (TargetInfo)o;
-				ti.Target.DynamicInvoke(ti.Args);
+				TargetInfo targetInfo = (TargetInfo)o;
+				targetInfo.Target.DynamicInvoke(targetInfo.Args);
 			}
 			catch
 			{
@@ -76,7 +76,7 @@ namespace MS.Services
 	public class ServiceProvider : IMSServiceProvider
 	{
 		BriteZaSettings settings;
-		ServiceProviderData spd;
+		ServiceProviderData service;
 		AtomData atom;
 		IBriteZaContext context;
 		IExecutor executor;
@@ -101,20 +101,20 @@ namespace MS.Services
 		{
 			get
 			{
-				if (spd == null)
+				if (service == null)
 					throw new ServiceNotFoundException("", null);
 
-				return spd.CredentialInfoProvider;
+				return service.CredentialInfoProvider;
 			}
 		}
 		public string CredentialInfoProviderDatabase
 		{
 			get
 			{
-				if (spd == null)
+				if (service == null)
 					throw new ServiceNotFoundException("", null);
 
-				return spd.CredentialInfoProviderDatabase;
+				return service.CredentialInfoProviderDatabase;
 			}
 		}
 		public string DefaultServiceName
@@ -149,20 +149,20 @@ namespace MS.Services
 		{
 			get
 			{
-				if (spd == null)
+				if (service == null)
 					throw new ServiceNotFoundException("", null);
 
-				return spd.TargetNamespace;
+				return service.TargetNamespace;
 			}
 		}
 		public bool UseBasicAuthentication
 		{
 			get
 			{
-				if (spd == null)
+				if (service == null)
 					throw new ServiceNotFoundException("", null);
 
-				return spd.UseBasicAuthentication;
+				return service.UseBasicAuthentication;
 			}
 		}
 		/// <summary>
@@ -173,11 +173,11 @@ namespace MS.Services
 		{
 			set
 			{
-				if (spd != null)
+				if (service != null)
 				{
-					if (!spd.Atoms.Contains(value))
-						throw new AtomNotFoundException(value, spd.Name, null);
-					atom = spd.Atoms.Get(value);
+					if (!service.Atoms.Contains(value))
+						throw new AtomNotFoundException(value, service.Name, null);
+					atom = service.Atoms.Get(value);
 				}
 				else
 					throw new ServiceNotFoundException("", null);
@@ -189,7 +189,7 @@ namespace MS.Services
 			{
 				if (!settings.Services.Contains(value))
 					throw new ServiceNotFoundException(value, null);
-				spd = settings.Services.Get(value);
+				service = settings.Services.Get(value);
 			}
 		}
 
@@ -199,10 +199,10 @@ namespace MS.Services
 		/// </summary>
 		public void Execute(IBriteZaContext context)
 		{
-			if (spd == null)
+			if (service == null)
 				throw new ServiceNotFoundException("", null);
 			if (atom == null)
-				throw new AtomNotFoundException("", spd.Name, null);
+				throw new AtomNotFoundException("", service.Name, null);
 			this.context = context;
 
 			PrepareXMLRPCParameters();
@@ -390,7 +390,7 @@ namespace MS.Services
 
 		public IDefinitionGenerator GetDefinitionGenerator(string definitionGeneratorName)
 		{
-			return DefinitionGeneratorFactory.CreateDefinitionGenerator(spd, definitionGeneratorName);
+			return DefinitionGeneratorFactory.CreateDefinitionGenerator(service, definitionGeneratorName);
 		}
 
 		public void WriteTicket(IBriteZaContext context, string ticket)
@@ -436,7 +436,7 @@ namespace MS.Services
 
 		public IAuthorizationInfo GetAuthorizationInfo(Hashtable parameters)
 		{
-			return AuthorizationInfoFactory.Create(this.spd, parameters);
+			return AuthorizationInfoFactory.Create(this.service, parameters);
 		}
 
 		/// <summary>
@@ -472,34 +472,34 @@ namespace MS.Services
 		public void Login(IBriteZaContext context)
 		{
 			this.context = context;
-			String userAuthenticationProviderName = spd.UserAuthenticationProviderName;
+			String userAuthenticationProviderName = service.UserAuthenticationProviderName;
 			if (userAuthenticationProviderName == null || userAuthenticationProviderName.Length == 0)
 				throw new NotDefinedException(Properties.Resources.AuthenticationProvider, null);
-			MembershipProvider mp;
+			MembershipProvider membershipProvider;
 			try
 			{
-				mp = Helper.GetMembershipProvider(userAuthenticationProviderName);
+				membershipProvider = Helper.GetMembershipProvider(userAuthenticationProviderName);
 			}
 			catch (Exception ex)
 			{
 				throw new NotDefinedException(Properties.Resources.AuthenticationProvider, ex);
 			}
 
-			if (mp.ValidateUser(context.AuthorizationInfo.UserName, context.AuthorizationInfo.Password))
+			if (membershipProvider.ValidateUser(context.AuthorizationInfo.UserName, context.AuthorizationInfo.Password))
 			{
-				String userRolesProviderName = spd.UserRolesProviderName;
+				String userRolesProviderName = service.UserRolesProviderName;
 				if (userRolesProviderName == null || userRolesProviderName.Length == 0)
 					throw new NotDefinedException(Properties.Resources.RoleProvider, null);
-				System.Web.Security.RoleProvider rp;
+				System.Web.Security.RoleProvider roleProvider;
 				try
 				{
-					rp = Helper.GetRoleProvider(userRolesProviderName);
+					roleProvider = Helper.GetRoleProvider(userRolesProviderName);
 				}
 				catch (Exception ex)
 				{
 					throw new NotDefinedException(Properties.Resources.RoleProvider, ex);
 				}
-				context.AuthorizationInfo.Roles = rp.GetRolesForUser(context.AuthorizationInfo.UserName);
+				context.AuthorizationInfo.Roles = roleProvider.GetRolesForUser(context.AuthorizationInfo.UserName);
 				context.AuthorizationInfo.Authorized = true;
 			}
 			else
@@ -515,8 +515,8 @@ namespace MS.Services
 		{
 			if (atom.RequiresAuthentication)
 			{
-				IAuthorizationInfo ai = context.AuthorizationInfo;			
-				if (ai == null || !ai.Authorized)
+				IAuthorizationInfo authorizationInfo = context.AuthorizationInfo;			
+				if (authorizationInfo == null || !authorizationInfo.Authorized)
 					throw new AuthorizationRequiredException(401,null);
 
 				bool authorized = false;
@@ -524,7 +524,7 @@ namespace MS.Services
 				{
 					foreach (string role in atom.AllowedRolesArray)
 					{
-						if (ai.HasRole(role))
+						if (authorizationInfo.HasRole(role))
 						{
 							authorized = true;
 							break;
@@ -595,26 +595,24 @@ namespace MS.Services
 			// Protect this atom if some shields have been defined
 			foreach (ShieldLinkData shieldLink in this.atom.Shields)
 			{
-				Hashtable coll = this.context.Parameters.ExecutionCollection;
-				IShield sCollection = ShieldFactory.CreateShield(this.settings.Shields.Get(shieldLink.Shield));			
+				IShield shield = ShieldFactory.CreateShield(this.settings.Shields.Get(shieldLink.Shield));			
 			
-				string[][] sParameters = new string[sCollection.Parameters.Count][];
-				string sParam;
+				string[][] shieldParameters = new string[shield.Parameters.Count][];
 				bool shieldOk;
 				int counter = 0;
 				
 				// Prepare the parameters collection to send to the Shield
 				shieldOk = true;
-				for(counter = 0; counter < sCollection.Parameters.Count; counter++)
+				for(counter = 0; counter < shield.Parameters.Count; counter++)
 				{
-					ShieldParameterData sdp;
-					ShieldLinkParameterData sldp;
+					ShieldParameterData shieldParameter;
+					ShieldLinkParameterData linkParameter;
 					string val;
 
-					sdp = sCollection.Parameters.Get(counter);
-					sldp = shieldLink.Parameters.Get(sdp.Name);
-					val = sldp.Value;
-					switch (sldp.ParameterMappingType)
+					shieldParameter = shield.Parameters.Get(counter);
+					linkParameter = shieldLink.Parameters.Get(shieldParameter.Name);
+					val = linkParameter.Value;
+					switch (linkParameter.ParameterMappingType)
 					{
 						case ShieldParameterMapToType.AtomParameter:
 							// For AtomParameter, the link's Value names an execution parameter;
@@ -645,15 +643,15 @@ namespace MS.Services
 						break;
 					}
 					
-					sParameters[counter] = new string[2];
-					sParameters[counter][0] = sdp.ParameterName;
-					sParameters[counter][1] = val;
+					shieldParameters[counter] = new string[2];
+					shieldParameters[counter][0] = shieldParameter.ParameterName;
+					shieldParameters[counter][1] = val;
 				}
 
 				if (shieldOk)
-					sCollection.Protect(
-						sParameters, 
-						this.spd.Name, this.atom.Name, shieldLink.Name,
+					shield.Protect(
+						shieldParameters, 
+						this.service.Name, this.atom.Name, shieldLink.Name,
 						this.settings.CacheName,
 						this.context);
 			}
@@ -678,17 +676,14 @@ namespace MS.Services
 			if (result != null &&
 				(parameter.Type == ParameterTypeType.Char || parameter.Type == ParameterTypeType.String))
 			{
-				string sVal;
-
-				sVal = result.ToString();
-				if (sVal.Length > parameter.Size)
-					throw new ParameterException(parameter.Name, string.Format(Properties.Resources.ParameterIsTooLong, sVal, parameter.Size), null);
+				if (result.Length > parameter.Size)
+					throw new ParameterException(parameter.Name, string.Format(Properties.Resources.ParameterIsTooLong, result, parameter.Size), null);
 			}
 
 			foreach (ValidatorData valData in parameter.Validators)
 			{
 				IValidator validator = ValidatorFactory.CreateValidator(parameter, valData.Name);
-				if (!validator.Validate(parameter, result, spd.Name, atom.Name, settings.CacheName))
+				if (!validator.Validate(parameter, result, service.Name, atom.Name, settings.CacheName))
 					throw new ParameterException(parameter.Name, string.Format(Properties.Resources.ParameterValidationException, result), null);
 			}
 			return result;
@@ -700,7 +695,7 @@ namespace MS.Services
 		/// </summary>
 		private IValidator GetValidator(ParameterData parameter, string validatorName)
 		{
-			string cachingKey = String.Format("V:{0}.{1}.{2}.{3}",spd.Name,atom.Name,parameter.Name,validatorName);
+			string cachingKey = String.Format("V:{0}.{1}.{2}.{3}",service.Name,atom.Name,parameter.Name,validatorName);
 			IValidator validator;
 
 			if (!cacheManager.Contains(cachingKey))
@@ -745,17 +740,17 @@ namespace MS.Services
 		/// </summary>
 		private void SetGenerator()
 		{
-			GeneratorData gd = null;
-			foreach (GeneratorData t in atom.Generators)
+			GeneratorData generatorData = null;
+			foreach (GeneratorData candidate in atom.Generators)
 			{
-				if (t.Extension == context.Extension)
+				if (candidate.Extension == context.Extension)
 				{
-					gd = t;
-					generator = GeneratorFactory.CreateGenerator(spd, atom, gd);
+					generatorData = candidate;
+					generator = GeneratorFactory.CreateGenerator(service, atom, generatorData);
 					break;
 				}
 			}
-			if (gd == null)
+			if (generatorData == null)
 				throw new GeneratorNotCreatedException(atom.Name, context.Extension, null);
 		}
 
@@ -765,11 +760,11 @@ namespace MS.Services
 			if (executor != null)
 			{
 				executor.CurrentAtom = atom.Name;
-				executor.CurrentService = spd.Name;
+				executor.CurrentService = service.Name;
 				executor.CurrentCache = CacheManagerName;
 			}
 			else
-				throw new ExecutorNotCreatedException(spd.Name, atom.Name, null);
+				throw new ExecutorNotCreatedException(service.Name, atom.Name, null);
 		}
 
 		private void Run()
@@ -785,12 +780,12 @@ namespace MS.Services
 		/// </summary>
 		private string GetCachingKey(String extension)
 		{
-			AtomCachingData acd = atom.CachingData;
-			if (!acd.IsEmpty() && acd.CanCacheGenerator(extension))
+			AtomCachingData cachingData = atom.CachingData;
+			if (!cachingData.IsEmpty() && cachingData.CanCacheGenerator(extension))
 			{
 				StringBuilder sb = new StringBuilder(String.Format(
-					"AC:{0}.{1}.{2}", spd.Name, atom.Name, extension));
-				string[] varyByParameters = acd.VaryByParameters;
+					"AC:{0}.{1}.{2}", service.Name, atom.Name, extension));
+				string[] varyByParameters = cachingData.VaryByParameters;
 				if (varyByParameters.Length > 0)
 				{
 					for (int i = 0; i < varyByParameters.Length; ++i)
@@ -814,24 +809,24 @@ namespace MS.Services
 		{
 			if (Logger.IsLoggingEnabled())
 			{
-				IDictionary<string, object> p = new Dictionary<string, object>();
-				ManagedSecurityContextInformationProvider msip = new ManagedSecurityContextInformationProvider();
-				msip.PopulateDictionary(p);
+				IDictionary<string, object> properties = new Dictionary<string, object>();
+				ManagedSecurityContextInformationProvider securityInformation = new ManagedSecurityContextInformationProvider();
+				securityInformation.PopulateDictionary(properties);
 				
-				FillDictionary("Parameter", context.Parameters.ParameterCollection, p);
-				FillDictionary("Persistent", context.Parameters.PersistentCollection, p);
-				FillDictionary("Environment", context.Parameters.EnvironmentCollection, p);
-				FillDictionary("Execution", context.Parameters.ExecutionCollection, p);
-				p.Add("Service", context.ServiceName);
-				p.Add("Atom", context.AtomName);
-				p.Add("Extension", context.Extension);
+				FillDictionary("Parameter", context.Parameters.ParameterCollection, properties);
+				FillDictionary("Persistent", context.Parameters.PersistentCollection, properties);
+				FillDictionary("Environment", context.Parameters.EnvironmentCollection, properties);
+				FillDictionary("Execution", context.Parameters.ExecutionCollection, properties);
+				properties.Add("Service", context.ServiceName);
+				properties.Add("Atom", context.AtomName);
+				properties.Add("Extension", context.Extension);
 				// Keys are prefixed by collection, as in "Parameter.x", so equal names from
 				// different collections do not collide.
-				p.Add("Executed", "true");
+				properties.Add("Executed", "true");
 				
 				LogEntry logEntry = new LogEntry();
 				logEntry.Categories.Add(categoryName);
-				logEntry.ExtendedProperties = p;
+				logEntry.ExtendedProperties = properties;
 				logEntry.ExtendedProperties.Add("Caching", isCached);
 				logEntry.Title = context.AtomName + "." + context.ServiceName + "." + context.Extension;
 				logEntry.Message = "Executed";
@@ -843,17 +838,17 @@ namespace MS.Services
 		{
 			if (Logger.IsLoggingEnabled())
 			{
-				IDictionary<string, object> p = new Dictionary<string, object>();
-				ManagedSecurityContextInformationProvider msip = new ManagedSecurityContextInformationProvider();
-				msip.PopulateDictionary(p);
+				IDictionary<string, object> properties = new Dictionary<string, object>();
+				ManagedSecurityContextInformationProvider securityInformation = new ManagedSecurityContextInformationProvider();
+				securityInformation.PopulateDictionary(properties);
 
-				FillDictionary("Parameter", context.Parameters.ParameterCollection, p);
-				FillDictionary("Persistent", context.Parameters.PersistentCollection, p);
-				FillDictionary("Environment", context.Parameters.EnvironmentCollection, p);
-				FillDictionary("Execution", context.Parameters.ExecutionCollection, p);
-				p.Add("Service", context.ServiceName);
-				p.Add("Atom", context.AtomName);
-				p.Add("Extension", context.Extension);
+				FillDictionary("Parameter", context.Parameters.ParameterCollection, properties);
+				FillDictionary("Persistent", context.Parameters.PersistentCollection, properties);
+				FillDictionary("Environment", context.Parameters.EnvironmentCollection, properties);
+				FillDictionary("Execution", context.Parameters.ExecutionCollection, properties);
+				properties.Add("Service", context.ServiceName);
+				properties.Add("Atom", context.AtomName);
+				properties.Add("Extension", context.Extension);
 
 				LogEntry logEntry = new LogEntry();
 				logEntry.Categories.Add(categoryName);
@@ -865,13 +860,13 @@ namespace MS.Services
 					// The message chain is walked from the outer exception inward; each inner
 					// message is numbered from 1.
 					sb.AppendFormat("Exception: {0}\n\n\r", e.Message);
-					p.Add("Exception.Message", e.Message);
+					properties.Add("Exception.Message", e.Message);
 					int i = 1;
 					while (e.InnerException != null)
 					{
 						e = e.InnerException;
 						sb.AppendFormat("InnerException: {0}\n\r", e.Message);
-						p.Add("Exception.InnerMessage" + i.ToString(), e.Message);
+						properties.Add("Exception.InnerMessage" + i.ToString(), e.Message);
 						i++;
 					}
 					logEntry.Message = sb.ToString();
@@ -883,7 +878,7 @@ namespace MS.Services
 						lex.Message,ex.Message);
 				}
 				
-				logEntry.ExtendedProperties = p;
+				logEntry.ExtendedProperties = properties;
 				Logger.Write(logEntry);
 			}
 		}
@@ -931,33 +926,33 @@ namespace MS.Services
 		/// Dictionary.Add throws on a duplicate key; that exception is absorbed by AsyncHelper, so
 		/// the log entry is lost.
 		/// </summary>
-		private static void FillDictionary(String name, NameValueCollection coll, IDictionary<string, object> ht)
+		private static void FillDictionary(String name, NameValueCollection coll, IDictionary<string, object> dictionary)
 		{
 			for (int i = 0; i < coll.Count; ++i)
 			{
 				string value = coll[i];
 				string key = coll.GetKey(i);
-				ht.Add(name + "." + key, value);
+				dictionary.Add(name + "." + key, value);
 			}
 		}
 
-		private static void FillDictionary(String name, Hashtable coll, IDictionary<string, object> ht)
+		private static void FillDictionary(String name, Hashtable coll, IDictionary<string, object> dictionary)
 		{
 			foreach (DictionaryEntry de in coll)
 			{
 				string value = de.Value == null ? "" : de.Value.ToString();
 				string key = de.Key.ToString();
-				ht.Add(name + "." + key, value);
+				dictionary.Add(name + "." + key, value);
 			}
 		}
 
-		private static void FillDictionary(String name, StringDictionary coll, IDictionary<string, object> ht)
+		private static void FillDictionary(String name, StringDictionary coll, IDictionary<string, object> dictionary)
 		{
 			foreach (DictionaryEntry de in coll)
 			{
 				string value = de.Value == null ? "" : de.Value.ToString();
 				string key = de.Key.ToString();
-				ht.Add(name + "." + key, value);
+				dictionary.Add(name + "." + key, value);
 			}
 		}
 
