@@ -36,8 +36,8 @@ namespace MS.Services
                     if (pos < 0) return null;
                     string className = context.ServiceProvider.CredentialInfoProvider.Substring(0,pos);
                     string dllName = context.ServiceProvider.CredentialInfoProvider.Substring(pos + 1).Trim();
-                    ObjectHandle result = Activator.CreateInstance(dllName, className);
-                    provider = result.Unwrap() as IMSCredentialInfoProvider;
+                    ObjectHandle handle = Activator.CreateInstance(dllName, className);
+                    provider = handle.Unwrap() as IMSCredentialInfoProvider;
                     cache.Add(cacheKey,provider);
                     return provider;
                 }
@@ -198,8 +198,8 @@ namespace MS.Services
 
         public void SetCredentialData()
         {
-            IMSCredentialInfoProvider p = CredentialInfoProvider;
-            credentialData = p != null ? p.Data(username, password, context.ServiceName, context.ServiceProvider.CredentialInfoProviderDatabase) : null;
+            IMSCredentialInfoProvider credentialInfoProvider = CredentialInfoProvider;
+            credentialData = credentialInfoProvider != null ? credentialInfoProvider.Data(username, password, context.ServiceName, context.ServiceProvider.CredentialInfoProviderDatabase) : null;
             if (credentialData == null) credentialData = new StringDictionary();
         }
 

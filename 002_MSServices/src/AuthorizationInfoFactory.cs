@@ -15,29 +15,29 @@ namespace MS.Services
         /// <summary>
         /// Create the AuthorizationInfo object
         /// </summary>
-        /// <param name="spd">ServiceProviderData</param>
+        /// <param name="serviceProviderData">ServiceProviderData</param>
         /// <param name="parameters">Parameters necessaries for the configuration of the AuthorizationInfo</param>
         /// <returns>AuthorizationInfo object</returns>
-        public static IAuthorizationInfo Create(ServiceProviderData spd, Hashtable parameters)
+        public static IAuthorizationInfo Create(ServiceProviderData serviceProviderData, Hashtable parameters)
         {
-            string aiName = spd.AuthorizationInfoProviderName;
+            string aiName = serviceProviderData.AuthorizationInfoProviderName;
             // The provider name is "Type name, Assembly", as the designer writes it: the part before
             // the comma goes to CreateInstance as the type and the part after it as the assembly.
             int idx = aiName.IndexOf(',');
             if (idx < 0) throw new AuthorizationInfoCreationException(aiName, null);
-            string assemblyName = aiName.Substring(0, idx);
+            string typeName = aiName.Substring(0, idx);
             // This skips the comma and any spaces, e.g. "Ns.Type, Asm" gives "Asm".
             aiName = aiName.Substring(idx + 1).Trim();
-            ObjectHandle oh = Activator.CreateInstance(aiName,assemblyName);
+            ObjectHandle handle = Activator.CreateInstance(aiName,typeName);
             IAuthorizationInfo authorizationInfo;
-            if (oh != null)
+            if (handle != null)
             {
-                authorizationInfo = oh.Unwrap() as IAuthorizationInfo;
+                authorizationInfo = handle.Unwrap() as IAuthorizationInfo;
                 if (authorizationInfo == null) throw new AuthorizationInfoCreationException(aiName, null);
                 // A role provider name the caller supplied is kept; the service default is added
                 // only when none is present.
                 if(parameters.ContainsKey("ROLEPROVIDERNAME")==false)
-                  parameters.Add("ROLEPROVIDERNAME", spd.UserRolesProviderName);
+                  parameters.Add("ROLEPROVIDERNAME", serviceProviderData.UserRolesProviderName);
                 authorizationInfo.Init(parameters);
             }
             else

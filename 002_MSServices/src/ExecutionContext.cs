@@ -154,7 +154,7 @@ namespace MS.Services
 				stream.Close();
 				var buffer = (stream as MemoryStream).ToArray();
 
-				output = Encoding.UTF8.GetString(buffer); ;
+				output = Encoding.UTF8.GetString(buffer);
 			}
 		}
 
@@ -283,10 +283,10 @@ namespace MS.Services
 
 			if (ex is BriteZaException)
 			{
-				var mse = ex as BriteZaException;
-				status = mse.Status;
-				statusText = mse.StatusText;
-				id = mse.Id;
+				var briteZaException = ex as BriteZaException;
+				status = briteZaException.Status;
+				statusText = briteZaException.StatusText;
+				id = briteZaException.Id;
 			}
 
 			var message = new StringBuilder();

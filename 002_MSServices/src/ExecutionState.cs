@@ -126,7 +126,6 @@ namespace MS.Services
         /// </summary>
         public string GetCredentialData()
         {
-            string credentialString;
             // A null PersistentCollection throws NullReferenceException here, as when the XML held
             // no Persistent elements.
             foreach (NameValueType value in this.PersistentCollection)
@@ -135,8 +134,7 @@ namespace MS.Services
                 {
                     // Decryption uses the symmetric provider named by the service provider; a
                     // value not encrypted with that key makes the decryption throw.
-                    credentialString = Cryptographer.DecryptSymmetric(BriteZaFactory.CreateServiceProvider().SymmetricEncryptionName, value.Value);
-                    return credentialString;
+                    return Cryptographer.DecryptSymmetric(BriteZaFactory.CreateServiceProvider().SymmetricEncryptionName, value.Value);
                 }
             }
             return "";

@@ -13,9 +13,7 @@ namespace MS.Services
 		{
 			ExecutorData data = atom.ExecutorData;
 
-			IExecutor executor = Activator.CreateInstance(data.Type, new object[] { data }) as IExecutor;
-
-			return executor;
+			return Activator.CreateInstance(data.Type, new object[] { data }) as IExecutor;
 		}
 	}
 }

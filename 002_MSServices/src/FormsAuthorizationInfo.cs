@@ -195,14 +195,13 @@ namespace MS.Services
 					result = new StringDictionary();
 				}
 
-				StringDictionary ret2 = result;
 				// Without a session nothing is cached, so the provider is consulted on every read.
 				if (httpContext.Session != null)
 				{
-					httpContext.Session["MSS_CREDENTIALDATA"] = ret2;
+					httpContext.Session["MSS_CREDENTIALDATA"] = result;
 				}
 
-				return ret2;
+				return result;
 			}
 		}
 		#endregion

@@ -43,29 +43,29 @@ namespace MS.Services
 			{
 				if (string.IsNullOrEmpty(context.ServiceProvider.CredentialInfoProvider)) return null;
 
-                IMSCredentialInfoProvider ret = null;
+                IMSCredentialInfoProvider credentialInfoProvider = null;
 
-				ICacheManager cm = CacheFactory.GetCacheManager(context.CacheName);
+				ICacheManager cacheManager = CacheFactory.GetCacheManager(context.CacheName);
 				string key = string.Format("Credential:{0}", context.ServiceProvider.CredentialInfoProvider);
-				if (! cm.Contains(key))
+				if (! cacheManager.Contains(key))
 				{
-					int i = context.ServiceProvider.CredentialInfoProvider.IndexOf(',');
-					if (i < 0) return null;
+					int separator = context.ServiceProvider.CredentialInfoProvider.IndexOf(',');
+					if (separator < 0) return null;
 
-					string name = context.ServiceProvider.CredentialInfoProvider.Substring(0, i);
-					string type = context.ServiceProvider.CredentialInfoProvider.Substring(i + 1).Trim();
+					string typeName = context.ServiceProvider.CredentialInfoProvider.Substring(0, separator);
+					string assemblyName = context.ServiceProvider.CredentialInfoProvider.Substring(separator + 1).Trim();
 
-					ObjectHandle handle = (ObjectHandle) Activator.CreateInstance(type, name);
+					ObjectHandle handle = Activator.CreateInstance(assemblyName, typeName);
 					if(handle != null)
 					{
-						ret = handle.Unwrap() as IMSCredentialInfoProvider;
-						cm.Add(key, ret);
+						credentialInfoProvider = handle.Unwrap() as IMSCredentialInfoProvider;
+						cacheManager.Add(key, credentialInfoProvider);
 					}
-					return ret;
+					return credentialInfoProvider;
 				}
 				else
 				{
-					return cm[key] as IMSCredentialInfoProvider;
+					return cacheManager[key] as IMSCredentialInfoProvider;
 				}
 			}
 		} // CredentialInfoProvider
@@ -189,9 +189,9 @@ namespace MS.Services
 
 		public void SetCredentialData()
 		{
-			IMSCredentialInfoProvider cred = this.CredentialInfoProvider;
-			this.credentialData = cred != null
-				? cred.Data(
+			IMSCredentialInfoProvider credentialInfoProvider = this.CredentialInfoProvider;
+			this.credentialData = credentialInfoProvider != null
+				? credentialInfoProvider.Data(
 					username,
 					password,
 					context.ServiceName,

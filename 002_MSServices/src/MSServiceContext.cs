@@ -308,10 +308,10 @@ namespace MS.Services
 
 			if (ex is BriteZaException)
 			{
-				var mse = ex as BriteZaException;
-				status = mse.Status;
-				statusText = mse.StatusText;
-				id = mse.Id;
+				var briteZaException = ex as BriteZaException;
+				status = briteZaException.Status;
+				statusText = briteZaException.StatusText;
+				id = briteZaException.Id;
 			}
 			httpContext.Response.StatusCode = status;
 			httpContext.Response.StatusDescription = statusText;
