@@ -55,14 +55,14 @@ namespace MS.Services.Executors
          bool headerWritten = false;
          try
 			{
-            ICommand comm;
+            ICommand command;
             // LoadFile needs an absolute path; the file is loaded on every call.
-            Assembly assem = Assembly.LoadFile(assemblyName);
-            comm = assem.CreateInstance(className) as ICommand;
+            Assembly assembly = Assembly.LoadFile(assemblyName);
+            command = assembly.CreateInstance(className) as ICommand;
 				
             // CreateInstance returns null for an unknown class name, and the cast gives null for a
             // class that is not an ICommand; both end here.
-            if (comm == null)
+            if (command == null)
                throw new ExecutorNotCreatedException(assemblyName, className, null);
 
             // The header goes out before the command runs, so the footer in finally keeps the
@@ -70,7 +70,7 @@ namespace MS.Services.Executors
             generator.WriteHeader(true);
             headerWritten = true;
 
-            comm.Execute(context.Parameters.ExecutionCollection);
+            command.Execute(context.Parameters.ExecutionCollection);
 
             generator.WriteParameters();
 			}

@@ -48,19 +48,19 @@ namespace MS.Services.Executors
 			command.CommandText = storedProcedureName;
 			command.CommandType = CommandType.StoredProcedure;
 
-			foreach(ParameterData engine in atom.Parameters)
+			foreach(ParameterData parameterData in atom.Parameters)
 			{
 				param = new SqlParameter();
-				param.ParameterName = engine.ParameterName;
-				param.SqlDbType = GetSqlTypeFromParameterType(engine.Type);
-				param.Size = engine.Size;
-				param.Precision = (byte) engine.Precision;
+				param.ParameterName = parameterData.ParameterName;
+				param.SqlDbType = GetSqlTypeFromParameterType(parameterData.Type);
+				param.Size = parameterData.Size;
+				param.Precision = (byte) parameterData.Precision;
 
-				switch(engine.Direction)
+				switch(parameterData.Direction)
 				{
 					case ParameterDirection.Input:
 						param.Direction = System.Data.ParameterDirection.Input;
-						value = parameters[engine.Name] as string;
+						value = parameters[parameterData.Name] as string;
 						if (value != null) param.Value = value;
 						else param.Value = DBNull.Value;
 						break;
@@ -69,7 +69,7 @@ namespace MS.Services.Executors
 						break;
 					case ParameterDirection.InputOutput:
 						param.Direction = System.Data.ParameterDirection.InputOutput;
-						value = parameters[engine.Name] as string;
+						value = parameters[parameterData.Name] as string;
 						if (value != null) param.Value = value;
 						else param.Value = DBNull.Value;
 						break;
@@ -111,14 +111,14 @@ namespace MS.Services.Executors
 
                     ExecutionResults results = context.Parameters.ExecutionCollection;
 
-                    foreach(ParameterData engine in atom.Parameters)
+                    foreach(ParameterData parameterData in atom.Parameters)
                     {
-                        if (engine.Direction == ParameterDirection.Output ||
-                            engine.Direction == ParameterDirection.Return) 
-                            if (results.ContainsKey(engine.Name))
-                                results[engine.Name] = command.Parameters[engine.ParameterName].Value.ToString();
+                        if (parameterData.Direction == ParameterDirection.Output ||
+                            parameterData.Direction == ParameterDirection.Return) 
+                            if (results.ContainsKey(parameterData.Name))
+                                results[parameterData.Name] = command.Parameters[parameterData.ParameterName].Value.ToString();
                             else
-                                results.Add(engine.Name, command.Parameters[engine.ParameterName].Value.ToString());
+                                results.Add(parameterData.Name, command.Parameters[parameterData.ParameterName].Value.ToString());
                     }
 
                     generator.WriteParameters();

@@ -44,17 +44,17 @@ namespace MS.Services.Executors
                 ICacheManager cache = CacheFactory.GetCacheManager(CurrentCache);
                 string key = string.Format("Script:{0}.{1}.{2}", CurrentService, CurrentAtom, name);
 
-                IScriptExecutor loader = cache[key] as IScriptExecutor;
-                if (loader == null)
+                IScriptExecutor scriptExecutor = cache[key] as IScriptExecutor;
+                if (scriptExecutor == null)
                 {
                     Assembly assembly = Compiler.Compile(CurrentService, CurrentAtom, data);
                     Type type = assembly.GetType("Handler");
-                    loader = Activator.CreateInstance(type) as IScriptExecutor;
-                    if (loader != null) cache.Add(key, loader);
+                    scriptExecutor = Activator.CreateInstance(type) as IScriptExecutor;
+                    if (scriptExecutor != null) cache.Add(key, scriptExecutor);
                     else throw new CompilerCompileException(key, "Executor does not implement 'IScriptExecutor'!", null);
                 }
 
-                return loader;
+                return scriptExecutor;
             }
 	    }
 

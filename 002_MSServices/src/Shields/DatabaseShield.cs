@@ -68,7 +68,7 @@ namespace MS.Services.Shields
             returnParameter.ParameterName = "@@RETURN_VALUE";
             returnParameter.SqlDbType = SqlDbType.Int;
             returnParameter.Size = 4;
-            returnParameter.Precision = (byte)10;
+            returnParameter.Precision = 10;
             returnParameter.Direction = System.Data.ParameterDirection.ReturnValue;
             command.Parameters.Add(returnParameter);
 
@@ -79,11 +79,11 @@ namespace MS.Services.Shields
         /// Lets the call through only when the procedure's first row has a nonzero int in column 0.
         /// Zero, no rows or any failure end in ShieldException.
         /// </summary>
-        public override void Protect(String[][] Parameters, String serviceName, String atomName, String shieldName, String cacheName, IBriteZaContext context)
+        public override void Protect(String[][] parameters, String serviceName, String atomName, String shieldName, String cacheName, IBriteZaContext context)
         {
             Database database = DatabaseFactory.CreateDatabase(connectionStringName);
 
-            SqlCommand command = GetCommand(Parameters, serviceName, atomName, shieldName, cacheName);
+            SqlCommand command = GetCommand(parameters, serviceName, atomName, shieldName, cacheName);
             try
             {
                 using (IDataReader reader = database.ExecuteReader(command))

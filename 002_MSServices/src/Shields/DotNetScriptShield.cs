@@ -79,18 +79,18 @@ namespace MS.Services.Shields
 
         private IScriptShield GetScriptShield(String serviceName, String atomName, String shieldName, String cacheName)
         {
-            Assembly result;
+            Assembly assembly;
 
             // Compilation runs on every Protect call; any reuse of compiled assemblies would have
             // to happen inside Compiler.Compile.
-            result = Compiler.Compile(serviceName, atomName, this.data);
+            assembly = Compiler.Compile(serviceName, atomName, this.data);
 
             // The script must define a top-level type named exactly Handler that implements
             // IScriptShield and has a public parameterless constructor.
-            Type t = result.GetType("Handler");
+            Type type = assembly.GetType("Handler");
             // If Handler does not implement IScriptShield the as cast yields null, and the call in
             // Protect fails inside the try.
-            return Activator.CreateInstance(t) as IScriptShield;
+            return Activator.CreateInstance(type) as IScriptShield;
         }
 
     }

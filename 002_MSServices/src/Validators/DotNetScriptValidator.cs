@@ -55,9 +55,9 @@ namespace MS.Services.Validators
 
         #region BaseValidator Members
 
-        public override bool Validate(ParameterData parameterData, string data, string serviceName, string atomName, string cacheName)
+        public override bool Validate(ParameterData parameterData, string value, string serviceName, string atomName, string cacheName)
         {
-            return GetScriptValidator(serviceName, atomName, parameterData.Name, cacheName).Validate(parameterData, data);
+            return GetScriptValidator(serviceName, atomName, parameterData.Name, cacheName).Validate(parameterData, value);
         }
 
         public override string GetClientSyncCode(ParameterData parameterData)

@@ -37,19 +37,19 @@ namespace MS.Services.Validators
         /// Validates that the specified value is a item inside a list
         /// </summary>
         /// <param name="parameterData">Parameter meta data</param>
-        /// <param name="data">String to be validated</param>
+        /// <param name="value">String to be validated</param>
         /// <param name="serviceName">Service name</param>
         /// <param name="atomName">Atom name</param>
         /// <param name="cacheName">Cache name</param>
-        /// <returns>true, if data param is one of the items</returns>
-        public override bool Validate(ParameterData parameterData, string data, string serviceName, string atomName, string cacheName)
+        /// <returns>true, if value param is one of the items</returns>
+        public override bool Validate(ParameterData parameterData, string value, string serviceName, string atomName, string cacheName)
         {
             bool result = false;
             string auxData;
             if (!caseSensitive)
-                auxData = data == null ? null : data.ToUpper();
+                auxData = value == null ? null : value.ToUpper();
             else
-                auxData = data;
+                auxData = value;
 
             for (int i = 0; i < items.Length; i++)
             {
@@ -64,7 +64,7 @@ namespace MS.Services.Validators
             }
             // A value that is not in the list throws, so a false result is never returned to the
             // caller.
-            if (!result) throw new ParameterException(parameterData.Name, String.Format(Properties.Resources.ParameterNotInList, data == null ? "" : data), null);
+            if (!result) throw new ParameterException(parameterData.Name, String.Format(Properties.Resources.ParameterNotInList, value == null ? "" : value), null);
 
             return result;
         }

@@ -37,14 +37,14 @@ namespace MS.Services.Validators
         }
         #endregion
        
-        public override bool Validate(ParameterData parameterData,String data,String serviceName,String atomName,String cacheName)
+        public override bool Validate(ParameterData parameterData,String value,String serviceName,String atomName,String cacheName)
         {
             // A null request value is allowed; it stays null and reaches CompareTo below.
-            IComparable val = data == null ? null : GetValue(parameterData, data, "Parameter") as IComparable;
+            IComparable val = value == null ? null : GetValue(parameterData, value, "Parameter") as IComparable;
 
             // GetValue returns null for Boolean, Binary and other unlisted types, so their
             // non-null values fail here before the bound checks.
-            if (val == null && data != null)
+            if (val == null && value != null)
                 throw new ParameterException(parameterData.Name, Services.Properties.Resources.ParameterNotConverted);
 
             if (min != null && min.Length > 0)
@@ -62,7 +62,7 @@ namespace MS.Services.Validators
                 // The comparison is done in the parameter's type. For Int32, "9" against min "10"
                 // fails numerically, whereas a string comparison would let it pass.
                 if (vmin.CompareTo(val) > 0)
-                    throw new ParameterException(parameterData.Name, String.Format(Services.Properties.Resources.ParameterNotValidated, data == null ? "" : data.ToString(), min, "less than"));
+                    throw new ParameterException(parameterData.Name, String.Format(Services.Properties.Resources.ParameterNotValidated, value == null ? "" : value.ToString(), min, "less than"));
             }
             
             if (max != null && max.Length > 0)
@@ -78,7 +78,7 @@ namespace MS.Services.Validators
                     throw new ParameterException(parameterData.Name, Services.Properties.Resources.ParameterNotConverted);
 
                 if (vmax.CompareTo(val) < 0)
-                    throw new ParameterException(parameterData.Name, String.Format(Services.Properties.Resources.ParameterNotValidated, data == null ? "" : data.ToString(), max, "bigger than"));
+                    throw new ParameterException(parameterData.Name, String.Format(Services.Properties.Resources.ParameterNotValidated, value == null ? "" : value.ToString(), max, "bigger than"));
             }
 
             return true;

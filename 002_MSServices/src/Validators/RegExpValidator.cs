@@ -33,17 +33,17 @@ namespace MS.Services.Validators
         }
 	#endregion
 
-        public override bool Validate(ParameterData parameterData, String data,String serviceName,String atomName,String cacheName)
+        public override bool Validate(ParameterData parameterData, String value,String serviceName,String atomName,String cacheName)
         {
             // Null or empty values and an empty pattern always pass.
-            if (!String.IsNullOrEmpty(data))
+            if (!String.IsNullOrEmpty(value))
                 if (!String.IsNullOrEmpty(regExp))
                 {
                     // The Regex is built on every call, so an invalid pattern only shows up as
                     // ArgumentException at validation time.
                     Regex tmpRegExp = new Regex(regExp, options);
 
-                    if (!tmpRegExp.IsMatch(data))
+                    if (!tmpRegExp.IsMatch(value))
                         throw new ParameterException(parameterData.Name, String.Format(Services.Properties.Resources.ParameterMustMatchRegExp, regExp, options));
                 }
 

@@ -30,17 +30,17 @@ namespace MS.Services.Validators
         /// </summary>
         public SQLValidator(ValidatorData validatorData)
         {
-            SQLValidatorData sQLValidatorData = validatorData as SQLValidatorData;
+            SQLValidatorData data = validatorData as SQLValidatorData;
 
             // Empty or missing values keep the empty-string defaults.
-            if (!String.IsNullOrEmpty(sQLValidatorData.SQLStatement))
-                sql = sQLValidatorData.SQLStatement;
+            if (!String.IsNullOrEmpty(data.SQLStatement))
+                sql = data.SQLStatement;
                 
             
-            if (!String.IsNullOrEmpty(sQLValidatorData.ConnectionStringName))
-                connectionStringName = sQLValidatorData.ConnectionStringName;
+            if (!String.IsNullOrEmpty(data.ConnectionStringName))
+                connectionStringName = data.ConnectionStringName;
 
-            name = sQLValidatorData.Name;
+            name = data.Name;
         }
         #endregion
 
