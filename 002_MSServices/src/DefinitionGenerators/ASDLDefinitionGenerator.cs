@@ -32,28 +32,28 @@ namespace MS.Services.DefinitionGenerators {
 			}
 		}
 
-		internal static void GenerateASDL( ServiceProviderData spd, JSONTextWriter writer) {
+		internal static void GenerateASDL( ServiceProviderData service, JSONTextWriter writer) {
 			// The domain gets a leading dot only when it is non-empty, so an empty domain puts the
 			// port straight after the computer name; the URL always ends with a slash.
-			string baseURL = String.Format("{0}://{1}{2}:{3}{4}/", spd.Protocol, spd.Computer, spd.Domain.Length==0 ? "" : ("." + spd.Domain), spd.Port, spd.Path);
+			string baseURL = String.Format("{0}://{1}{2}:{3}{4}/", service.Protocol, service.Computer, service.Domain.Length==0 ? "" : ("." + service.Domain), service.Port, service.Path);
 			writer.WriteRaw("//To use this file in your Flex application, also include the zip file below;\r\n");
 			writer.WriteRaw(String.Format("//{0}MS.zip;\r\n\r\n", baseURL));
 			writer.WriteRaw("//Then you can declare a variable like one below, in your code.\r\n");
 			writer.WriteRaw("//import MS.*;\r\n");
-			writer.WriteRaw(String.Format("//public var proxy{0} : MS.Proxy_{0} = new MS.Proxy_{0}(progressManager);\r\n\r\n", spd.Name));
+			writer.WriteRaw(String.Format("//public var proxy{0} : MS.Proxy_{0} = new MS.Proxy_{0}(progressManager);\r\n\r\n", service.Name));
 
 			// Doubled braces are literal braces to String.Format, so only {0} is replaced, by the
 			// service name.
-			writer.WriteRaw(String.Format("package MS\r\n{{\r\n\tpublic class Proxy_{0} extends MSServiceBase\r\n\t{{\r\n", spd.Name));
+			writer.WriteRaw(String.Format("package MS\r\n{{\r\n\tpublic class Proxy_{0} extends MSServiceBase\r\n\t{{\r\n", service.Name));
 
-			if (!String.IsNullOrEmpty(spd.Description)) {
+			if (!String.IsNullOrEmpty(service.Description)) {
 				writer.WriteRaw("\r\n\t\t/* Service: ");
-				writer.WriteRaw(spd.Description);
+				writer.WriteRaw(service.Description);
 				writer.WriteRaw(" */\r\n\r\n");
 			}
-			writer.WriteRaw(String.Format("\t\tpublic function Proxy_{0}(progressManager : ProgressManager) {{\r\n\t\t\tvar url : String = '{1}';\r\n\t\t\tvar serviceName : String = '{0}';\r\n\t\t\tsuper(url, serviceName, progressManager);\r\n\t\t}}\r\n\r\n", spd.Name, baseURL));
+			writer.WriteRaw(String.Format("\t\tpublic function Proxy_{0}(progressManager : ProgressManager) {{\r\n\t\t\tvar url : String = '{1}';\r\n\t\t\tvar serviceName : String = '{0}';\r\n\t\t\tsuper(url, serviceName, progressManager);\r\n\t\t}}\r\n\r\n", service.Name, baseURL));
 
-			foreach (AtomData data in spd.Atoms) {
+			foreach (AtomData data in service.Atoms) {
 				if (!String.IsNullOrEmpty(data.Description)) {
 					writer.WriteRaw("\t\t/* Method: ");
 					writer.WriteRaw(data.Description);
@@ -157,10 +157,10 @@ namespace MS.Services.DefinitionGenerators {
 					}
 				}
 			}
-			string v = result.ToString();
+			string validationCode = result.ToString();
 			// A trailing blank line separates the checks from the GetUrl call; with no checks,
 			// nothing is added.
-			return v.Length > 0 ? v + "\r\n\r\n" : "";
+			return validationCode.Length > 0 ? validationCode + "\r\n\r\n" : "";
 		}
 
 		private static List<string> GetASDLParameterList( NamedElementCollection<ParameterData> parameters) {

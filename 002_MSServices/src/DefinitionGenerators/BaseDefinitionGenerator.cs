@@ -18,7 +18,7 @@ namespace MS.Services.DefinitionGenerators
 	{
     private readonly string mimeType;
     private StreamWriter streamWriter;
-    private ServiceProviderData p;
+    private ServiceProviderData serviceProviderData;
 
     protected StreamWriter StreamWriter { get { return streamWriter; } }
 
@@ -76,7 +76,7 @@ namespace MS.Services.DefinitionGenerators
 			streamWriter = new StreamWriter(context.BaseStream, context.Encoding);
 		}
 
-		public ServiceProviderData ServiceProviderData { get => p; set => p = value; }
+		public ServiceProviderData ServiceProviderData { get => serviceProviderData; set => serviceProviderData = value; }
 
 		public string MimeType { get { return mimeType;  } }
 

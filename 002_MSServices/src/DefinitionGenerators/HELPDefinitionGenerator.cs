@@ -82,8 +82,8 @@ namespace MS.Services.DefinitionGenerators
 		{
 			StringBuilder sb = new StringBuilder();
 			// Link back to the service-level help page, which uses the HELP definition language.
-			string gts =  "<a href=\"" + string.Format(helpUrl, "HELP") + "\">Go To <b>" + service.Name + "</b> help</a>";
-			sb.Append(gts);
+			string serviceLink =  "<a href=\"" + string.Format(helpUrl, "HELP") + "\">Go To <b>" + service.Name + "</b> help</a>";
+			sb.Append(serviceLink);
 			sb.Append("<br><br><big><big>" );
 			sb.Append(service.Name);
 			sb.Append(".<b>");
@@ -203,7 +203,7 @@ namespace MS.Services.DefinitionGenerators
 			sb.Append("</font></small></Blockquote>");
 
 			sb.Append("<Blockquote><br>");
-			sb.Append(gts);
+			sb.Append(serviceLink);
 			sb.Append("</Blockquote>");
 
 			return sb.ToString();

@@ -222,11 +222,11 @@ public override void WriteTicket(string ticket)
 
 public override void WriteException(Exception ex)
 {
-    // Other exceptions leave msEx null, which yields just the Message row.
-    BriteZaException msEx = null;
+    // Other exceptions leave briteZaException null, which yields just the Message row.
+    BriteZaException briteZaException = null;
 
     if(ex is BriteZaException)
-        msEx = ex as BriteZaException;
+        briteZaException = ex as BriteZaException;
 
     WriteHeader(false);
 
@@ -243,7 +243,7 @@ public override void WriteException(Exception ex)
     writer.WriteAttributeString("ss:ExpandedColumnCount", "2");
     // Three rows (Message, ID, Status) for service exceptions and one otherwise, matching the rows
     // written below.
-    writer.WriteAttributeString("ss:ExpandedRowCount", msEx != null ? "3" : "1");
+    writer.WriteAttributeString("ss:ExpandedRowCount", briteZaException != null ? "3" : "1");
     writer.WriteAttributeString("x:FullColumns", "1");
     writer.WriteAttributeString("x:FullRows", "1");
 
@@ -252,16 +252,16 @@ public override void WriteException(Exception ex)
     WriteCell("CB", "String", ex.Message);
     writer.WriteEndElement();
 
-    if(msEx != null)
+    if(briteZaException != null)
     {
         writer.WriteStartElement("Row");
         WriteCell("CB", "String", "ID");
-        WriteCell("CB", "String", msEx.Id);
+        WriteCell("CB", "String", briteZaException.Id);
         writer.WriteEndElement();
 
         writer.WriteStartElement("Row");
         WriteCell("CB", "String", "Status");
-        WriteCell("CB", "String", msEx.StatusText);
+        WriteCell("CB", "String", briteZaException.StatusText);
         writer.WriteEndElement();
     }
     // Closes Table; the next call closes Worksheet.

@@ -113,11 +113,11 @@ namespace MS.Services.Generators
 		{
 			WriteHeader(false);
 			writer.WriteStartElement("Error");
-			BriteZaException mex = ex as BriteZaException;
-			if (mex != null)
+			BriteZaException briteZaException = ex as BriteZaException;
+			if (briteZaException != null)
 			{
-				writer.WriteElementString("Status", mex.StatusText);
-				writer.WriteElementString("Id", mex.Id);
+				writer.WriteElementString("Status", briteZaException.StatusText);
+				writer.WriteElementString("Id", briteZaException.Id);
 			}
 			writer.WriteElementString("Message", ex.Message);
 			writer.WriteEndElement();

@@ -115,10 +115,10 @@ namespace MS.Services.Generators {
 			// A result with no tables produces an empty channel, and tables after the first are
 			// ignored.
 			if (dataSet.Tables.Count > 0) {
-				DataTable dtResult = dataSet.Tables[0];
+				DataTable table = dataSet.Tables[0];
 
-				int length = dtResult.Rows.Count;
-				DataRowCollection rows = dtResult.Rows;
+				int length = table.Rows.Count;
+				DataRowCollection rows = table.Rows;
 				for (int i = 0; i < length; i++) {
 					writer.WriteStartElement("item");
 	
@@ -164,12 +164,12 @@ namespace MS.Services.Generators {
 		/// the values "ab" and "cd" gives "abcd". A column missing from the row is skipped
 		/// silently, and an unmapped name gives an empty string.
 		/// </summary>
-		private string GetValue( DataRow row, string columnName) {
-			NameValueData mappingColumnName = fieldMappings.Get( columnName);
+		private string GetValue( DataRow row, string fieldName) {
+			NameValueData mapping = fieldMappings.Get( fieldName);
 			StringBuilder result = new StringBuilder();
 			// The check is made on the mapping's Name, but the column list comes from its Value.
-			if (mappingColumnName != null && !String.IsNullOrEmpty( mappingColumnName.Name)) {
-				string[] columns = mappingColumnName.Value.Split( new char[] {'+'});
+			if (mapping != null && !String.IsNullOrEmpty( mapping.Name)) {
+				string[] columns = mapping.Value.Split( new char[] {'+'});
 				for (int i = 0; i < columns.Length; i++) {
 					try {
 						result.Append( row[columns[i]].ToString());

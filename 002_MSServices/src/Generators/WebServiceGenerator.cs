@@ -149,11 +149,11 @@ namespace MS.Services.Generators
 			// other exceptions give only the message.
 			if(ex is BriteZaException)
 			{
-				BriteZaException mex = ex as BriteZaException;
+				BriteZaException briteZaException = ex as BriteZaException;
 
 				writer.WriteElementString("faultcode", "soap:Server");
-				writer.WriteElementString("faultstring", mex.StatusText);
-				writer.WriteElementString("detail", mex.Message);
+				writer.WriteElementString("faultstring", briteZaException.StatusText);
+				writer.WriteElementString("detail", briteZaException.Message);
 			}
 			else
 			{

@@ -101,8 +101,7 @@ namespace MS.Services.Generators {
 			int columnCount = table.Columns.Count;
 			string[] columns = new string[columnCount];
 			for (int i = 0; i < columnCount; i++) {
-				string column = table.Columns[i].ColumnName;
-				columns[i] = column;
+				columns[i] = table.Columns[i].ColumnName;
 			}
 
 			writer.WriteStartValue();

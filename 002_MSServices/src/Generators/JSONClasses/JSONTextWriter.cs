@@ -288,7 +288,7 @@ namespace MS.Services.Generators.JSONClasses {
 		private void DecrementIndent() {
 			// Never goes below an empty string, so an extra End call cannot throw.
 			if (this.indentString.Length > 0)
-				this.indentString = this.indentString.Remove(0, 1); ;
+				this.indentString = this.indentString.Remove(0, 1);
 		}
 		#endregion
 

@@ -10,9 +10,7 @@ namespace MS.Services.Generators.JSONClasses
 		{
 			// Writes the date as month/day/year with no zero padding, wrapped in quotes. For
 			// example, 2009-03-07 05:04:09 becomes "3/7/2009 5:4:9".
-			string dts = String.Format("\"{1}/{2}/{0} {3}:{4}:{5}\"", value.Year, value.Month, value.Day, value.Hour, value.Minute, value.Second);
-
-			return dts;
+			return String.Format("\"{1}/{2}/{0} {3}:{4}:{5}\"", value.Year, value.Month, value.Day, value.Hour, value.Minute, value.Second);
 		}
 
 		/// <summary>
