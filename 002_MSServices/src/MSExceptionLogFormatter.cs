@@ -23,7 +23,7 @@ namespace MS.Services
 
 		public override string Format(LogEntry log)
 		{
-			var collexp = log.ExtendedProperties;
+			var extendedProperties = log.ExtendedProperties;
 			StringBuilder dataString = new StringBuilder();
 
 			XmlWriterSettings settings = new XmlWriterSettings();
@@ -44,16 +44,16 @@ namespace MS.Services
 			xmlWriter.WriteElementString("TimeStamp", log.TimeStamp.ToString());
 			xmlWriter.WriteElementString("Machine", log.MachineName);
 
-			foreach (var keyvalue in collexp)
+			foreach (var keyvalue in extendedProperties)
 			{
 				// A key such as "Param.Id" becomes <Param Name="Id" Value="..."/>; keys without a
 				// dot become plain elements named by the key.
-				int ix = keyvalue.Key.IndexOf('.');
+				int dot = keyvalue.Key.IndexOf('.');
 
-				if (ix > -1)
+				if (dot > -1)
 				{
-					xmlWriter.WriteStartElement(keyvalue.Key.Substring(0, ix));
-					xmlWriter.WriteAttributeString("Name", keyvalue.Key.Substring(ix + 1));
+					xmlWriter.WriteStartElement(keyvalue.Key.Substring(0, dot));
+					xmlWriter.WriteAttributeString("Name", keyvalue.Key.Substring(dot + 1));
 					// A null value is written as an empty one.
 					xmlWriter.WriteAttributeString("Value", Convert.ToString(keyvalue.Value));
 					xmlWriter.WriteEndElement();

@@ -20,19 +20,19 @@ namespace MS.Services
 
 		public static string[] GetRoleProviders()
 		{
-			string[] sRet = new string[0];
+			string[] names = new string[0];
 			RoleManagerSection roleManager = ConfigurationManager.GetSection(RoleManagerSettings) as RoleManagerSection;
 			if (roleManager != null)
 			{
-                sRet = new string[roleManager.Providers.Count];
+                names = new string[roleManager.Providers.Count];
 				int i = 0;
 				foreach(ProviderSettings settings in roleManager.Providers)
 				{
-					sRet[i] = settings.Name;
+					names[i] = settings.Name;
 					i++;
 				}
 			}
-			return sRet;
+			return names;
 		}
 
 		public static RoleProvider GetRoleProvider(string name)
@@ -73,19 +73,19 @@ namespace MS.Services
 
 		public static	string[] GetMembershipProviders()
 		{
-			string[] sRet = new string[0];
+			string[] names = new string[0];
 			MembershipSection membership = ConfigurationManager.GetSection(MembershipSettings) as MembershipSection;
 			if (membership != null)
 			{
-				sRet = new string[membership.Providers.Count];
+				names = new string[membership.Providers.Count];
 				int i = 0;
 				foreach(ProviderSettings settings in membership.Providers)
 				{
-					sRet[i] = settings.Name;
+					names[i] = settings.Name;
 					i++;
 				}
 			}
-			return sRet;
+			return names;
 		}
 
 		public static MembershipProvider GetMembershipProvider(string name)

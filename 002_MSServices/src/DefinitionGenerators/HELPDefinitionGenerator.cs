@@ -110,11 +110,11 @@ namespace MS.Services.DefinitionGenerators
 			// The flag really means "something has already been written". It starts false so that
 			// no comma is placed before the first name.
 			bool first = false;
-			foreach(GeneratorData v in atom.Generators)
+			foreach(GeneratorData generatorData in atom.Generators)
 			{
 				if(first)
 					sb.Append(", ");
-				sb.Append(v.Name);
+				sb.Append(generatorData.Name);
 				first = true;
 			}
 			sb.Append("<br></font></small>");

@@ -44,13 +44,13 @@ namespace MS.Services.Executors
 				// footer is written even when the script throws.
 				generator.WriteHeader(true);
 
-				ICacheManager codeTable = CacheFactory.GetCacheManager(CurrentCache);
+				ICacheManager cache = CacheFactory.GetCacheManager(CurrentCache);
 				// The cache key is made of the service, the atom and the executor name, so each of
 				// them gets its own compiled source.
 				String key = String.Format("Python:{0}.{1}.{2}", CurrentService, CurrentAtom, name);
 
 				// A source kept in the cache runs on the engine that made it.
-				ScriptSource pythonCode = codeTable[key] as ScriptSource;
+				ScriptSource pythonCode = cache[key] as ScriptSource;
 				ScriptEngine engine = pythonCode != null ? pythonCode.Engine : Python.CreateEngine();
 				ScriptScope scope = engine.CreateScope();
 				ScriptRuntime runtime = engine.Runtime;
@@ -63,7 +63,7 @@ namespace MS.Services.Executors
 					// A source created on first use is bound to this call's engine. Later requests
 					// reuse it and that engine.
 					pythonCode = engine.CreateScriptSourceFromString(code, SourceCodeKind.Statements);
-					codeTable.Add(key, pythonCode);
+					cache.Add(key, pythonCode);
 				}
 
 				// These variables are the names the script sees; renaming one breaks existing
