@@ -41,10 +41,10 @@ namespace MS.Services.Configuration.Design
             {
                 GeneratorCollectionNode generatorsNode = new GeneratorCollectionNode();
 
-                foreach (GeneratorData gData in data.Generators)
+                foreach (GeneratorData generatorData in data.Generators)
                     CreateGeneratorNode(
                         generatorsNode,
-                        gData);
+                        generatorData);
 
                 atomNode.AddNode(generatorsNode);
             }
@@ -58,14 +58,14 @@ namespace MS.Services.Configuration.Design
         {
             if (data.Shields.Count > 0)
             {
-                ShieldLinkCollectionNode ShieldsNode = new ShieldLinkCollectionNode();
+                ShieldLinkCollectionNode shieldLinksNode = new ShieldLinkCollectionNode();
 
-                foreach (ShieldLinkData sData in data.Shields)
+                foreach (ShieldLinkData shieldLinkData in data.Shields)
                     CreateShieldLinkNode(
-                        ShieldsNode,
-                        sData);
+                        shieldLinksNode,
+                        shieldLinkData);
 
-                atomNode.AddNode(ShieldsNode);
+                atomNode.AddNode(shieldLinksNode);
             }
         }
 
@@ -77,15 +77,15 @@ namespace MS.Services.Configuration.Design
             ShieldLinkCollectionNode node,
             ShieldLinkData data)
         {
-            ShieldLinkNode aShieldNode = new ShieldLinkNode(data);
-            node.AddNode(aShieldNode);
+            ShieldLinkNode shieldLinkNode = new ShieldLinkNode(data);
+            node.AddNode(shieldLinkNode);
             if (data.Parameters.Count > 0)
             {
                 ShieldLinkParameterNode shieldParamNode;
                 foreach (ShieldLinkParameterData parameterData in data.Parameters)
                 {
                     shieldParamNode = new ShieldLinkParameterNode(parameterData);
-                    aShieldNode.AddNode(shieldParamNode);
+                    shieldLinkNode.AddNode(shieldParamNode);
                 }
             }
         }
@@ -102,21 +102,21 @@ namespace MS.Services.Configuration.Design
         {
             if (data.Parameters.Count > 0)
             {
-                ParameterCollectionNode paramsNode = new ParameterCollectionNode();
+                ParameterCollectionNode parametersNode = new ParameterCollectionNode();
 
-                foreach (ParameterData pData in data.Parameters)
+                foreach (ParameterData parameterData in data.Parameters)
                 {
-                    ParameterNode pNode = new ParameterNode(pData);
+                    ParameterNode parameterNode = new ParameterNode(parameterData);
 
-                    foreach (ValidatorData validatorData in pData.Validators)
+                    foreach (ValidatorData validatorData in parameterData.Validators)
                         AddValidatorNode(
-                            pNode,
+                            parameterNode,
                             validatorData);
 
-                    paramsNode.AddNode(pNode);
+                    parametersNode.AddNode(parameterNode);
                 }
 
-                atomNode.AddNode(paramsNode);
+                atomNode.AddNode(parametersNode);
             }
         }
 
@@ -158,14 +158,14 @@ namespace MS.Services.Configuration.Design
         {
             if (generatorData is RSSGeneratorData)
             {
-                RSSGeneratorData rssGData = generatorData as RSSGeneratorData;
+                RSSGeneratorData rssData = generatorData as RSSGeneratorData;
 
-                RSSGeneratorNode rssGNode = new RSSGeneratorNode(rssGData);
+                RSSGeneratorNode rssNode = new RSSGeneratorNode(rssData);
 
-                foreach (NameValueData kvData in rssGData.FieldMappings)
-                    rssGNode.AddNode(new NameValueNode(kvData));
+                foreach (NameValueData fieldMapping in rssData.FieldMappings)
+                    rssNode.AddNode(new NameValueNode(fieldMapping));
 
-                generatorsNode.AddNode(rssGNode);
+                generatorsNode.AddNode(rssNode);
             }
             else
             if (generatorData is JSONGeneratorData)
@@ -243,7 +243,7 @@ namespace MS.Services.Configuration.Design
             ConnectionStringSettingsNode instanceNode)
         {
             string connection = CreateConnectionString(instanceNode);
-            ArrayList al = new ArrayList();
+            ArrayList names = new ArrayList();
 
             using (SqlConnection conn =
                             new SqlConnection(connection))
@@ -254,15 +254,15 @@ namespace MS.Services.Configuration.Design
                 conn.Open();
                 // CloseConnection closes the connection when the reader is disposed. The outer
                 // using also disposes it, so the connection is released on either path.
-                using (IDataReader dr = getSPNames.ExecuteReader(CommandBehavior.CloseConnection))
+                using (IDataReader reader = getSPNames.ExecuteReader(CommandBehavior.CloseConnection))
                 {
-                    while (dr.Read())
-                        al.Add(dr.GetString(0));
+                    while (reader.Read())
+                        names.Add(reader.GetString(0));
 
                 }
             }
         
-            return (string[])al.ToArray(typeof(string));
+            return (string[])names.ToArray(typeof(string));
         }
 
         /// <summary>
@@ -273,14 +273,14 @@ namespace MS.Services.Configuration.Design
         /// </summary>
         public static ParameterData[] GetProcedureParameters(
             ConnectionStringSettingsNode instanceNode,
-            string StoredProcedureName)
+            string storedProcedureName)
         {
-            ArrayList al = new ArrayList();
+            ArrayList parameters = new ArrayList();
             string procedureCatalog;
             string procedureSchema;
             string procedureName;
             string spParameterName;
-            string ParameterName="";
+            string parameterName="";
             int ordinal;
             SqlType type;
             int size;
@@ -292,9 +292,9 @@ namespace MS.Services.Configuration.Design
             int precision;
             int scale;
             bool isNullable;
-            object paramValue;
-            object paramDefValue;
-            string cHard;
+            string description;
+            string typeName;
+            string localTypeName;
             ParameterData paramData;
 
             string connection = CreateConnectionString(instanceNode);
@@ -302,66 +302,66 @@ namespace MS.Services.Configuration.Design
             using (SqlConnection conn =
                             new SqlConnection(connection))
             {
-                SqlCommand GetSPParameters = new SqlCommand(SQLGetSPParameters, conn);
+                SqlCommand getSPParameters = new SqlCommand(SQLGetSPParameters, conn);
 
-                SqlParameter aParameter = new SqlParameter("@procedure_name", System.Data.SqlDbType.VarChar);
-                aParameter.Direction = System.Data.ParameterDirection.Input;
-                aParameter.Value = StoredProcedureName;
+                SqlParameter procedureNameParameter = new SqlParameter("@procedure_name", System.Data.SqlDbType.VarChar);
+                procedureNameParameter.Direction = System.Data.ParameterDirection.Input;
+                procedureNameParameter.Value = storedProcedureName;
 
-                GetSPParameters.Parameters.Add(aParameter);
-                GetSPParameters.CommandType = CommandType.StoredProcedure;
+                getSPParameters.Parameters.Add(procedureNameParameter);
+                getSPParameters.CommandType = CommandType.StoredProcedure;
 
                 conn.Open();
 
-                using (IDataReader dr = GetSPParameters.ExecuteReader(CommandBehavior.CloseConnection))
+                using (IDataReader reader = getSPParameters.ExecuteReader(CommandBehavior.CloseConnection))
                 {
-                    while (dr.Read())
+                    while (reader.Read())
                     {
-                        procedureCatalog = dr.IsDBNull(0) ? "" : dr.GetString(0);
+                        procedureCatalog = reader.IsDBNull(0) ? "" : reader.GetString(0);
 
-                        procedureSchema = dr.IsDBNull(1) ? "" : dr.GetString(1);
+                        procedureSchema = reader.IsDBNull(1) ? "" : reader.GetString(1);
 
-                        procedureName = dr.IsDBNull(2) ? "" : dr.GetString(2);
+                        procedureName = reader.IsDBNull(2) ? "" : reader.GetString(2);
 
-                        spParameterName = dr.IsDBNull(3) ? "" : dr.GetString(3);
+                        spParameterName = reader.IsDBNull(3) ? "" : reader.GetString(3);
 
                         // Drops the first character, the "@" prefix, to form the parameter name,
                         // so "@Id" becomes "Id". Names shorter than two characters are kept as
                         // they are. The raw name is still stored in ParameterName below.
-                        ParameterName = (spParameterName.Length < 2 ? spParameterName : spParameterName.Substring(1));
+                        parameterName = (spParameterName.Length < 2 ? spParameterName : spParameterName.Substring(1));
 
-                        ordinal = dr.IsDBNull(4) ? 0 : dr.GetInt16(4);
+                        ordinal = reader.IsDBNull(4) ? 0 : reader.GetInt16(4);
 
-                        direction = dr.IsDBNull(5) ? 0 : dr.GetInt16(5);
+                        direction = reader.IsDBNull(5) ? 0 : reader.GetInt16(5);
 
-                        hasDefault = dr.IsDBNull(6) ? (byte)0 : dr.GetByte(6);
+                        hasDefault = reader.IsDBNull(6) ? (byte)0 : reader.GetByte(6);
 
-                        defaultValue = dr.IsDBNull(7) ? "" : dr.GetString(7);
+                        defaultValue = reader.IsDBNull(7) ? "" : reader.GetString(7);
 
-                        isNullable = !dr.IsDBNull(8) && dr.GetBoolean(8);
+                        isNullable = !reader.IsDBNull(8) && reader.GetBoolean(8);
                      
-                        dataType = dr.IsDBNull(9) ? 0 : dr.GetInt16(9);
+                        dataType = reader.IsDBNull(9) ? 0 : reader.GetInt16(9);
                          
-                        size = dr.IsDBNull(10) ? 0 : dr.GetInt32(10);
+                        size = reader.IsDBNull(10) ? 0 : reader.GetInt32(10);
 
-                        octetLength = dr.IsDBNull(11) ? 0 : dr.GetInt32(11);
+                        octetLength = reader.IsDBNull(11) ? 0 : reader.GetInt32(11);
 
-                        precision = dr.IsDBNull(12) ? 0 : dr.GetInt16(12);
+                        precision = reader.IsDBNull(12) ? 0 : reader.GetInt16(12);
 
-                        scale = dr.IsDBNull(13) ? 0 : dr.GetInt16(13);
+                        scale = reader.IsDBNull(13) ? 0 : reader.GetInt16(13);
 
-                        paramValue = dr.IsDBNull(14) ? "" : dr.GetString(14);
+                        description = reader.IsDBNull(14) ? "" : reader.GetString(14);
 
-                        paramDefValue = dr.IsDBNull(15) ? "" : dr.GetString(15);
+                        typeName = reader.IsDBNull(15) ? "" : reader.GetString(15);
 
-                        cHard = dr.IsDBNull(16) ? "" : dr.GetString(16);
+                        localTypeName = reader.IsDBNull(16) ? "" : reader.GetString(16);
 
                         // The SqlType is taken by name from the text in column 15. Enum.Parse
                         // throws if that text is empty or matches no SqlType member, and the whole
                         // read aborts.
-                        type = (SqlType)Enum.Parse(typeof(SqlType), paramDefValue as string);
+                        type = (SqlType)Enum.Parse(typeof(SqlType), typeName);
 
-                        paramData = new ParameterData(ParameterName);
+                        paramData = new ParameterData(parameterName);
                         paramData.ParameterName = spParameterName;
                         paramData.Type = GetParameterTypeFromSqlType(type);
                         paramData.Size = size;
@@ -390,13 +390,13 @@ namespace MS.Services.Configuration.Design
                         // Only input parameters keep the nullability read from the database. Out,
                         // InOut and Return parameters are always marked nullable.
                         paramData.IsNullable = (paramData.Direction != MS.Services.ParameterDirection.Input ? true : isNullable);
-                        al.Add(paramData);
+                        parameters.Add(paramData);
 
                     }
 
                 }
             }
-            return (ParameterData[])al.ToArray(typeof(ParameterData));
+            return (ParameterData[])parameters.ToArray(typeof(ParameterData));
         }
 
         /// <summary>
@@ -572,22 +572,22 @@ namespace MS.Services.Configuration.Design
 
         /// <summary>
         /// Builds the atom's tree in a fixed order: parameters, generators, shield links, and then
-        /// a NullExecutorNode. The executor node is added directly, whatever aData.Executors
+        /// a NullExecutorNode. The executor node is added directly, whatever atomData.Executors
         /// contains.
         /// </summary>
         private static void AddAtomNode(
             ServiceProviderNode serviceProviderNode,
-            AtomData aData)
+            AtomData atomData)
         {
-            AtomNode aNode = new AtomNode(aData);
+            AtomNode atomNode = new AtomNode(atomData);
 
-            AddParametersNode(aNode, aData);
-            AddGeneratorsNode(aNode,aData);
-            AddShieldLinksNode(aNode, aData);
+            AddParametersNode(atomNode, atomData);
+            AddGeneratorsNode(atomNode,atomData);
+            AddShieldLinksNode(atomNode, atomData);
 
-            aNode.AddNode(new NullExecutorNode());
+            atomNode.AddNode(new NullExecutorNode());
 
-            serviceProviderNode.AddNode(aNode);
+            serviceProviderNode.AddNode(atomNode);
         }
 
         /// <summary>
@@ -624,28 +624,28 @@ namespace MS.Services.Configuration.Design
         /// </summary>
         private static RSSGeneratorData GetDefaultRSSGeneratorData()
         {
-            RSSGeneratorData RSSData = new RSSGeneratorData(Properties.Resources.RSSGenerator);
+            RSSGeneratorData rssData = new RSSGeneratorData(Properties.Resources.RSSGenerator);
 
-            RSSData.ImageLink = "http://www.domain.com/mainPage";
-            RSSData.ImageURL = "http://www.domain.com/images/feedImage.gif";
-            RSSData.ImageTitle = "This is the domain title.";
-            RSSData.FeedDescription = "The description of the site...";
-            RSSData.FeedLanguage = "en-US";
-            RSSData.FeedCreator = "Feed Creator";
-            RSSData.FeedCopyrights = "Feed Copyrights";
-            RSSData.FeedLinkAds = "http://www.domain.com/Application/DisplayPage.aspx?Id={0}";
-            RSSData.FeedLink = "http://www.domain.com/MainUrl.htm";
-            RSSData.FeedTitle = "The title for the feed.";
+            rssData.ImageLink = "http://www.domain.com/mainPage";
+            rssData.ImageURL = "http://www.domain.com/images/feedImage.gif";
+            rssData.ImageTitle = "This is the domain title.";
+            rssData.FeedDescription = "The description of the site...";
+            rssData.FeedLanguage = "en-US";
+            rssData.FeedCreator = "Feed Creator";
+            rssData.FeedCopyrights = "Feed Copyrights";
+            rssData.FeedLinkAds = "http://www.domain.com/Application/DisplayPage.aspx?Id={0}";
+            rssData.FeedLink = "http://www.domain.com/MainUrl.htm";
+            rssData.FeedTitle = "The title for the feed.";
 
-            RSSData.FieldMappings.Add(new NameValueData("title", "title"));
-            RSSData.FieldMappings.Add(new NameValueData("link", "link"));
-            RSSData.FieldMappings.Add(new NameValueData("guid", "guid"));
-            RSSData.FieldMappings.Add(new NameValueData("description", "description"));
-            RSSData.FieldMappings.Add(new NameValueData("category", "category"));
-            RSSData.FieldMappings.Add(new NameValueData("author", "author"));
-            RSSData.FieldMappings.Add(new NameValueData("date", "date"));
+            rssData.FieldMappings.Add(new NameValueData("title", "title"));
+            rssData.FieldMappings.Add(new NameValueData("link", "link"));
+            rssData.FieldMappings.Add(new NameValueData("guid", "guid"));
+            rssData.FieldMappings.Add(new NameValueData("description", "description"));
+            rssData.FieldMappings.Add(new NameValueData("category", "category"));
+            rssData.FieldMappings.Add(new NameValueData("author", "author"));
+            rssData.FieldMappings.Add(new NameValueData("date", "date"));
 
-            return RSSData;
+            return rssData;
         }
 
         /// <summary>
@@ -657,16 +657,16 @@ namespace MS.Services.Configuration.Design
             int size,
             MS.Services.ParameterDirection direction)
         {
-            ParameterData pData = new ParameterData(name);
+            ParameterData parameterData = new ParameterData(name);
 
-            pData.IsNullable = false;
-            pData.Size = size;
-            pData.ParameterName = name;
+            parameterData.IsNullable = false;
+            parameterData.Size = size;
+            parameterData.ParameterName = name;
  
-            pData.Direction = direction;
-            pData.Type = ParameterTypeType.String;
+            parameterData.Direction = direction;
+            parameterData.Type = ParameterTypeType.String;
 
-            return pData;
+            return parameterData;
         }
 
         /// <summary>
@@ -684,17 +684,17 @@ namespace MS.Services.Configuration.Design
         /// <summary>
         /// Selects the node in the designer, then collapses its tree item.
         /// </summary>
-        public static void CollapseNode(IUIService UIService, ConfigurationNode node, bool ignoreChildren)
+        public static void CollapseNode(IUIService uiService, ConfigurationNode node, bool ignoreChildren)
         {
-            UIService.ActivateNode(node);
+            uiService.ActivateNode(node);
 
             // find the node in the TreeView
-            if (UIService.OwnerWindow is Form)
+            if (uiService.OwnerWindow is Form)
             {
                 // This expects the owner form's third control to hold the TreeView as its first
-                // child. With any other layout, tv is null and the next line throws.
-                TreeView tv = (UIService.OwnerWindow as Form).Controls[2].Controls[0] as TreeView;
-                tv.SelectedNode.Collapse(ignoreChildren);
+                // child. With any other layout, treeView is null and the next line throws.
+                TreeView treeView = (uiService.OwnerWindow as Form).Controls[2].Controls[0] as TreeView;
+                treeView.SelectedNode.Collapse(ignoreChildren);
             }
 
         }
@@ -710,46 +710,46 @@ namespace MS.Services.Configuration.Design
      
 
             ServiceProviderNode serviceProviderNode = new ServiceProviderNode();
-            ServiceDefaultsDialog sdDlg = new ServiceDefaultsDialog();
+            ServiceDefaultsDialog dialog = new ServiceDefaultsDialog();
             url = "";
 
-            if (sdDlg.ShowDialog() == DialogResult.OK)
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
-                serviceProviderNode.Name = sdDlg.ServiceName;
+                serviceProviderNode.Name = dialog.ServiceName;
 
                 // Enum.Parse throws if the dialog's protocol text does not match a ProtocolType
                 // member.
                 serviceProviderNode.Protocol = (ProtocolType)
-                        Enum.Parse(typeof(ProtocolType), sdDlg.Protocol);
+                        Enum.Parse(typeof(ProtocolType), dialog.Protocol);
 
-                serviceProviderNode.Computer = sdDlg.Computer;
-                serviceProviderNode.Domain = sdDlg.Domain;
-                serviceProviderNode.Port = sdDlg.Port;
-                serviceProviderNode.VirtualPath = sdDlg.Path;
+                serviceProviderNode.Computer = dialog.Computer;
+                serviceProviderNode.Domain = dialog.Domain;
+                serviceProviderNode.Port = dialog.Port;
+                serviceProviderNode.VirtualPath = dialog.Path;
                 // The namespace is the dialog URL followed directly by the service name, with no
                 // separator added. A URL ending in "/" and the name "Orders" give ".../Orders".
-                serviceProviderNode.TargetNamespace = sdDlg.URL + sdDlg.ServiceName;
-                serviceProviderNode.ServiceName = sdDlg.ServiceName;
+                serviceProviderNode.TargetNamespace = dialog.URL + dialog.ServiceName;
+                serviceProviderNode.ServiceName = dialog.ServiceName;
               
-                DefinitionGeneratorsNode defGensNode = new DefinitionGeneratorsNode();
+                DefinitionGeneratorsNode definitionGeneratorsNode = new DefinitionGeneratorsNode();
 
-                defGensNode.AddNode(
+                definitionGeneratorsNode.AddNode(
                     new ASDLDefinitionGeneratorNode());
 
-                defGensNode.AddNode(
+                definitionGeneratorsNode.AddNode(
                     new JSDLDefinitionGeneratorNode());
 
-                defGensNode.AddNode(
+                definitionGeneratorsNode.AddNode(
                     new HELPDefinitionGeneratorNode());
 
-                defGensNode.AddNode(
+                definitionGeneratorsNode.AddNode(
                     new WSDLDefinitionGeneratorNode());
 
-                serviceProviderNode.AddNode(defGensNode);
+                serviceProviderNode.AddNode(definitionGeneratorsNode);
 
-                url = sdDlg.URL;
+                url = dialog.URL;
             }
-            sdDlg.Dispose();
+            dialog.Dispose();
 
             AddDefaultAtomNodes(serviceProviderNode);
 
@@ -791,12 +791,12 @@ namespace MS.Services.Configuration.Design
         public static ServiceProviderNode GetServiceProviderNode(ConfigurationNode node)
         {
 
-            ConfigurationNode aNode = node;
+            ConfigurationNode current = node;
 
-            while(!((aNode as ServiceProviderNode) is ServiceProviderNode))
-                aNode = aNode.Parent;
+            while(!(current is ServiceProviderNode))
+                current = current.Parent;
 
-            return aNode as ServiceProviderNode;
+            return current as ServiceProviderNode;
 
         }
 
@@ -812,26 +812,26 @@ namespace MS.Services.Configuration.Design
             if (categoryList == "/") return node;
             if (categoryList.Substring(0, 1) != "/") return node; // must start with category
 
-            string[] cList = categoryList.Split(new char[] { '/' });
+            string[] categories = categoryList.Split(new char[] { '/' });
             ConfigurationNode currentNode = node;
 
-            foreach (string s in cList)
+            foreach (string category in categories)
             {
                 // Split yields empty strings for the leading "/" and for doubled or trailing
                 // slashes. These are skipped, so "/a//b/" resolves the same as "/a/b".
-                if (s.Length > 0)
+                if (category.Length > 0)
                 {
-                    ConfigurationNode findnode = FindCategoryNodeByName(currentNode, s);
-                    if (findnode == null)
+                    ConfigurationNode foundNode = FindCategoryNodeByName(currentNode, category);
+                    if (foundNode == null)
                     {
                         // create node
-                        CategoryNode newNode = new CategoryNode(s);
+                        CategoryNode newNode = new CategoryNode(category);
                         currentNode.AddNode(newNode);
                         currentNode = newNode;
                     }
                     else
                     {
-                        currentNode = findnode;
+                        currentNode = foundNode;
                     }
                 }
             }
