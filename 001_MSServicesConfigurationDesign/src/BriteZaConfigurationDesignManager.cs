@@ -104,9 +104,9 @@ namespace MS.Services.Configuration.Design
 
 		private static void SetAttribute( XmlNode node, string name, string value )
 		{
-			XmlAttribute aname = node.OwnerDocument.CreateAttribute( name );
-			aname.Value = value;
-			node.Attributes.Append( aname );
+			XmlAttribute attribute = node.OwnerDocument.CreateAttribute( name );
+			attribute.Value = value;
+			node.Attributes.Append( attribute );
 		}
 
 		/// <summary>
@@ -144,33 +144,33 @@ namespace MS.Services.Configuration.Design
 
 			// Update Node References
 			Microsoft.Practices.EnterpriseLibrary.Configuration.Design.IConfigurationUIHierarchy hierarchy = Microsoft.Practices.EnterpriseLibrary.Configuration.Design.ServiceHelper.GetCurrentHierarchy( serviceProvider );
-			var services = hierarchy.FindNodesByType( typeof( BriteZaSettingsNode ) );
+			var settingsNodes = hierarchy.FindNodesByType( typeof( BriteZaSettingsNode ) );
 			// Each settings node is bound by name to the first cache manager and symmetric
 			// provider whose name matches. When nothing matches, the reference properties are not
 			// assigned.
-			foreach ( BriteZaSettingsNode service in services )
+			foreach ( BriteZaSettingsNode settingsNode in settingsNodes )
 			{
-				Microsoft.Practices.EnterpriseLibrary.Configuration.Design.ConfigurationNode cmcnode = hierarchy.FindNodeByType( typeof( Microsoft.Practices.EnterpriseLibrary.Caching.Configuration.Design.CacheManagerCollectionNode ) );
-				if ( cmcnode != null )
+				Microsoft.Practices.EnterpriseLibrary.Configuration.Design.ConfigurationNode cacheManagersNode = hierarchy.FindNodeByType( typeof( Microsoft.Practices.EnterpriseLibrary.Caching.Configuration.Design.CacheManagerCollectionNode ) );
+				if ( cacheManagersNode != null )
 				{
-					foreach ( Microsoft.Practices.EnterpriseLibrary.Caching.Configuration.Design.CacheManagerNode node in hierarchy.FindNodesByType( cmcnode, typeof( Microsoft.Practices.EnterpriseLibrary.Caching.Configuration.Design.CacheManagerNode ) ) )
+					foreach ( Microsoft.Practices.EnterpriseLibrary.Caching.Configuration.Design.CacheManagerNode node in hierarchy.FindNodesByType( cacheManagersNode, typeof( Microsoft.Practices.EnterpriseLibrary.Caching.Configuration.Design.CacheManagerNode ) ) )
 					{
-						if ( node.Name == service.CacheManagerName )
+						if ( node.Name == settingsNode.CacheManagerName )
 						{
-							service.CacheManager = node;
+							settingsNode.CacheManager = node;
 							break;
 						}
 					}
 				}
 
-				Microsoft.Practices.EnterpriseLibrary.Configuration.Design.ConfigurationNode sabnode = hierarchy.FindNodeByType( typeof( Microsoft.Practices.EnterpriseLibrary.Security.Cryptography.Configuration.Design.SymmetricCryptoProviderCollectionNode ) );
-				if ( sabnode != null )
+				Microsoft.Practices.EnterpriseLibrary.Configuration.Design.ConfigurationNode symmetricProvidersNode = hierarchy.FindNodeByType( typeof( Microsoft.Practices.EnterpriseLibrary.Security.Cryptography.Configuration.Design.SymmetricCryptoProviderCollectionNode ) );
+				if ( symmetricProvidersNode != null )
 				{
-					foreach ( Microsoft.Practices.EnterpriseLibrary.Security.Cryptography.Configuration.Design.SymmetricAlgorithmProviderNode node in hierarchy.FindNodesByType( sabnode, typeof( Microsoft.Practices.EnterpriseLibrary.Security.Cryptography.Configuration.Design.SymmetricAlgorithmProviderNode ) ) )
+					foreach ( Microsoft.Practices.EnterpriseLibrary.Security.Cryptography.Configuration.Design.SymmetricAlgorithmProviderNode node in hierarchy.FindNodesByType( symmetricProvidersNode, typeof( Microsoft.Practices.EnterpriseLibrary.Security.Cryptography.Configuration.Design.SymmetricAlgorithmProviderNode ) ) )
 					{
-						if ( node.Name == service.SymmetricEncryptionName )
+						if ( node.Name == settingsNode.SymmetricEncryptionName )
 						{
-							service.SymmetricAlgorithmProvider = node;
+							settingsNode.SymmetricAlgorithmProvider = node;
 							break;
 						}
 					}
@@ -190,13 +190,13 @@ namespace MS.Services.Configuration.Design
 		/// </summary>
 		public static void UpdateNodeReferences( Microsoft.Practices.EnterpriseLibrary.Configuration.Design.IConfigurationUIHierarchy hierarchy )
 		{
-			var services = hierarchy.FindNodesByType( typeof( ServiceProviderNode ) );
-			foreach ( ServiceProviderNode service in services )
+			var nodes = hierarchy.FindNodesByType( typeof( ServiceProviderNode ) );
+			foreach ( ServiceProviderNode service in nodes )
 			{
-				var dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
-				if ( dbglist != null )
+				var connectionStrings = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
+				if ( connectionStrings != null )
 				{
-					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in dbglist )
+					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in connectionStrings )
 					{
 						if ( service.CredentialInfoProviderDatabaseName == node.Name )
 						{
@@ -207,119 +207,119 @@ namespace MS.Services.Configuration.Design
 				}                
 			}
 
-			services = hierarchy.FindNodesByType( typeof( AtomNode ) );
-			foreach ( AtomNode service in services )
+			nodes = hierarchy.FindNodesByType( typeof( AtomNode ) );
+			foreach ( AtomNode atom in nodes )
 			{
-				var loglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Logging.Configuration.Design.Sources.TraceSourceNode ) );
-				if ( loglist != null )
+				var traceSources = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Logging.Configuration.Design.Sources.TraceSourceNode ) );
+				if ( traceSources != null )
 				{
-					foreach ( Microsoft.Practices.EnterpriseLibrary.Logging.Configuration.Design.Sources.TraceSourceNode node in loglist )
+					foreach ( Microsoft.Practices.EnterpriseLibrary.Logging.Configuration.Design.Sources.TraceSourceNode node in traceSources )
 					{
-						if ( service.LoggingSourceName == node.Name )
+						if ( atom.LoggingSourceName == node.Name )
 						{
-							service.LoggingSource = node;
+							atom.LoggingSource = node;
 							break;
 						}
 					}
 				}
 			}
 
-			services = hierarchy.FindNodesByType( typeof( DatabaseExecutorNode ) );
-			foreach ( DatabaseExecutorNode service in services )
+			nodes = hierarchy.FindNodesByType( typeof( DatabaseExecutorNode ) );
+			foreach ( DatabaseExecutorNode executor in nodes )
 			{
-				var dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
-				if ( dbglist != null )
+				var connectionStrings = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
+				if ( connectionStrings != null )
 				{
-					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in dbglist )
+					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in connectionStrings )
 					{
-						if ( service.ConnectionStringName == node.Name )
+						if ( executor.ConnectionStringName == node.Name )
 						{
-							service.ConnectionStringSettings = node;
+							executor.ConnectionStringSettings = node;
 							break;
 						}
 					}
 				}
 			}
 
-			services = hierarchy.FindNodesByType( typeof( SQLExecutorNode ) );
-			foreach ( SQLExecutorNode service in services )
+			nodes = hierarchy.FindNodesByType( typeof( SQLExecutorNode ) );
+			foreach ( SQLExecutorNode executor in nodes )
 			{
-				var dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
-				if ( dbglist != null )
+				var connectionStrings = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
+				if ( connectionStrings != null )
 				{
-					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in dbglist )
+					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in connectionStrings )
 					{
-						if ( service.ConnectionStringName == node.Name )
+						if ( executor.ConnectionStringName == node.Name )
 						{
-							service.ConnectionStringSettings = node;
+							executor.ConnectionStringSettings = node;
 							break;
 						}
 					}
 				}
 			}
 
-			services = hierarchy.FindNodesByType( typeof( DatabaseShieldNode ) );
-			foreach ( DatabaseShieldNode service in services )
+			nodes = hierarchy.FindNodesByType( typeof( DatabaseShieldNode ) );
+			foreach ( DatabaseShieldNode shield in nodes )
 			{
-				var dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
-				if ( dbglist != null )
+				var connectionStrings = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
+				if ( connectionStrings != null )
 				{
-					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in dbglist )
+					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in connectionStrings )
 					{
-						if ( service.ConnectionStringName == node.Name )
+						if ( shield.ConnectionStringName == node.Name )
 						{
-							service.ConnectionStringSettings = node;
+							shield.ConnectionStringSettings = node;
 							break;
 						}
 					}
 				}
 			}
 
-			services = hierarchy.FindNodesByType( typeof( SQLShieldNode ) );
-			foreach ( SQLShieldNode service in services )
+			nodes = hierarchy.FindNodesByType( typeof( SQLShieldNode ) );
+			foreach ( SQLShieldNode shield in nodes )
 			{
-				var dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
-				if ( dbglist != null )
+				var connectionStrings = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
+				if ( connectionStrings != null )
 				{
-					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in dbglist )
+					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in connectionStrings )
 					{
-						if ( service.ConnectionStringName == node.Name )
+						if ( shield.ConnectionStringName == node.Name )
 						{
-							service.ConnectionStringSettings = node;
+							shield.ConnectionStringSettings = node;
 							break;
 						}
 					}
 				}
 			}
 
-			services = hierarchy.FindNodesByType( typeof( DatabaseValidatorNode ) );
-			foreach ( DatabaseValidatorNode service in services )
+			nodes = hierarchy.FindNodesByType( typeof( DatabaseValidatorNode ) );
+			foreach ( DatabaseValidatorNode validator in nodes )
 			{
-				var dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
-				if ( dbglist != null )
+				var connectionStrings = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
+				if ( connectionStrings != null )
 				{
-					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in dbglist )
+					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in connectionStrings )
 					{
-						if ( service.ConnectionStringName == node.Name )
+						if ( validator.ConnectionStringName == node.Name )
 						{
-							service.ConnectionStringSettings = node;
+							validator.ConnectionStringSettings = node;
 							break;
 						}
 					}
 				}
 			}
 
-			services = hierarchy.FindNodesByType( typeof( SQLValidatorNode ) );
-			foreach ( SQLValidatorNode service in services )
+			nodes = hierarchy.FindNodesByType( typeof( SQLValidatorNode ) );
+			foreach ( SQLValidatorNode validator in nodes )
 			{
-				var dbglist = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
-				if ( dbglist != null )
+				var connectionStrings = hierarchy.FindNodesByType( typeof( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode ) );
+				if ( connectionStrings != null )
 				{
-					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in dbglist )
+					foreach ( Microsoft.Practices.EnterpriseLibrary.Data.Configuration.Design.ConnectionStringSettingsNode node in connectionStrings )
 					{
-						if ( service.ConnectionStringName == node.Name )
+						if ( validator.ConnectionStringName == node.Name )
 						{
-							service.ConnectionStringSettings = node;
+							validator.ConnectionStringSettings = node;
 							break;
 						}
 					}
@@ -327,17 +327,17 @@ namespace MS.Services.Configuration.Design
 			}
 
 			// A shield link keeps the shield's name in Shield and receives the node in ShieldName.
-			services = hierarchy.FindNodesByType( typeof( ShieldLinkNode ) );
-			foreach ( ShieldLinkNode service in services )
+			nodes = hierarchy.FindNodesByType( typeof( ShieldLinkNode ) );
+			foreach ( ShieldLinkNode link in nodes )
 			{
-				var dbglist = hierarchy.FindNodesByType( typeof( ShieldNode ) );
-				if ( dbglist != null )
+				var shields = hierarchy.FindNodesByType( typeof( ShieldNode ) );
+				if ( shields != null )
 				{
-					foreach ( ShieldNode node in dbglist )
+					foreach ( ShieldNode node in shields )
 					{
-						if ( service.Shield == node.Name )
+						if ( link.Shield == node.Name )
 						{
-							service.ShieldName = node;
+							link.ShieldName = node;
 							break;
 						}
 					}
@@ -353,28 +353,28 @@ namespace MS.Services.Configuration.Design
 		protected override Microsoft.Practices.EnterpriseLibrary.Configuration.Design.ConfigurationSectionInfo GetConfigurationSectionInfo( System.IServiceProvider serviceProvider )
 		{
 			Microsoft.Practices.EnterpriseLibrary.Configuration.Design.ConfigurationNode current = Microsoft.Practices.EnterpriseLibrary.Configuration.Design.ServiceHelper.GetCurrentRootNode( serviceProvider );
-			BriteZaSettingsNode serviceSettingNode = null;
+			BriteZaSettingsNode settingsNode = null;
 
 			// Get the current section.
 			if ( current != null )
 			{
 				// Only the first settings node under the current root is used to build the
 				// section.
-				serviceSettingNode = ( BriteZaSettingsNode ) current.Hierarchy.FindNodeByType( current, typeof( BriteZaSettingsNode ) );
+				settingsNode = ( BriteZaSettingsNode ) current.Hierarchy.FindNodeByType( current, typeof( BriteZaSettingsNode ) );
 			}
 
-			BriteZaSettings serviceSetting = null;
+			BriteZaSettings settings = null;
 
 			// Get the current section.
-			if ( serviceSettingNode != null )
+			if ( settingsNode != null )
 			{
-				BriteZaSettingsBuilder builder = new BriteZaSettingsBuilder( serviceProvider, serviceSettingNode );
-				serviceSetting = builder.Build();
+				BriteZaSettingsBuilder builder = new BriteZaSettingsBuilder( serviceProvider, settingsNode );
+				settings = builder.Build();
 			}
 
 			// When there is no settings node, both values are null and the section name is still
 			// "BriteZaConfiguration".
-			return new Microsoft.Practices.EnterpriseLibrary.Configuration.Design.ConfigurationSectionInfo( serviceSettingNode, serviceSetting, "BriteZaConfiguration" );
+			return new Microsoft.Practices.EnterpriseLibrary.Configuration.Design.ConfigurationSectionInfo( settingsNode, settings, "BriteZaConfiguration" );
 		}
 	}
 }

@@ -12,13 +12,13 @@ namespace MS.Services.Configuration.Design
     {
         private BriteZaSettingsNode briteZaSettingsNode;
         private IConfigurationUIHierarchy hierarchy;
-        private BriteZaSettings briteZaettingsConfiguration;
+        private BriteZaSettings settings;
 
         public BriteZaSettingsBuilder(IServiceProvider serviceProvider, BriteZaSettingsNode briteZaSettingsNode)
         {
             this.briteZaSettingsNode = briteZaSettingsNode;
             this.hierarchy = ServiceHelper.GetCurrentHierarchy(serviceProvider);
-            this.briteZaettingsConfiguration = new BriteZaSettings();
+            this.settings = new BriteZaSettings();
         }
 
         /// <summary>
@@ -29,26 +29,26 @@ namespace MS.Services.Configuration.Design
         {
             if(briteZaSettingsNode != null)
             {
-                briteZaettingsConfiguration.Name = briteZaSettingsNode.Name;
-                briteZaettingsConfiguration.EnableCompression = briteZaSettingsNode.EnableCompression;
-                briteZaettingsConfiguration.DefaultServiceName = briteZaSettingsNode.DefaultServiceProvider.Name;
-                briteZaettingsConfiguration.SecurityURL = briteZaSettingsNode.SecurityURL;
+                settings.Name = briteZaSettingsNode.Name;
+                settings.EnableCompression = briteZaSettingsNode.EnableCompression;
+                settings.DefaultServiceName = briteZaSettingsNode.DefaultServiceProvider.Name;
+                settings.SecurityURL = briteZaSettingsNode.SecurityURL;
 
                 if (briteZaSettingsNode.CacheManager != null)
                 {
-                    briteZaettingsConfiguration.CacheName = briteZaSettingsNode.CacheManager.Name;
+                    settings.CacheName = briteZaSettingsNode.CacheManager.Name;
                 }
 
                 if (briteZaSettingsNode.SymmetricAlgorithmProvider != null)
                 {
-                    briteZaettingsConfiguration.SymmetricEncryptionName = briteZaSettingsNode.SymmetricAlgorithmProvider.Name;
+                    settings.SymmetricEncryptionName = briteZaSettingsNode.SymmetricAlgorithmProvider.Name;
                 }
                 
                 this.BuildServiceProviders();
                 this.BuildShields();
             }
 
-            return briteZaettingsConfiguration;
+            return settings;
         }
 
         private void BuildServiceProviders()
@@ -71,7 +71,7 @@ namespace MS.Services.Configuration.Design
                     BuildServiceProvider(ref data, serviceProviderNode);
                     BuildDefinitionGenerators(ref data, serviceProviderNode);
 
-                    briteZaettingsConfiguration.Services.Add(data);
+                    settings.Services.Add(data);
                 }
             }
         }
@@ -184,10 +184,10 @@ namespace MS.Services.Configuration.Design
             // mappings. Other generator types are saved as their data alone.
             if(generatorNode is RSSGeneratorNode)
             {
-                RSSGeneratorData rssGenData = generatorData as RSSGeneratorData;
+                RSSGeneratorData rssData = generatorData as RSSGeneratorData;
                 foreach(NameValueNode fieldMappingNode in this.hierarchy.FindNodesByType(generatorNode, typeof(NameValueNode)))
                 {
-                    rssGenData.FieldMappings.Add(fieldMappingNode.NameValueData);
+                    rssData.FieldMappings.Add(fieldMappingNode.NameValueData);
                 }
             }
         }
@@ -215,7 +215,7 @@ namespace MS.Services.Configuration.Design
                 {
                     BuildShield(ref shieldData, node);
 
-                    this.briteZaettingsConfiguration.Shields.Add(shieldData);
+                    this.settings.Shields.Add(shieldData);
                 }
             }
         } 
@@ -236,11 +236,11 @@ namespace MS.Services.Configuration.Design
         private void BuildDefinitionGenerators(ref ServiceProviderData data, ServiceProviderNode node)
         {
             // Unlike other collections, generator data is added without a null check.
-            foreach (DefinitionGeneratorNode defGenNode in this.hierarchy.FindNodesByType(node, typeof(DefinitionGeneratorNode)))
+            foreach (DefinitionGeneratorNode definitionGeneratorNode in this.hierarchy.FindNodesByType(node, typeof(DefinitionGeneratorNode)))
             {
-                DefinitionGeneratorData defGenData = defGenNode.DefinitionGeneratorData;
+                DefinitionGeneratorData definitionGeneratorData = definitionGeneratorNode.DefinitionGeneratorData;
 
-                data.DefinitionGenerators.Add(defGenData);
+                data.DefinitionGenerators.Add(definitionGeneratorData);
             }
         }
     }

@@ -115,14 +115,14 @@ namespace MS.Services.Configuration.Design
             {
                 ConfigurationNode definitionGeneratorsNode = new DefinitionGeneratorsNode();
 
-                foreach (DefinitionGeneratorData defGenData in data.DefinitionGenerators)
+                foreach (DefinitionGeneratorData definitionGeneratorData in data.DefinitionGenerators)
                 {
-                    ConfigurationNode defGenNode = NodeCreationService.CreateNodeByDataType(defGenData.GetType(), new object[] { defGenData });
+                    ConfigurationNode definitionGeneratorNode = NodeCreationService.CreateNodeByDataType(definitionGeneratorData.GetType(), new object[] { definitionGeneratorData });
 
                     // A type with no registered node is skipped, as for executors.
-                    if (defGenNode != null)
+                    if (definitionGeneratorNode != null)
                     {
-                        definitionGeneratorsNode.AddNode(defGenNode);
+                        definitionGeneratorsNode.AddNode(definitionGeneratorNode);
                     }
                 }
 
