@@ -38,8 +38,8 @@ namespace MS.Services.Configuration.Design
         [ReflectionPermission(SecurityAction.Demand, Flags = ReflectionPermissionFlag.MemberAccess)]
         protected override void ExecuteCore(ConfigurationNode node)
         {
-            AssemblySelectDialog d = new AssemblySelectDialog();
-            if (d.ShowDialog() == DialogResult.OK)
+            AssemblySelectDialog dialog = new AssemblySelectDialog();
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
                 try
                 {
@@ -48,14 +48,14 @@ namespace MS.Services.Configuration.Design
                     this.UIService.BeginUpdate();
                     this.UIService.SetUIDirty(node.Hierarchy);
 
-                    this.ProcessResult(node, d.SelectedClasses);
+                    this.ProcessResult(node, dialog.SelectedClasses);
                 }
                 finally
                 {
                     this.UIService.EndUpdate();
                 }
             }
-            d.Dispose();
+            dialog.Dispose();
         }
 
         /// <summary>
@@ -67,8 +67,8 @@ namespace MS.Services.Configuration.Design
             foreach (AsmClass asmClass in classes)
             {
                 AtomData data = new AtomData(asmClass.Type.Name);
-                AtomNode dataNode = new AtomNode(data);
-                node.AddNode(dataNode);
+                AtomNode atomNode = new AtomNode(data);
+                node.AddNode(atomNode);
 
                 AssemblyExecutorData assemblyExecutorData
                     = new AssemblyExecutorData(Resources.AssemblyExecutor);
@@ -77,11 +77,11 @@ namespace MS.Services.Configuration.Design
                 assemblyExecutorData.ClassName = asmClass.ClassName;
 
                 AssemblyExecutorNode executorNode = new AssemblyExecutorNode(assemblyExecutorData);
-                dataNode.AddNode(executorNode);
+                atomNode.AddNode(executorNode);
 
                 // The search starts at the new atom node, so only a generator collection under
                 // that node counts.
-                ConfigurationNode generatorNode = node.Hierarchy.FindNodeByType(dataNode,
+                ConfigurationNode generatorNode = node.Hierarchy.FindNodeByType(atomNode,
                     typeof(GeneratorCollectionNode));
 
                 if (null == generatorNode)
@@ -91,7 +91,7 @@ namespace MS.Services.Configuration.Design
                         typeof(GeneratorCollectionNode));
                     try
                     {
-                        command.Execute(dataNode);
+                        command.Execute(atomNode);
                     }
                     finally
                     {

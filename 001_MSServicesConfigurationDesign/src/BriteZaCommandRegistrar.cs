@@ -286,10 +286,10 @@ namespace MS.Services.Configuration.Design
             AddUICommand(uiCommand, typeof(BriteZaSettingsNode));
 
             // Add Publish service command
-            this.PublishServiceCommand();
+            this.AddPublishServiceCommand();
 
             // Add Collapse command
-            CollapseCommand(typeof(BriteZaSettingsNode));
+            AddCollapseCommand(typeof(BriteZaSettingsNode));
         }
         # endregion
 
@@ -361,7 +361,7 @@ namespace MS.Services.Configuration.Design
             AddUICommand(uiCommand, typeof(AtomNode));
 
             // Add Collapse command
-            CollapseCommand(typeof(ServiceProviderNode));
+            AddCollapseCommand(typeof(ServiceProviderNode));
         }
         #endregion
 
@@ -411,7 +411,7 @@ namespace MS.Services.Configuration.Design
             AddUICommand(uiCommand, typeof(CategoryNode));
 
             // Add Collapse command
-            CollapseCommand(typeof(CategoryNode));
+            AddCollapseCommand(typeof(CategoryNode));
         }
         #endregion
 
@@ -422,7 +422,7 @@ namespace MS.Services.Configuration.Design
         /// NodeMultiplicity.Allow. The caption and long text both use CollapseAtomCommandText,
         /// whatever the node type.
         /// </summary>
-        private void CollapseCommand(Type type)
+        private void AddCollapseCommand(Type type)
         {
             ConfigurationUICommand uiCommand = new ConfigurationUICommand(
                 ServiceProvider,
@@ -444,7 +444,7 @@ namespace MS.Services.Configuration.Design
         /// Publish is offered only on service nodes, with Ctrl+P. The same resource string serves
         /// as both caption and long text.
         /// </summary>
-        private void PublishServiceCommand()
+        private void AddPublishServiceCommand()
         {
             ConfigurationUICommand uiCommand = new ConfigurationUICommand(
                 ServiceProvider,
@@ -537,7 +537,7 @@ namespace MS.Services.Configuration.Design
 
             // RSS generators get their own Collapse entry because they hold field-mapping
             // children.
-            this.CollapseCommand(typeof(RSSGeneratorNode));
+            this.AddCollapseCommand(typeof(RSSGeneratorNode));
         }
         #endregion
 
@@ -710,7 +710,7 @@ namespace MS.Services.Configuration.Design
 
             // Collapse for atoms is registered here, not in AddAtomCommand. Removing the
             // parameters command would also remove Collapse from atom nodes.
-            CollapseCommand(typeof(AtomNode));
+            AddCollapseCommand(typeof(AtomNode));
         }
         #endregion
 

@@ -47,8 +47,8 @@ namespace MS.Services.Configuration.Design
 		{
 			// The wizard requires a connection strings section with at least one SQL Server
 			// connection. Otherwise it throws before any dialog is shown.
-			ConfigurationNode connectionStringNode = node.Hierarchy.FindNodeByType( typeof( ConnectionStringsSectionNode ) );
-			if ( connectionStringNode == null )
+			ConfigurationNode connectionStringsNode = node.Hierarchy.FindNodeByType( typeof( ConnectionStringsSectionNode ) );
+			if ( connectionStringsNode == null )
 			{
 				throw new ApplicationException( Properties.Resources.NoSQLServerInstance );
 			}
@@ -56,11 +56,11 @@ namespace MS.Services.Configuration.Design
 			ArrayList sqlConnectionList = new ArrayList();
 			// Every child node is cast to ConnectionStringSettingsNode, so a child of another type
 			// throws an InvalidCastException.
-			foreach ( ConnectionStringSettingsNode configNode in connectionStringNode.Nodes )
+			foreach ( ConnectionStringSettingsNode settingsNode in connectionStringsNode.Nodes )
 			{
-				if ( Helper.IsSqlServer( configNode ) )
+				if ( Helper.IsSqlServer( settingsNode ) )
 				{
-					sqlConnectionList.Add( configNode );
+					sqlConnectionList.Add( settingsNode );
 				}
 			}
 
@@ -99,11 +99,11 @@ namespace MS.Services.Configuration.Design
 				// Spaces in the procedure name become underscores in the operation name, for
 				// example "Get Orders" becomes "Get_Orders". The executor keeps the original name
 				// so that the call still matches the database.
-				AtomData aData = new AtomData( procedureName.Replace( " ", "_" ) );
-				Helper.AddDefaultGenerators( aData );
-				AtomNode aNode = new AtomNode( aData );
-				Helper.AddGeneratorsNode( aNode, aData );
-				node.AddNode( aNode );
+				AtomData atomData = new AtomData( procedureName.Replace( " ", "_" ) );
+				Helper.AddDefaultGenerators( atomData );
+				AtomNode atomNode = new AtomNode( atomData );
+				Helper.AddGeneratorsNode( atomNode, atomData );
+				node.AddNode( atomNode );
 
 				DatabaseExecutorNode databaseExecutorNode = new DatabaseExecutorNode( 
 					new MS.Services.Configuration.Executors.DatabaseExecutorData( Properties.Resources.DefaultDatabaseExecutorName )
@@ -113,11 +113,11 @@ namespace MS.Services.Configuration.Design
 				);
 				// The executor is attached to the operation before the refresh, because the
 				// refresh runs on the operation node and reads parameters through its executor.
-				aNode.AddNode( databaseExecutorNode );
+				atomNode.AddNode( databaseExecutorNode );
 				databaseExecutorNode.ConnectionStringSettings = instanceNode;
 				using( RefreshParametersCommand refreshCommand = new RefreshParametersCommand( this.ServiceProvider ) )
 				{
-					refreshCommand.Execute( aNode );
+					refreshCommand.Execute( atomNode );
 				}
 			}
 		}

@@ -39,20 +39,20 @@ namespace MS.Services.Configuration.Design
         [ReflectionPermission(SecurityAction.Demand, Flags=ReflectionPermissionFlag.MemberAccess)]     
         protected override void ExecuteCore(ConfigurationNode node)
         {
-            string roleProvider, targetService, serviceName;
+            string roleProvider, securityUrl, serviceName;
             // Nodes of any other type make the command return without a message.
             if (node is ServiceProviderNode)
             {
-                ServiceProviderNode spn = node as ServiceProviderNode;
-                targetService = (spn.Parent as BriteZaSettingsNode).SecurityURL;
-                roleProvider = spn.UserRolesProvider;
+                ServiceProviderNode serviceNode = node as ServiceProviderNode;
+                securityUrl = (serviceNode.Parent as BriteZaSettingsNode).SecurityURL;
+                roleProvider = serviceNode.UserRolesProvider;
                 serviceName = "User";
             }
             else return;
 
             // The base URL must be non-empty and end with a slash, because the page path is
             // concatenated directly onto it.
-            if (string.IsNullOrEmpty(targetService) || !targetService.EndsWith("/"))
+            if (string.IsNullOrEmpty(securityUrl) || !securityUrl.EndsWith("/"))
             {
                 MessageBox.Show(Resources.InvalidSecurityURL);
                 return;
@@ -64,10 +64,10 @@ namespace MS.Services.Configuration.Design
                                     roleProvider);
             // Only the role provider is passed, plus the current tick count, so no two calls build
             // the same query string.
-            string url = targetService + "Security/Roles.aspx?ROLEPROVIDER=" +
+            string url = securityUrl + "Security/Roles.aspx?ROLEPROVIDER=" +
                             roleProvider + "&Time=" + DateTime.Now.Ticks.ToString();
-            WebDialog dlg = new WebDialog(url, title, 550, 780);
-            dlg.ShowDialog();
+            WebDialog dialog = new WebDialog(url, title, 550, 780);
+            dialog.ShowDialog();
         }
     }
 }

@@ -8,7 +8,6 @@ namespace MS.Services.Configuration.Design
 {
     internal class ManageRolesUICommand : ConfigurationUICommand
     {
-        IServiceProvider serviceProvider;
         /// <summary>
         /// Text serves as both the command text and its long text. The command runs
         /// ManageRolesCommand and is placed in the Action menu.
@@ -16,8 +15,6 @@ namespace MS.Services.Configuration.Design
         public ManageRolesUICommand(IServiceProvider serviceProvider, string text)
             : base(serviceProvider, text, text, CommandState.Enabled, new ManageRolesCommand(serviceProvider), Shortcut.None, InsertionPoint.Action, null)
         {
-            this.serviceProvider = serviceProvider;
-
         }
 
         /// <summary>
@@ -28,8 +25,8 @@ namespace MS.Services.Configuration.Design
         {
             if (node is ServiceProviderNode)
             {
-                ServiceProviderNode spn = node as ServiceProviderNode;
-                if (string.IsNullOrEmpty(spn.UserRolesProvider))
+                ServiceProviderNode serviceNode = node as ServiceProviderNode;
+                if (string.IsNullOrEmpty(serviceNode.UserRolesProvider))
                 {
                     return CommandState.Disabled;
                 }

@@ -41,14 +41,14 @@ namespace MS.Services.Configuration.Design
         [ReflectionPermission(SecurityAction.Demand, Flags = ReflectionPermissionFlag.MemberAccess)]
         protected override void ExecuteCore(ConfigurationNode node)
         {
-            string membershipProvider, roleProvider, targetService, serviceName;
+            string membershipProvider, roleProvider, securityUrl, serviceName;
             // Any other node type ends the command without a message.
             if (node is ServiceProviderNode)
             {
-                ServiceProviderNode spn = node as ServiceProviderNode;
-                membershipProvider = spn.UserAuthenticationProvider;
-                roleProvider = spn.UserRolesProvider;
-                targetService = (spn.Parent as BriteZaSettingsNode).SecurityURL;
+                ServiceProviderNode serviceNode = node as ServiceProviderNode;
+                membershipProvider = serviceNode.UserAuthenticationProvider;
+                roleProvider = serviceNode.UserRolesProvider;
+                securityUrl = (serviceNode.Parent as BriteZaSettingsNode).SecurityURL;
                 serviceName = "User";
             }
             else return;
@@ -56,7 +56,7 @@ namespace MS.Services.Configuration.Design
 
             // The page path is appended by plain concatenation, so the base must end with a slash
             // for Security/Members.aspx to become a new path segment.
-            if (string.IsNullOrEmpty(targetService) || !targetService.EndsWith("/"))
+            if (string.IsNullOrEmpty(securityUrl) || !securityUrl.EndsWith("/"))
             {
                 MessageBox.Show(Resources.InvalidSecurityURL);
                 return;
@@ -68,11 +68,11 @@ namespace MS.Services.Configuration.Design
                                     roleProvider);
             // The tick count makes each request's query string different: two calls one second
             // apart differ by 10,000,000 ticks.
-            string url = targetService + "Security/Members.aspx?MEMBERSHIPPROVIDER=" + membershipProvider +
+            string url = securityUrl + "Security/Members.aspx?MEMBERSHIPPROVIDER=" + membershipProvider +
                             "&ROLEPROVIDER=" + roleProvider + "&Time=" + DateTime.Now.Ticks.ToString();
-            WebDialog dlg = new WebDialog(url, title, 900, 780);
+            WebDialog dialog = new WebDialog(url, title, 900, 780);
 
-            dlg.ShowDialog();
+            dialog.ShowDialog();
         }
     }
 }

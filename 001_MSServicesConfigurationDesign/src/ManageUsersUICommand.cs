@@ -20,8 +20,8 @@ namespace MS.Services.Configuration.Design
         /// </summary>
         public override CommandState GetCommandState(ConfigurationNode node)
         {
-            ServiceProviderNode spn = node as ServiceProviderNode;
-            if (spn == null || string.IsNullOrEmpty(spn.UserAuthenticationProvider))
+            ServiceProviderNode serviceNode = node as ServiceProviderNode;
+            if (serviceNode == null || string.IsNullOrEmpty(serviceNode.UserAuthenticationProvider))
                 return CommandState.Disabled;
             return CommandState.Enabled;
         }

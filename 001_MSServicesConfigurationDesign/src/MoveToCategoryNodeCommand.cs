@@ -62,11 +62,11 @@ namespace MS.Services.Configuration.Design
 		protected override void ExecuteCore(ConfigurationNode node)
 		{
 			
-			CategoryNodeSelectDialog dlg = new CategoryNodeSelectDialog(node);
-			if (dlg.ShowDialog() == DialogResult.OK) 
+			CategoryNodeSelectDialog dialog = new CategoryNodeSelectDialog(node);
+			if (dialog.ShowDialog() == DialogResult.OK) 
 			{	
 				// Picking the node itself or its current parent does nothing.
-				if (node != dlg.Node && node.Parent != dlg.Node)
+				if (node != dialog.Node && node.Parent != dialog.Node)
 				{
 					try
 					{
@@ -87,7 +87,7 @@ namespace MS.Services.Configuration.Design
 						hierarchy = node.Hierarchy;
 					
 						// get the new node's category path
-						categoryPathName = Helper.GetCategoryPathName(dlg.Node);
+						categoryPathName = Helper.GetCategoryPathName(dialog.Node);
 
 						// A single atom keeps categoryPathName exactly as the target's path.
 						if (node is AtomNode)
@@ -146,7 +146,7 @@ namespace MS.Services.Configuration.Design
 						// This runs even after an exception, so references are refreshed, the
 						// target is activated and EndUpdate is always called.
 						BriteZaConfigurationDesignManager.UpdateNodeReferences(hierarchy);
-						UIService.ActivateNode(dlg.Node);
+						UIService.ActivateNode(dialog.Node);
 						UIService.EndUpdate();
 					}
 				}

@@ -57,10 +57,10 @@ namespace MS.Services.Configuration.Design
 				}
 				if ( !exists )
 				{
-					NameValueData standard = new NameValueData( title, title );
-					NameValueNode snode = new NameValueNode( standard );
-					rss.AddNode( snode );
-					UIService.ActivateNode( snode );
+					NameValueData mapping = new NameValueData( title, title );
+					NameValueNode mappingNode = new NameValueNode( mapping );
+					rss.AddNode( mappingNode );
+					UIService.ActivateNode( mappingNode );
 				}
 			}
 			finally

@@ -12,7 +12,6 @@ namespace MS.Services.Configuration.Design
     /// </summary>
     class RSSNameValueUICommand : ConfigurationUICommand
     {
-          private IServiceProvider serviceProvider;
           private String title;
           
           /// <summary>
@@ -37,9 +36,8 @@ namespace MS.Services.Configuration.Design
                   InsertionPoint.New, 
                   null)
           {
-              // Kept for the command's own use; the same provider and title also go to the
-              // RSSNameValueCommand built in the base call.
-              this.serviceProvider = serviceProvider;
+              // Kept for GetCommandState; the same title also goes to the RSSNameValueCommand
+              // built in the base call.
               this.title = title;
           }
 

@@ -61,40 +61,40 @@ namespace MS.Services.Configuration.Design
 
 		private void AddDefaultNodes( ServiceProviderNode serviceProviderNode )
 		{
-			AtomData aData = NewAtom( Properties.Resources.UserAtomName );
+			AtomData atomData = NewAtom( Properties.Resources.UserAtomName );
 			// Name and Password are 20-character input strings, and Ticket is a 40-character
 			// output string.
-			aData.Parameters.Add( NewParameter( Properties.Resources.Name, 20, ParameterDirection.Input ) );
-			aData.Parameters.Add( NewParameter( Properties.Resources.Password, 20, ParameterDirection.Input ) );
-			aData.Parameters.Add( NewParameter( Properties.Resources.Ticket, 40, ParameterDirection.Output ) );
-			AddAtomNode( serviceProviderNode, aData );
+			atomData.Parameters.Add( NewParameter( Properties.Resources.Name, 20, ParameterDirection.Input ) );
+			atomData.Parameters.Add( NewParameter( Properties.Resources.Password, 20, ParameterDirection.Input ) );
+			atomData.Parameters.Add( NewParameter( Properties.Resources.Ticket, 40, ParameterDirection.Output ) );
+			AddAtomNode( serviceProviderNode, atomData );
 
-			aData = NewAtom( Properties.Resources.ExceptionAtomName );
-			AddAtomNode( serviceProviderNode, aData );
+			atomData = NewAtom( Properties.Resources.ExceptionAtomName );
+			AddAtomNode( serviceProviderNode, atomData );
 		}
 
-		private void AddAtomNode( ServiceProviderNode serviceProviderNode, AtomData aData )
+		private void AddAtomNode( ServiceProviderNode serviceProviderNode, AtomData atomData )
 		{
-			AtomNode aNode = new AtomNode( aData );
-			Helper.AddParametersNode( aNode, aData );
+			AtomNode atomNode = new AtomNode( atomData );
+			Helper.AddParametersNode( atomNode, atomData );
 
-			Helper.AddGeneratorsNode( aNode, aData );
+			Helper.AddGeneratorsNode( atomNode, atomData );
 			// The operation's data and its node both receive a null executor, which keeps them
 			// consistent.
-			aNode.AddNode( new NullExecutorNode() );
-			serviceProviderNode.AddNode( aNode );
+			atomNode.AddNode( new NullExecutorNode() );
+			serviceProviderNode.AddNode( atomNode );
 		}
 
 		private AtomData NewAtom( string name )
 		{
-			AtomData aData = new AtomData( name );
-			aData.Executors.Add( new Configuration.Executors.NullExecutorData( Properties.Resources.DefaultNullExecutorName ) );
-			aData.Generators.Add( new TextGeneratorData( Properties.Resources.TextGenerator ) );
-			aData.Generators.Add( new RSSGeneratorData( Properties.Resources.RSSGenerator ) );
-			aData.Generators.Add( new JSONGeneratorData( Properties.Resources.JSONGenerator ) );
-			aData.Generators.Add( new ExcelGeneratorData( Properties.Resources.ExcelGenerator ) );
-			aData.Generators.Add( new WebServiceGeneratorData( Properties.Resources.WebServiceGenerator ) );
-			return aData;
+			AtomData atomData = new AtomData( name );
+			atomData.Executors.Add( new Configuration.Executors.NullExecutorData( Properties.Resources.DefaultNullExecutorName ) );
+			atomData.Generators.Add( new TextGeneratorData( Properties.Resources.TextGenerator ) );
+			atomData.Generators.Add( new RSSGeneratorData( Properties.Resources.RSSGenerator ) );
+			atomData.Generators.Add( new JSONGeneratorData( Properties.Resources.JSONGenerator ) );
+			atomData.Generators.Add( new ExcelGeneratorData( Properties.Resources.ExcelGenerator ) );
+			atomData.Generators.Add( new WebServiceGeneratorData( Properties.Resources.WebServiceGenerator ) );
+			return atomData;
 		}
 
 		private ParameterData NewParameter( string name, int size, ParameterDirection direction )
