@@ -72,8 +72,7 @@ namespace MS.Services.Configuration.Design
 			ArrayList array = new ArrayList();
 			array.Add(Resources.None);
 			array.AddRange(LoadFrom(System.AppDomain.CurrentDomain.BaseDirectory));
-			string[] items = (string[])array.ToArray(typeof(string));
-			return items;
+			return (string[])array.ToArray(typeof(string));
 		}
 
 		internal ArrayList LoadFrom (string path)
@@ -83,21 +82,21 @@ namespace MS.Services.Configuration.Design
 			ArrayList list = new ArrayList();
 			foreach (string file in files) 
 			{
-				Assembly ass = null;
+				Assembly assembly = null;
 				try 
 				{
 					// Files that are not managed assemblies throw BadImageFormatException, and those
 					// whose types or references can't be loaded ReflectionTypeLoadException or
 					// FileLoadException; all of them are skipped.
-					AssemblyName an = AssemblyName.GetAssemblyName(file);
+					AssemblyName assemblyName = AssemblyName.GetAssemblyName(file);
 					// Loaded assemblies stay in the current AppDomain, which cannot unload them.
-					ass = System.Reflection.Assembly.Load(an);
-					foreach(Type type in ass.GetTypes()) 
+					assembly = System.Reflection.Assembly.Load(assemblyName);
+					foreach(Type type in assembly.GetTypes()) 
 					{
 						if (type.GetInterface("IMSCredentialInfoProvider") != null)
 						{
 							// An assembly is added once, at its first provider type.
-							list.Add(ass.FullName);
+							list.Add(assembly.FullName);
 							break;
 						}
 					}

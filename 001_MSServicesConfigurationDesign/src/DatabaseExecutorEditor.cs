@@ -25,21 +25,21 @@ namespace MS.Services.Configuration.Design
                 {
                     // Stays null when the edited object is not a database node, so the list is
                     // empty rather than failing.
-                    String[] spNames = null;
+                    String[] procedureNames = null;
                     if (context.Instance is IDatabaseNode)
                     {
                         IDatabaseNode node = (IDatabaseNode)context.Instance;
-                        spNames = Helper.GetProcedureNames(node.ConnectionStringSettings);
+                        procedureNames = Helper.GetProcedureNames(node.ConnectionStringSettings);
                     }
 
                     // The UI always gets an array, empty when no names were found.
-                    if (spNames == null)
-                        spNames = new String[0];
+                    if (procedureNames == null)
+                        procedureNames = new String[0];
 
                     // A null value is shown as an empty string.
                     string val = value == null ? String.Empty : value.ToString();
 
-                    ConfigEditorUI configEditorUI = new ConfigEditorUI(spNames, val, service, IsRequired(context));
+                    ConfigEditorUI configEditorUI = new ConfigEditorUI(procedureNames, val, service, IsRequired(context));
                     service.DropDownControl(configEditorUI);
                     return configEditorUI.TheValue;
                 }

@@ -68,14 +68,14 @@ namespace MS.Services.Configuration.Design
 						// Each entry is prefixed with ", " and the first two characters are
 						// dropped afterwards. For example, ["A", "B"] gives ", A, B" and then "A,
 						// B". No ticks give "".
-						string s = "";
-						foreach (string i in newValue)
+						string joined = "";
+						foreach (string entry in newValue)
 						{
-							s += ", " + i;
+							joined += ", " + entry;
 						}
-						s = s.Length > 1 ? s.Substring(2) : "";
+						joined = joined.Length > 1 ? joined.Substring(2) : "";
 						// An enum property (flags) takes the joined names back as its value.
-						return value is Enum ? Enum.Parse(value.GetType(), s.Length == 0 ? "0" : s) : s;
+						return value is Enum ? Enum.Parse(value.GetType(), joined.Length == 0 ? "0" : joined) : joined;
 					}
 				}
 			}
@@ -213,8 +213,7 @@ namespace MS.Services.Configuration.Design
 					array.Add(subnode.Name);
 				}
 			}
-			string[] items = (string[])array.ToArray(typeof(string));
-			return items;
+			return (string[])array.ToArray(typeof(string));
 		}
 		private string[] GetSubNodeNamesForGenerators(ConfigurationNode node)
 		{
@@ -228,8 +227,7 @@ namespace MS.Services.Configuration.Design
 					array.Add((subnode as GeneratorNode).GeneratorData.Extension);
 				}
 			}
-			string[] items = (string[])array.ToArray(typeof(string));
-			return items;
+			return (string[])array.ToArray(typeof(string));
 		}
 		#endregion
 

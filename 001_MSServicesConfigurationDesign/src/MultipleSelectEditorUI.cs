@@ -87,13 +87,13 @@ namespace MS.Services.Configuration.Design
 			{
 				// Result is read straight from the ticked rows, so it comes out in sorted display
 				// order, not in the order of the original value.
-				int len = itemsCheckedListBox.CheckedItems.Count;
-				string[] s = new string[len];
-				for (int i = 0; i < len; i++)
+				int count = itemsCheckedListBox.CheckedItems.Count;
+				string[] result = new string[count];
+				for (int i = 0; i < count; i++)
 				{
-					s[i] = itemsCheckedListBox.CheckedItems[i].ToString();
+					result[i] = itemsCheckedListBox.CheckedItems[i].ToString();
 				}
-				return s;
+				return result;
 			}
 		}
 

@@ -106,8 +106,7 @@ namespace MS.Services.Configuration.Design
 					}
 				}
 			}
-			string[] items = (string[])array.ToArray(typeof(string));
-			return items;
+			return (string[])array.ToArray(typeof(string));
 		}
 
 		#endregion

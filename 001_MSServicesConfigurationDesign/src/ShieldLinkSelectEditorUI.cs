@@ -34,7 +34,7 @@ namespace MS.Services.Configuration.Design
             // is used for preselection.
             if (val != null && val.Length > 0)
             {
-                this.values = val;
+                this.selectedValue = val;
             }
             DisplayList();
         }
@@ -67,10 +67,10 @@ namespace MS.Services.Configuration.Design
         {
             itemsListBox.Items.Clear();
             itemsListBox.Items.AddRange(items);
-            itemsListBox.SelectedItem = values;
+            itemsListBox.SelectedItem = selectedValue;
         }
 
-        private string values = "";
+        private string selectedValue = "";
 
         private IWindowsFormsEditorService service;
         private string[] items;
