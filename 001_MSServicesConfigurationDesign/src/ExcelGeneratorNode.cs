@@ -50,10 +50,10 @@ namespace MS.Services.Configuration.Design
         {
             get
             {
-                ExcelGeneratorData ExcelGeneratorData = new ExcelGeneratorData(Name);
-                ExcelGeneratorData.Extension = this.Extension;
-                ExcelGeneratorData.MimeType = this.MimeType;
-                return ExcelGeneratorData;
+                ExcelGeneratorData generatorData = new ExcelGeneratorData(Name);
+                generatorData.Extension = this.Extension;
+                generatorData.MimeType = this.MimeType;
+                return generatorData;
                 
             }
         }

@@ -26,7 +26,7 @@ namespace MS.Services.Configuration.Design
         private MS.Services.ParameterTypeType type;
         private int size;
         private int precision;
-        private bool _isNullable;
+        private bool isNullable;
         private MS.Services.ParameterDirection direction;
         private MS.Services.ParameterMapToType mapToType;
         private string mapToName;
@@ -39,7 +39,7 @@ namespace MS.Services.Configuration.Design
         {
             this.@default = data.Default;
             this.direction = data.Direction;
-            this._isNullable = data.IsNullable;
+            this.isNullable = data.IsNullable;
             // An empty or null map string means no mapping: type Empty with an empty name.
             // Otherwise the parsed MapTo supplies both.
             if (string.IsNullOrEmpty(data.MapToString))
@@ -118,8 +118,8 @@ namespace MS.Services.Configuration.Design
         [Required]
         public bool IsNullable
         {
-            get { return _isNullable; }
-            set { _isNullable = value; }
+            get { return isNullable; }
+            set { isNullable = value; }
         }
 
         [SRDescription("ParameterDirectionDescription", typeof(MS.Services.Configuration.Design.Properties.Resources))]

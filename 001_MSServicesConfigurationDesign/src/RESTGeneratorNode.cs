@@ -86,19 +86,17 @@ namespace MS.Services.Configuration.Design
         {
             get
             {
-                GeneratorData data;
                 // Built fresh from the current properties on each read, so edits made after a read
                 // need another read to be seen.
-                var gen = new RESTGeneratorData(Name);
-                gen.Extension = Extension;
-                gen.MimeType = MimeType;
+                var generatorData = new RESTGeneratorData(Name);
+                generatorData.Extension = Extension;
+                generatorData.MimeType = MimeType;
                 // An empty manager name is saved as null rather than as an empty string; a null
                 // from the data is shown as null too.
-                gen.XsltManagerName = String.IsNullOrEmpty(XsltManagerName) ? null : XsltManagerName;
-                gen.DescriptionUrl = DescriptionUrl;            
-                data = gen;
+                generatorData.XsltManagerName = String.IsNullOrEmpty(XsltManagerName) ? null : XsltManagerName;
+                generatorData.DescriptionUrl = DescriptionUrl;            
 
-                return data;
+                return generatorData;
             }
         }
     }

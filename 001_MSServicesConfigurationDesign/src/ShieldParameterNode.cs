@@ -18,7 +18,7 @@ namespace MS.Services.Configuration.Design
         private ParameterTypeType type;
         private int size;
         private int precision;
-        private bool _isNullable;
+        private bool isNullable;
         /// <summary>
         /// A new node starts from default data that carries only the resource default name.
         /// </summary>
@@ -31,7 +31,7 @@ namespace MS.Services.Configuration.Design
             : base(data.Name)
         {
             this.@default = data.Default;
-            this._isNullable = data.IsNullable;
+            this.isNullable = data.IsNullable;
             this.parameterName = data.ParameterName;
             this.precision = data.Precision;
             this.size = data.Size;
@@ -46,7 +46,7 @@ namespace MS.Services.Configuration.Design
             : base(data.Name)
         {
             this.@default = data.Default;
-            this._isNullable = data.IsNullable;
+            this.isNullable = data.IsNullable;
             this.parameterName = data.ParameterName;
             this.precision = data.Precision;
             this.size = data.Size;
@@ -105,8 +105,8 @@ namespace MS.Services.Configuration.Design
         [Microsoft.Practices.EnterpriseLibrary.Configuration.Design.SRDescriptionAttribute("ParameterIsNullableDescription", typeof(Properties.Resources))]
         public bool IsNullable
         {
-            get { return _isNullable; }
-            set { _isNullable = value; }
+            get { return isNullable; }
+            set { isNullable = value; }
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace MS.Services.Configuration.Design
         {
             get
             {
-                ShieldParameterData values = new ShieldParameterData(this.Name)
+                return new ShieldParameterData(this.Name)
                 {
                     Default = this.Default,
                     IsNullable = this.IsNullable,
@@ -127,7 +127,6 @@ namespace MS.Services.Configuration.Design
                     Size = this.Size,
                     Type = this.Type
                 };
-                return values;
             }
         }
     }

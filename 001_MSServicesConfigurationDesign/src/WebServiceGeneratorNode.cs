@@ -88,11 +88,11 @@ namespace MS.Services.Configuration.Design
 			// changes to the returned object do not reach the node.
 			get
 			{
-				WebServiceGeneratorData wgdata = new WebServiceGeneratorData( Name );
-				wgdata.Extension = this.Extension;
-				wgdata.MimeType = this.MimeType;
-				wgdata.DataSetType = this.DataSetType;
-				return wgdata;
+				WebServiceGeneratorData generatorData = new WebServiceGeneratorData( Name );
+				generatorData.Extension = this.Extension;
+				generatorData.MimeType = this.MimeType;
+				generatorData.DataSetType = this.DataSetType;
+				return generatorData;
 			}
 		}
 	}
