@@ -374,7 +374,7 @@ namespace MS.Services.Configuration.Design
 
 			// When there is no settings node, both values are null and the section name is still
 			// "BriteZaConfiguration".
-			return new Microsoft.Practices.EnterpriseLibrary.Configuration.Design.ConfigurationSectionInfo( settingsNode, settings, "BriteZaConfiguration" );
+			return new Microsoft.Practices.EnterpriseLibrary.Configuration.Design.ConfigurationSectionInfo( settingsNode, settings, BriteZaSettings.SectionName );
 		}
 	}
 }

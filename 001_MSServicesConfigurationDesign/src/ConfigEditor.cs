@@ -33,7 +33,7 @@ namespace MS.Services.Configuration.Design
                     string val = value == null ? String.Empty : value.ToString();
                     ConfigEditorUI configEditorUI = new ConfigEditorUI(items, val, service, false);
                     service.DropDownControl(configEditorUI);
-                    return configEditorUI.TheValue;
+                    return configEditorUI.Value;
                 }
             }
             return value;

@@ -18,7 +18,7 @@ namespace MS.Services.Configuration.Design
             this.value = value;
         }
 
-        public string TheValue
+        public string Value
         {
             get
             {

@@ -41,7 +41,7 @@ namespace MS.Services.Configuration.Design
 
                     ConfigEditorUI configEditorUI = new ConfigEditorUI(procedureNames, val, service, IsRequired(context));
                     service.DropDownControl(configEditorUI);
-                    return configEditorUI.TheValue;
+                    return configEditorUI.Value;
                 }
             }
             return value;

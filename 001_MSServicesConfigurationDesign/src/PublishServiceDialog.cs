@@ -13,7 +13,6 @@ namespace MS.Services.Configuration.Design
     /// </summary>
     public class PublishServiceDialog : Form
     {
-        private const string SectionName = "BriteZaConfiguration";
         private readonly TextBox target = new TextBox();
         private readonly ListBox differences = new ListBox();
         private readonly Button publish = new Button { Text = "Publish", Enabled = false };
@@ -60,7 +59,7 @@ namespace MS.Services.Configuration.Design
         /// </summary>
         public List<MSCompareItem> Compare()
         {
-            BriteZaSettings published = Open().GetSection(SectionName) as BriteZaSettings;
+            BriteZaSettings published = Open().GetSection(BriteZaSettings.SectionName) as BriteZaSettings;
             List<MSCompareItem> items = settings.Compare(published ?? new BriteZaSettings(), new Stack<string>());
             differences.Items.Clear();
             bool blocking = false;
@@ -78,7 +77,7 @@ namespace MS.Services.Configuration.Design
         /// </summary>
         public void Publish()
         {
-            ConfigurationDesignManager.WriteSection(target.Text, new ConfigurationSectionInfo(null, settings, SectionName));
+            ConfigurationDesignManager.WriteSection(target.Text, new ConfigurationSectionInfo(null, settings, BriteZaSettings.SectionName));
             differences.Items.Clear();
             publish.Enabled = false;
         }
