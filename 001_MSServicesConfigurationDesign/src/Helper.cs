@@ -770,9 +770,9 @@ namespace MS.Services.Configuration.Design
                 sb.Insert(0, node.Name);
                 sb.Insert(0, sep);
             }
-            for (ConfigurationNode aNode = node.Parent; aNode is MS.Services.Configuration.Design.CategoryNode; aNode = aNode.Parent)
+            for (ConfigurationNode parent = node.Parent; parent is MS.Services.Configuration.Design.CategoryNode; parent = parent.Parent)
             {
-                sb.Insert(0, aNode.Name);
+                sb.Insert(0, parent.Name);
                 sb.Insert(0, sep);
             }
             string result = sb.ToString();

@@ -15,9 +15,9 @@ namespace MS.Services.Configuration.Design.DefinitionGenerators
             this.MimeType = "application/x-javascript";
         }
 		/// <summary>
-		/// The Name argument is ignored; the node always takes the resource default name.
+		/// The name argument is ignored; the node always takes the resource default name.
 		/// </summary>
-		public ASDLDefinitionGeneratorNode(string Name)
+		public ASDLDefinitionGeneratorNode(string name)
             : base(Resources.ASDLDefinitionGeneratorNodeName) 
         {
             this.MimeType = "application/x-javascript";
